@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Runtime.Serialization.Formatters.Binary;
+
+using MinoNix.Hip.NativeMethods;
+using MinoNix.Hip.Globals;
+using MinoNix.Tools;
+using MinoNix.Hip.Workstation.Framework;
+using MinoNix.Hip.Workstation.ManagedObjects;
+using MinoNix.Hip.Workstation.RuntimeConfiguration;
+using MinoNix.Hip.Workstation.BaseTypes;
+using MinoNix.Hip.Workstation.DataAccessAdapter;
+using MinoNix.Hip.Workstation.DataAccessAdapter.Service;
+using MinoNix.Hip.Workstation.DataAccessAdapter.Client;
+using MinoNix.Hip.Workstation.Config;
+using MinoNix.Hip.Workstation.NFA.DesktopInteractiveClient;
+using MinoNix.Hip.Workstation.NFA.DesktopRegistration;
+using MinoNix.Hip.Workstation.DesktopRegistrationInterface;
+using MinoNix.Hip.Workstation.NFA.DesktopRegistration.Model;
+
+namespace MinoNix.Hip.Workstation.Framework
+{
+    public class LoadFramework
+    {
+        public LoadFramework() { }
+    }
+
+    /// <summary>
+    /// Decides the reply when one process (the host) modifies another (the subject), using stored
+    /// rules, the security mode and the running mode.
+    /// </summary>
+    public class ModifyProcessOperationService : OperationService
+    {
+        public override void CheckRule(DesktopRuntimeConfiguration config, ref ExecutionContext context, ref DotNetUsermodeResponse response, out bool promptUser, out bool saveRule)
+        {
+            bool foundRule = false;
+            // The defaults ask the user and save nothing; each branch below overrides them.
+            promptUser = true;
+            saveRule = false;
+            
+            ProcessPairContext ppc = context as ProcessPairContext;
+            // With modified-process detection turned off, every modification is allowed without
+            // prompting or remembering.
+            if ((config.DetectedAreas & DesktopConsts.DetectableAreas.MODIFIED_PROCESS) == 0)
+            {
+                response.Allow = true;
+                response.RememberAnswer = false;
+
+                promptUser = false;
+                saveRule = false;
+
+                return;
+            }
+
+            IList<ModifiedProcessRuleEntry> rulesForMP = Facade.Instance.GetRules<ModifiedProcessRuleEntry>(false);
+            foreach (ModifiedProcessRuleEntry ruleTmp in rulesForMP)
+            {
+                // A rule matches on the host name, compared case-insensitively, and either also on
+                // the subject name or by being valid for all subjects; only the first match is
+                // used.
+                if ((context.DriveBasedHostProcessName.Equals(ruleTmp.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase) &&
+                    ppc.DriveBasedSubjectProcessName.Equals(ruleTmp.SubjectDriveProcessName, StringComparison.InvariantCultureIgnoreCase) &&
+                    !ruleTmp.RuleValidForAllSubjects) ||
+                    (context.DriveBasedHostProcessName.Equals(ruleTmp.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase) &&
+                    ruleTmp.RuleValidForAllSubjects))
+                {
+                    foundRule = true;
+
+                    // This repeats a condition already required by the match, so it is always true
+                    // here.
+                    if (context.DriveBasedHostProcessName.Equals(ruleTmp.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        // A changed host file hash means the stored decision no longer applies, so
+                        // response.Allow is left unchanged.
+                        if (context.HashOfHostProcessFileContent != ruleTmp.HostProcessItem.HashOfProcessFileContent)
+                        {
+                            context.BuiltInRuleDescriptor.Reason = "The content of the modifying process has changed.";
+
+                            // A prompt is shown only in Low or Medium security when Protecting;
+                            // High security never prompts here.
+                            promptUser = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowSecurity ||
+                                        config.SecurityMode == DesktopConsts.AntiHookSecurityModes.MediumSecurity ? config.RunningMode == DesktopConsts.AntiHookRunningModes.Protecting : false;
+
+                            saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Training ? true : false;
+                            response.RememberAnswer = saveRule;
+                        }
+                        else
+                        {
+                            promptUser = false;
+                            saveRule = false;
+
+                            if (ruleTmp.RuleActive == false)
+                            {
+                                // An inactive rule denies in Medium security and allows in every
+                                // other mode.
+                                response.Allow = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.MediumSecurity ? false : true;
+                            }
+                            else
+                            {
+                                response.Allow = ruleTmp.RuleAllowed;
+                            }
+                        }
+                    }
+
+                    break;
+                }
+            }
+
+            if (!foundRule)
+            {
+                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Auditing)
+                {
+                    promptUser = false;
+                    saveRule = false;
+                }
+                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Training)
+                {
+                    promptUser = false;
+                    saveRule = true;
+                }
+                else
+                {
+                    // With no rule, a prompt is shown only in Protecting plus Low security.
+                    // Training is handled above, so saveRule and RememberAnswer are always false
+                    // here.
+                    promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Protecting ? config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowSecurity : false;
+                    saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Training ? true : false;
+                    response.RememberAnswer = saveRule;
+
+                    if (!promptUser)
+                    {
+                        saveRule = false;
+
+                        if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowSecurity)
+                        {
+                            response.Allow = true;
+                        }
+                        else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.MediumSecurity)
+                        {
+                            response.Allow = false;
+                        }
+                        else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity)
+                        {
+                            // High security allows unknown modifications when no prompt is shown,
+                            // unlike Medium.
+                            response.Allow = true;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stores the user's decision for this host and subject pair, either updating the first
+        /// matching rule or creating a new one.
+        /// </summary>
+        public override void SaveRule(ExecutionContext context, DotNetUsermodeResponse response)
+        {
+            ProcessPairContext ppc = context as ProcessPairContext;
+            
+            IList<ModifiedProcessRuleEntry> rulesForMP = Facade.Instance.GetRules<ModifiedProcessRuleEntry>(true);
+            ModifiedProcessRuleEntry ruleForMP = null;
+
+            foreach (ModifiedProcessRuleEntry ruleTmp in rulesForMP)
+            {
+                if ((context.DriveBasedHostProcessName.Equals(ruleTmp.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase) &&
+                    ppc.DriveBasedSubjectProcessName.Equals(ruleTmp.SubjectDriveProcessName, StringComparison.InvariantCultureIgnoreCase) &&
+                    !ruleTmp.RuleValidForAllSubjects) ||
+                    (context.DriveBasedHostProcessName.Equals(ruleTmp.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase) &&
+                    ruleTmp.RuleValidForAllSubjects))
+                {
+                    ruleForMP = ruleTmp;
+                    break;
+                }
+            }
+
+            FileVersionRetriever retriever = new FileVersionRetriever(context.DriveBasedHostProcessName);
+            FileVersionRetriever retriever2 = new FileVersionRetriever(ppc.DriveBasedSubjectProcessName);
+
+            // A host-wide answer stores an empty subject, so the rule covers every subject of the
+            // host.
+            ProcessItem subjectItem = response.ApplyToAllForHost ? new ProcessItem(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty) :
+                                            new ProcessItem(ppc.DriveBasedSubjectProcessName, retriever2.Version, retriever2.Company, retriever2.Description, ppc.HashOfSubjectProcessFileContent);
+
+            if (ruleForMP == null)
+            {
+                ruleForMP = new ModifiedProcessRuleEntry(true, response.Allow, response.ApplyToAllForHost, new ProcessItem(context.DriveBasedHostProcessName, retriever.Version, retriever.Company, retriever.Description, context.HashOfHostProcessFileContent),
+                 string.Empty, DateTime.Now, DateTime.Now, subjectItem);
+            }
+
+            // For a host-wide answer, every rule for this host is removed from the list; the index
+            // advances only when nothing is removed, so no entry is skipped.
+            if (response.ApplyToAllForHost)
+            {
+                for (int i = 0; i < rulesForMP.Count; )
+                {
+                    ModifiedProcessRuleEntry rule = rulesForMP[i];
+
+                    if (context.DriveBasedHostProcessName.Equals(rule.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        rulesForMP.RemoveAt(i);
+                    }
+                    else
+                    {
+                        i++;
+                    }
+                }
+            }
+
+            bool booTmp;
+            // This runs after the removal loop, so the chosen rule is written to the cache even if
+            // it was just removed from the list.
+            Facade.Instance.UpdateRuleInCache<ModifiedProcessRuleEntry>(ruleForMP, out booTmp);
+
+            // The list is fetched again so that what is submitted reflects the cache update.
+            rulesForMP = Facade.Instance.GetRules<ModifiedProcessRuleEntry>(false);
+
+            // The timestamps and hashes are set after the cache update, on the same object, so a
+            // changed file content no longer fails the hash check on the next lookup.
+            ruleForMP.ModifiedOn = DateTime.Now;
+            ruleForMP.HostProcessItem.HashOfProcessFileContent = context.HashOfHostProcessFileContent;
+            ruleForMP.SubjectProcessItem.HashOfProcessFileContent = ppc.HashOfSubjectProcessFileContent;
+            
+            Facade.Instance.SubmitRules<ModifiedProcessRuleEntry>(rulesForMP, false);
+        }
+    }
+}

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+
+using MinoNix.Hip.Globals;
+using MinoNix.Hip.Workstation.DesktopRegistrationInterface;
+using MinoNix.Hip.Workstation.ManagedObjects;
+using MinoNix.Hip.Workstation.RuntimeConfiguration;
+using MinoNix.Tools;
+
+namespace MinoNix.Hip.Workstation.Framework
+{
+    /// <summary>
+    /// Decides whether a process may install a system-wide hook. Rules here are keyed on the
+    /// calling process alone.
+    /// </summary>
+    public class WindowsHookOperationService : OperationService
+    {
+        public override void CheckRule(DesktopRuntimeConfiguration config, ref ExecutionContext context,
+            ref DotNetUsermodeResponse response, out bool promptUser, out bool saveRule)
+        {
+            bool isInRuleCache = false;
+            
+            promptUser = true;
+            saveRule = false; 
+
+            WindowsHookContext currentContext = context as WindowsHookContext;
+            
+            if ((config.DetectedAreas & DesktopConsts.MonitoredSecurityAreas.MonitorWindowsHooks) == 0)
+            {
+                response.Allow = true;
+                response.RememberAnswer = false;
+                promptUser = false;
+                saveRule = false;
+                return;
+            }
+
+            IList<WindowsHookRuleEntry> rules = Facade.Instance.GetRules<WindowsHookRuleEntry>(false);
+            
+            foreach (WindowsHookRuleEntry rule in rules)
+            {
+                // The first rule for this host is used, and later ones are ignored.
+                if (currentContext.DriveBasedHostProcessName.Equals(rule.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
+                {                    
+                    isInRuleCache = true;
+                    
+                    // A changed host file prompts only in normal mode at high or medium security.
+                    // Unattended mode saves the answer, and response.Allow is left as supplied.
+                    if (currentContext.HashOfHostProcessFileContent != rule.HostProcessItem.HashOfProcessFileContent)
+                    {
+                        context.BuiltInRuleDescriptor.Reason = "The content of the calling process has changed.";
+
+                        promptUser = (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh || config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium) &&
+                            config.RunningMode == DesktopConsts.AntiHookRunningModes.NormalMode;
+                        saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode;
+                        response.RememberAnswer = saveRule;
+                        break;
+                    }
+                    else
+                    {
+                        promptUser = false;
+                        saveRule = false;
+
+                        // An inactive rule allows the hook unless security is medium.
+                        if (rule.RuleActive)
+                            response.Allow = rule.RuleAllowed;
+                        else
+                            response.Allow = !(config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium);
+
+                        break;
+                    }                            
+                }
+            }
+
+            // Learning mode returns without prompting or saving, and unattended mode has SaveRule
+            // record the hook.
+            if (!isInRuleCache)
+            {
+                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.LearningMode)
+                {
+                    promptUser = false;
+                    saveRule = false;
+                    return;
+                }
+                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode)
+                {
+                    promptUser = false;
+                    saveRule = true;
+                    return;
+                }
+
+                // saveRule is always false here, since unattended mode returned above.
+                promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.NormalMode &&
+                    config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh;
+                saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode;
+                response.RememberAnswer = saveRule;
+
+                if (!promptUser)
+                {
+                    saveRule = false;
+
+                    // Without a prompt, low and high allow and medium denies. Other values leave
+                    // response.Allow unchanged.
+                    if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityLow)
+                    {
+                        response.Allow = true;
+                        return;
+                    }
+                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium)
+                    {
+                        response.Allow = false;
+                        return;
+                    }
+                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh)
+                    {
+                        response.Allow = true;
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reuses the first rule for this host or creates an active one holding the user's answer.
+        /// </summary>
+        public override void SaveRule(ExecutionContext context, DotNetUsermodeResponse response)
+        {
+            WindowsHookContext currentContext = context as WindowsHookContext;
+            IList<WindowsHookRuleEntry> rules = Facade.Instance.GetRules<WindowsHookRuleEntry>(true);
+            WindowsHookRuleEntry currentRule = null;
+
+            foreach (WindowsHookRuleEntry rule in rules)
+            {
+                if (currentContext.DriveBasedHostProcessName.Equals(rule.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
+                {
+                    currentRule = rule;
+                    break;
+                }
+            }
+
+            FileVersionRetriever versionInfo = new FileVersionRetriever(currentContext.DriveBasedHostProcessName);
+
+            if (currentRule == null)
+            {
+                currentRule = new WindowsHookRuleEntry(true, response.Allow, true,
+                    new ProcessItem(currentContext.DriveBasedHostProcessName, versionInfo.Version, versionInfo.Company, versionInfo.Description, currentContext.HashOfHostProcessFileContent), string.Empty,
+                    DateTime.Now, DateTime.Now);
+            }
+
+            bool isAttached;
+
+            Facade.Instance.UpdateRuleInCache<WindowsHookRuleEntry>(currentRule, out isAttached);
+            rules = Facade.Instance.GetRules<WindowsHookRuleEntry>(false);
+            currentRule.ModifiedOn = DateTime.Now;
+            // The hash is refreshed so the next check compares against the current file.
+            currentRule.HostProcessItem.HashOfProcessFileContent = currentContext.HashOfHostProcessFileContent;
+            Facade.Instance.SubmitRules<WindowsHookRuleEntry>(rules, false);
+        }
+    }
+}

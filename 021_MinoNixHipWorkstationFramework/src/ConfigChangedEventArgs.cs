@@ -1,0 +1,7 @@
+namespace MinoNix.Hip.Workstation.Framework
+{
+    public class ConfigChangedEventArgs : System.EventArgs
+    {
+        public ConfigChangedEventArgs() { }
+    }
+}
