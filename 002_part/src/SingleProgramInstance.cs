@@ -1,19 +1,11 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using MinoNix.Hip.Workstation.AlertLib;
-using MinoNix.Hip.Workstation.Monitors;
-using MinoNix.Hip.Workstation.RuntimeConfiguration;
-using MinoNix.Hip.Tools;
-using MinoNix.Hip.GlobalInfo;
-using MinoNix.Hip.Workstation.DesktopInteractiveService;
 
 using System.Security;
-using MinoNix.Hip.Workstation.PasswordDialog;
 using MinoNix.Security.Utilities;
 
 using System.Security.AccessControl;
-using MinoNix.Hip.NativeMethods;
 
 /// <summary>
 /// Holds a named system mutex so that only one copy of the program runs, either per session or

@@ -9,7 +9,7 @@ namespace MinoNix.Hip.Workstation.Framework
 	public class CreateProcessEventEnvelope : EventEnvelope
 	{
 		private CreateProcessContext _currentContext;
-		public CreateProcessEventEnvelope(MinoNix.Hip.Workstation.ExecutionContext context) : base(context)
+		public CreateProcessEventEnvelope(MinoNix.Hip.Workstation.Framework.ExecutionContext context) : base(context)
 		{
 			// As in the other envelopes, the cast gives null for a mismatched context, which only
 			// surfaces on the first read of a subject property.

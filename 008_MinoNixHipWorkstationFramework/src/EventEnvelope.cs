@@ -30,7 +30,7 @@ namespace MinoNix.Hip.Workstation.Framework {
         /// The context is stored as given; a null context only fails later, when
         /// BuiltInRuleDescriptor or a subclass property reads it.
         /// </summary>
-        public EventEnvelope(MinoNix.Hip.Workstation.ExecutionContext context) {
+        public EventEnvelope(MinoNix.Hip.Workstation.Framework.ExecutionContext context) {
             _context = context;
         }
 

@@ -9,7 +9,7 @@ namespace MinoNix.Hip.Workstation.Framework
 	public class TerminateProcessEventEnvelope : EventEnvelope
 	{
 		private TerminateProcessContext _currentContext;
-		public TerminateProcessEventEnvelope(MinoNix.Hip.Workstation.ExecutionContext context) : base(context)
+		public TerminateProcessEventEnvelope(MinoNix.Hip.Workstation.Framework.ExecutionContext context) : base(context)
 		{
 			// The cast gives null when the factory passes a different context type, and the
 			// subject-process properties then throw.

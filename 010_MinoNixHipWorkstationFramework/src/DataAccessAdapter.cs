@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using BasicServiceLib;
-using MinoNix.IO;
 using MinoNix.Security.Cryptography;
 using MinoNix.Serialisation;
 
@@ -21,7 +19,7 @@ namespace MinoNix.Hip.Workstation.Framework
       get
       {
         if (_cryptEncryptHelper == null)
-          _cryptEncryptHelper = new CryptEncryptHelper(true, HashAlgorithmString.SHA1, EncryptionKeySizeInBits.Bits256);
+          _cryptEncryptHelper = new CryptEncryptHelper(true, HashAlgorithmString.SHA1, EncryptionKeySizeInBits.KeySize256);
         return _cryptEncryptHelper;
       }
     }

@@ -6,7 +6,6 @@ namespace MinoNix.Enforce.Desktop.InteractiveClient
     using System.Runtime.Remoting.Channels.Ipc;
     using MinoNix.General.DesignPatterns;
     using MinoNix.Hip.Desktop.ServerInterface;
-    using MinoNix.Hip.Desktop.ServerObject;
     using MinoNix.Hip.Globals;
     using MinoNix.Hip.Workstation.Framework;
     using MinoNix.Serialisation;

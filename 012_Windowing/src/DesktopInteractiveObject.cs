@@ -8,6 +8,7 @@ using MinoNix.Hip.Workstation.Framework;
 using System.Windows.Forms;
 using System.Security.Principal;
 using MinoNix.Hip.Globals;
+using MinoNix.Hip.Desktop.ServerInterface;
 
 public class DesktopInteractiveObject : MarshalByRefObject,DesktopInteractiveInterface
 {

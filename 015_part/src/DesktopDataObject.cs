@@ -61,7 +61,7 @@ public class DesktopDataObject : MarshalByRefObject, IDesktopDataInterface
         {
             // The name must match exactly, version included, so only the assembly built with the
             // running product version qualifies.
-            if (asm.FullName == string.Format("MinoNix.Hip.Workstation.Framework, Version={0}, Culture=neutral, PublicKeyToken=5bc297f7b12f9e3c", MinoNix.Hip.Globals.ProductInformation.FullVersion))
+            if (asm.FullName == string.Format("MinoNix.Hip.Workstation.Framework, Version={0}, Culture=neutral, PublicKeyToken=7431b8026b3e2206", MinoNix.Hip.Globals.ProductInformation.FullVersion))
             {
                 string typeName = string.Empty;
                 Type[] types = asm.GetTypes();

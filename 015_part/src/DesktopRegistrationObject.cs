@@ -66,7 +66,7 @@ public class DesktopRegistrationObject : MarshalByRefObject, IDesktopRegistratio
             // The full name must match exactly, including the current product version and the
             // public key token. A different version of the framework assembly loaded in the domain
             // will not be used.
-            if (asm.FullName == string.Format("MinoNix.Hip.Workstation.Framework, Version={0}, Culture=neutral, PublicKeyToken=5bc297f7b12f9e3c", MinoNix.Hip.Globals.ProductInformation.FullVersion))
+            if (asm.FullName == string.Format("MinoNix.Hip.Workstation.Framework, Version={0}, Culture=neutral, PublicKeyToken=7431b8026b3e2206", MinoNix.Hip.Globals.ProductInformation.FullVersion))
             {
                 string typeName = string.Empty;
                 Type[] types = asm.GetTypes();

@@ -16,7 +16,7 @@ namespace MinoNix.Hip.Workstation.GUI
         public abstract Framework.RuleEntry GetRuleEntryById(ulong id);
         public abstract void UpdateRuleInCache(Framework.RuleEntry ruleEntry, out bool bAdded);
         public abstract void RemoveRulesFromCache(object[] ids);
-        public abstract System.Collections.Generic.IList<Framework.RuleEntry> GetRulesFor(object[] args);
+        public abstract System.Collections.Generic.IList<Framework.RuleEntry> GetRulesFor(params object[] args);
         public abstract bool SubmitRules(IList rules, bool rehashAllRules);
         public abstract EntryEditor CreateInstanceOfEntryEditor(Framework.RuleEntry ruleEntry);
     }

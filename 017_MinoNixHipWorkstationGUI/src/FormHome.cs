@@ -280,9 +280,9 @@ namespace MinoNix.Hip.Workstation.GUI
 
                 // Masking with All first ignores any bits outside the defined areas. All bits set
                 // means fully protected, some set means a warning, none set means an error.
-                if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.All) != DesktopConsts.AntiHookDetectedAreas.All)
+                if ((runtimeConfiguration.DetectedAreas & DetectedAreas.All) != DetectedAreas.All)
                 {
-                    if((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.All) != 0)
+                    if((runtimeConfiguration.DetectedAreas & DetectedAreas.All) != 0)
                     {
                         lblMainTitle.Text = string.Format("Your computer is not fully protected.");
                         lblMainTitle.ForeColor = CorporateColors.TextWarning;
@@ -303,7 +303,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblRunningMode.ForeColor = CorporateColors.TextInformation;
 
             }
-            else if (runtimeConfiguration.RunningMode == DesktopConsts.AntiHookRunningModes.FingerPrint)
+            else if (runtimeConfiguration.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint)
             {
                 pictureBox.Image = _embbededImages[_fingerPrintModeKey];
                 lblMainTitle.Text = string.Format("{0} is running in fingerprint/learning mode...", "AntiHook");
@@ -336,7 +336,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblSecurityMode.Text = string.Format("Security mode: High Security");
                 lblSecurityMode.ForeColor = CorporateColors.TextInformation;
             }
-            else if (runtimeConfiguration.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowSecurity)
+            else if (runtimeConfiguration.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment)
             {
                 lblSecurityMode.Text = string.Format("Security mode: Low Security");
                 lblSecurityMode.ForeColor = CorporateColors.TextWarning;
@@ -348,7 +348,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
             // Each area shows On only when its bit is set and the running mode is not AllowAll; in
             // AllowAll every area shows Off whatever the flags say.
-            if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.LaunchedApps) == DesktopConsts.AntiHookDetectedAreas.LaunchedApps &&
+            if ((runtimeConfiguration.DetectedAreas & DetectedAreas.LaunchingApps) == DetectedAreas.LaunchingApps &&
                runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbLaunchedApps.Image = _embbededImages[_onIcon];
@@ -362,7 +362,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblLaunchedAppsOnOff.ForeColor = CorporateColors.TextError;
             }
 
-            if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.TerminatedApps) == DesktopConsts.AntiHookDetectedAreas.TerminatedApps &&
+            if ((runtimeConfiguration.DetectedAreas & DetectedAreas.TerminatingApps) == DetectedAreas.TerminatingApps &&
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbTerminatedApps.Image = _embbededImages[_onIcon];
@@ -376,7 +376,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblTerminatedAppsOnOff.ForeColor = CorporateColors.TextError;
             }
 
-            if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.ModifiedApps) == DesktopConsts.AntiHookDetectedAreas.ModifiedApps &&
+            if ((runtimeConfiguration.DetectedAreas & DetectedAreas.ModifyingApps) == DetectedAreas.ModifyingApps &&
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbModifiedApps.Image = _embbededImages[_onIcon];
@@ -390,7 +390,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblModifiedAppsOnOff.ForeColor = CorporateColors.TextError;
             }
 
-            if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.Registry) == DesktopConsts.AntiHookDetectedAreas.Registry &&
+            if ((runtimeConfiguration.DetectedAreas & DetectedAreas.Registry) == DetectedAreas.Registry &&
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbRegistry.Image = _embbededImages[_onIcon];
@@ -404,7 +404,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblRegistryOnOff.ForeColor = CorporateColors.TextError;
             }
 
-            if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.Rootkits) == DesktopConsts.AntiHookDetectedAreas.Rootkits &&
+            if ((runtimeConfiguration.DetectedAreas & DetectedAreas.Rootkits) == DetectedAreas.Rootkits &&
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbRootkits.Image = _embbededImages[_onIcon];
@@ -418,7 +418,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblRootkitsOnOff.ForeColor = CorporateColors.TextError;
             }
 
-            if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.DisableNtServices) == DesktopConsts.AntiHookDetectedAreas.DisableNtServices &&
+            if ((runtimeConfiguration.DetectedAreas & DetectedAreas.DisablingNtServices) == DetectedAreas.DisablingNtServices &&
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbDisableNtServices.Image = _embbededImages[_onIcon];
@@ -432,7 +432,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 lblDisableNtServicesOnOff.ForeColor = CorporateColors.TextError;
             }
 
-            if ((runtimeConfiguration.DetectedAreas & DesktopConsts.AntiHookDetectedAreas.WindowsHooks) == DesktopConsts.AntiHookDetectedAreas.WindowsHooks &&
+            if ((runtimeConfiguration.DetectedAreas & DetectedAreas.WindowsHooks) == DetectedAreas.WindowsHooks &&
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbWindowsHooks.Image = _embbededImages[_onIcon];

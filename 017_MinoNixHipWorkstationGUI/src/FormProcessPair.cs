@@ -4,7 +4,6 @@ using System.IO;
 
 using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Hip.Globals;
-using MinoNix.Hip.Tools;
 using MinoNix.Enforce.Desktop.RegistrationClient;
 
 namespace MinoNix.Hip.Workstation.GUI

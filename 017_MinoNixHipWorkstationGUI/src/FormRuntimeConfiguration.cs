@@ -82,7 +82,7 @@ namespace MinoNix.Hip.Workstation.GUI
       this.chbModifyingApps.Checked = ((_configuration.DetectedAreas &
         DetectedAreas.ModifyingApps) != 0) ? true : false;
       this.chbModifyingRegistry.Checked = ((_configuration.DetectedAreas &
-        DetectedAreas.ModifyingRegistry) != 0) ? true : false;
+        DetectedAreas.Registry) != 0) ? true : false;
       this.chkRootkitsInstallation.Checked = ((_configuration.DetectedAreas &
         DetectedAreas.Rootkits) != 0) ? true : false;
       this.chbDisablingNtServices.Checked = ((_configuration.DetectedAreas &
@@ -143,7 +143,7 @@ namespace MinoNix.Hip.Workstation.GUI
       }
       if (this.chbModifyingRegistry.Checked)
       {
-        _configuration.DetectedAreas |= DetectedAreas.ModifyingRegistry;
+        _configuration.DetectedAreas |= DetectedAreas.Registry;
       }
       if (this.chkRootkitsInstallation.Checked)
       {

@@ -4,7 +4,7 @@ using System.IO;
 // Tools namespace
 using MinoNix.Tools;
 using MinoNix.Hip.Workstation.Framework;
-using MinoNix.Hip.Workstation.Utilities;
+using MinoNix.Tools;
 
 namespace MinoNix.Hip.Workstation.GUI
 {

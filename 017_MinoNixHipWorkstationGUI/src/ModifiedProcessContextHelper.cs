@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using MinoNix.Hip.Workstation.Framework;
-using MinoNix.Hip.Workstation.DataAccessAdapter;
 
 namespace MinoNix.Hip.Workstation.GUI
 {

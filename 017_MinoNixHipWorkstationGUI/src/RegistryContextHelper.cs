@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Tools;
-using MinoNix.Hip.Workstation.DataAccessAdapter;
 
 namespace MinoNix.Hip.Workstation.GUI
 {

@@ -1,7 +1,6 @@
 using System;
 using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Tools;
-using MinoNix.Hip.Workstation.DataAccessAdapter;
 
 namespace MinoNix.Hip.Workstation.GUI
 {

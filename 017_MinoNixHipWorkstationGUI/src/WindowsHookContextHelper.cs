@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MinoNix.Hip.Workstation.Framework;
-using MinoNix.Hip.Workstation.DataAccessAdapter;
 
 namespace MinoNix.Hip.Workstation.GUI
 {

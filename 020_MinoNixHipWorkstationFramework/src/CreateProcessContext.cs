@@ -1,4 +1,5 @@
 using System;
+using MinoNix.Tools;
 
 namespace MinoNix.Hip.Workstation.Framework
 {

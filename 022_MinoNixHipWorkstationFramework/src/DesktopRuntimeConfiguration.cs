@@ -47,7 +47,7 @@ namespace MinoNix.Hip.Workstation.Framework {
 
 		public DesktopRuntimeConfiguration() {
 			_runningMode = DesktopConsts.AntiHookRunningModes.Normal;
-			_securityMode = DesktopConsts.AntiHookSecurityModes.SWR;
+			_securityMode = DesktopConsts.AntiHookSecurityModes.Advanced;
 			_loggingEnabled = true;
 			_detectedAreas = DetectedAreas.All;
 			_allowExplorerToStartAny = false;
@@ -69,7 +69,7 @@ namespace MinoNix.Hip.Workstation.Framework {
 			get {
 				if ( _cryptEncryptHelper == null )
 				{
-					_cryptEncryptHelper = new CryptEncryptHelper( true, HashAlgorithmString.SHA1, EncryptionKeySizeInBits.Bits256 );
+					_cryptEncryptHelper = new CryptEncryptHelper( true, HashAlgorithmString.SHA1, EncryptionKeySizeInBits.KeySize256 );
 				}
 				return _cryptEncryptHelper;
 			}
@@ -145,8 +145,7 @@ namespace MinoNix.Hip.Workstation.Framework {
 						{
 							drc = (DesktopRuntimeConfiguration)bf.Deserialize( memoryStream );
 
-							// Fields are copied one by one; InstallDate is not copied, so it keeps
-							// the value set when this instance was constructed.
+							// Fields are copied one by one.
 							this.RunningMode = drc.RunningMode;
 							this.SecurityMode = drc.SecurityMode;
 							this.LoggingEnabled = drc.LoggingEnabled;
@@ -156,11 +155,12 @@ namespace MinoNix.Hip.Workstation.Framework {
 							this.DoNotAskForMicrosoftAutomaticUpdates = drc.DoNotAskForMicrosoftAutomaticUpdates;
 							this.Locked = drc.Locked;
 							this.LockingPassword = drc.LockingPassword;
+							this.InstallDate = drc.InstallDate;
 						}
 						catch ( Exception )
 						{
 							_runningMode = DesktopConsts.AntiHookRunningModes.Normal;
-							_securityMode = DesktopConsts.AntiHookSecurityModes.SWR;
+							_securityMode = DesktopConsts.AntiHookSecurityModes.Advanced;
 						}
 					}
 				}
@@ -168,7 +168,7 @@ namespace MinoNix.Hip.Workstation.Framework {
 			catch
 			{
 				_runningMode = DesktopConsts.AntiHookRunningModes.Normal;
-				_securityMode = DesktopConsts.AntiHookSecurityModes.SWR;
+				_securityMode = DesktopConsts.AntiHookSecurityModes.Advanced;
 			}
 
 			// The registry value always overrides the file, and it runs even when the file could
@@ -215,6 +215,7 @@ namespace MinoNix.Hip.Workstation.Framework {
 			// The file sits in a Data folder under the application base directory, which is
 			// expected to end with a separator.
 			string fileName = System.AppDomain.CurrentDomain.BaseDirectory + @"Data\config.bin";
+			Directory.CreateDirectory( System.AppDomain.CurrentDomain.BaseDirectory + "Data" );
 			return fileName;
 		}
 

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 
 using MinoNix.Hip.Globals;
-using MinoNix.Hip.Workstation.DesktopRegistrationInterface;
-using MinoNix.Hip.Workstation.ManagedObjects;
-using MinoNix.Hip.Workstation.RuntimeConfiguration;
 using MinoNix.Tools;
 
 namespace MinoNix.Hip.Workstation.Framework
@@ -149,7 +146,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
             // With process-start monitoring off, every launch is allowed and nothing is
             // remembered.
-            if ((config.DetectedAreas & DesktopConsts.MonitoredSecurityAreas.MonitorProcessStarted) == 0)
+            if ((config.DetectedAreas & DetectedAreas.LaunchingApps) == 0)
             {
                 response.Allow = true;
                 response.RememberAnswer = false;
@@ -262,9 +259,9 @@ namespace MinoNix.Hip.Workstation.Framework
                     {
                         context.BuiltInRuleDescriptor.Reason = "The content of the process being created has changed.";
 
-                        promptUser = (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh || config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium) &&
-                            config.RunningMode == DesktopConsts.AntiHookRunningModes.NormalMode;
-                        saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode;
+                        promptUser = (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced || config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity) &&
+                            config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal;
+                        saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
                         response.RememberAnswer = saveRule;
                         break;
                     }
@@ -277,7 +274,7 @@ namespace MinoNix.Hip.Workstation.Framework
                         if (rule.RuleActive)
                             response.Allow = rule.RuleAllowed;
                         else
-                            response.Allow = !(config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium);
+                            response.Allow = !(config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity);
                         
                         break;
                     }
@@ -288,13 +285,13 @@ namespace MinoNix.Hip.Workstation.Framework
             // response.Allow unchanged. Unattended mode has SaveRule record the launch.
             if (!isInRuleCache)
             {
-                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.LearningMode)
+                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.AllowAll)
                 {
                     promptUser = false;
                     saveRule = false;
                     return;
                 }
-                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode)
+                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint)
                 {
                     promptUser = false;
                     saveRule = true;
@@ -303,9 +300,9 @@ namespace MinoNix.Hip.Workstation.Framework
 
                 // Learning and unattended modes have already returned, so saveRule is always false
                 // here. A prompt happens only in normal mode at high security.
-                promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.NormalMode &&
-                    config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh;
-                saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode;
+                promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal &&
+                    config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced;
+                saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
                 response.RememberAnswer = saveRule;
 
                 if (!promptUser)
@@ -314,17 +311,17 @@ namespace MinoNix.Hip.Workstation.Framework
 
                     // Without a prompt, low and high allow and medium denies. Any other security
                     // value leaves response.Allow unchanged.
-                    if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityLow)
+                    if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment)
                     {
                         response.Allow = true;
                         return;
                     }
-                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium)
+                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity)
                     {
                         response.Allow = false;
                         return;
                     }
-                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh)
+                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced)
                     {
                         response.Allow = true;
                         return;

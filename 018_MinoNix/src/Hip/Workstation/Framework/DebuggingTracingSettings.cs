@@ -5,8 +5,6 @@ using System.Security.Principal;
 
 using MinoNix.Diagnostics;
 using MinoNix.Hip.Globals;
-using MinoNix.Hip.Workstation.DesktopRegistrationInterface;
-using MinoNix.Hip.Workstation.RuntimeConfiguration;
 
 namespace MinoNix.Hip.Workstation.Framework
 {

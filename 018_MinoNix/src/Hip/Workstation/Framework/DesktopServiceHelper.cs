@@ -5,10 +5,8 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 
 using MinoNix.Diagnostics;
-using MinoNix.Hip.SerialisationUtil;
 using MinoNix.General.DesignPatterns;
 using MinoNix.Hip.Globals;
-using MinoNix.Hip.Workstation.ManagedObjects;
 
 
 namespace MinoNix.Hip.Workstation.Framework
@@ -30,7 +28,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
             // Name, culture, public key token and a version equal to
             // ProductInformation.FullVersion must all match exactly. Otherwise nothing is created.
-            if (companyAssembly.FullName != string.Format("MinoNix.Hip.Workstation.DesktopRegistrationService, Version={0}, Culture=neutral, PublicKeyToken=5bc297f7b12f9e3c", ProductInformation.FullVersion))
+            if (companyAssembly.FullName != string.Format("MinoNix.Hip.Workstation.DesktopRegistrationService, Version={0}, Culture=neutral, PublicKeyToken=7431b8026b3e2206", ProductInformation.FullVersion))
                 throw new System.Security.SecurityException(string.Format("Invalid assembly {0}", companyDllPath));            
 
             Type realType = null;  

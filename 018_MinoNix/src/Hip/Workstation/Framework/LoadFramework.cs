@@ -3,21 +3,9 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using MinoNix.Hip.NativeMethods;
 using MinoNix.Hip.Globals;
 using MinoNix.Tools;
 using MinoNix.Hip.Workstation.Framework;
-using MinoNix.Hip.Workstation.ManagedObjects;
-using MinoNix.Hip.Workstation.RuntimeConfiguration;
-using MinoNix.Hip.Workstation.BaseTypes;
-using MinoNix.Hip.Workstation.DataAccessAdapter;
-using MinoNix.Hip.Workstation.DataAccessAdapter.Service;
-using MinoNix.Hip.Workstation.DataAccessAdapter.Client;
-using MinoNix.Hip.Workstation.Config;
-using MinoNix.Hip.Workstation.NFA.DesktopInteractiveClient;
-using MinoNix.Hip.Workstation.NFA.DesktopRegistration;
-using MinoNix.Hip.Workstation.DesktopRegistrationInterface;
-using MinoNix.Hip.Workstation.NFA.DesktopRegistration.Model;
 
 namespace MinoNix.Hip.Workstation.Framework
 {
@@ -42,7 +30,7 @@ namespace MinoNix.Hip.Workstation.Framework
             ProcessPairContext ppc = context as ProcessPairContext;
             // With modified-process detection turned off, every modification is allowed without
             // prompting or remembering.
-            if ((config.DetectedAreas & DesktopConsts.DetectableAreas.MODIFIED_PROCESS) == 0)
+            if ((config.DetectedAreas & DetectedAreas.ModifyingApps) == 0)
             {
                 response.Allow = true;
                 response.RememberAnswer = false;
@@ -79,10 +67,10 @@ namespace MinoNix.Hip.Workstation.Framework
 
                             // A prompt is shown only in Low or Medium security when Protecting;
                             // High security never prompts here.
-                            promptUser = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowSecurity ||
-                                        config.SecurityMode == DesktopConsts.AntiHookSecurityModes.MediumSecurity ? config.RunningMode == DesktopConsts.AntiHookRunningModes.Protecting : false;
+                            promptUser = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced ||
+                                        config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity ? config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal : false;
 
-                            saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Training ? true : false;
+                            saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint ? true : false;
                             response.RememberAnswer = saveRule;
                         }
                         else
@@ -94,7 +82,7 @@ namespace MinoNix.Hip.Workstation.Framework
                             {
                                 // An inactive rule denies in Medium security and allows in every
                                 // other mode.
-                                response.Allow = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.MediumSecurity ? false : true;
+                                response.Allow = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity ? false : true;
                             }
                             else
                             {
@@ -109,12 +97,12 @@ namespace MinoNix.Hip.Workstation.Framework
 
             if (!foundRule)
             {
-                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Auditing)
+                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.AllowAll)
                 {
                     promptUser = false;
                     saveRule = false;
                 }
-                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Training)
+                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint)
                 {
                     promptUser = false;
                     saveRule = true;
@@ -124,23 +112,23 @@ namespace MinoNix.Hip.Workstation.Framework
                     // With no rule, a prompt is shown only in Protecting plus Low security.
                     // Training is handled above, so saveRule and RememberAnswer are always false
                     // here.
-                    promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Protecting ? config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowSecurity : false;
-                    saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Training ? true : false;
+                    promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal ? config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced : false;
+                    saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint ? true : false;
                     response.RememberAnswer = saveRule;
 
                     if (!promptUser)
                     {
                         saveRule = false;
 
-                        if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowSecurity)
+                        if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced)
                         {
                             response.Allow = true;
                         }
-                        else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.MediumSecurity)
+                        else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity)
                         {
                             response.Allow = false;
                         }
-                        else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity)
+                        else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment)
                         {
                             // High security allows unknown modifications when no prompt is shown,
                             // unlike Medium.

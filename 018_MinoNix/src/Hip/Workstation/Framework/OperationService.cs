@@ -1,5 +1,4 @@
 using MinoNix.Hip.Globals;
-using MinoNix.Hip.Workstation.RuntimeConfiguration;
 
 namespace MinoNix.Hip.Workstation.Framework
 {

@@ -1,5 +1,4 @@
 using System;
-using MinoNix.Hip.Workstation.ManagedObjects;
 using MinoNix.Tools;
 
 namespace MinoNix.Hip.Workstation.Framework

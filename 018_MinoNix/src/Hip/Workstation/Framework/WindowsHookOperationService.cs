@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using MinoNix.Hip.Globals;
-using MinoNix.Hip.Workstation.DesktopRegistrationInterface;
-using MinoNix.Hip.Workstation.ManagedObjects;
-using MinoNix.Hip.Workstation.RuntimeConfiguration;
 using MinoNix.Tools;
 
 namespace MinoNix.Hip.Workstation.Framework
@@ -25,7 +22,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
             WindowsHookContext currentContext = context as WindowsHookContext;
             
-            if ((config.DetectedAreas & DesktopConsts.MonitoredSecurityAreas.MonitorWindowsHooks) == 0)
+            if ((config.DetectedAreas & DetectedAreas.WindowsHooks) == 0)
             {
                 response.Allow = true;
                 response.RememberAnswer = false;
@@ -49,9 +46,9 @@ namespace MinoNix.Hip.Workstation.Framework
                     {
                         context.BuiltInRuleDescriptor.Reason = "The content of the calling process has changed.";
 
-                        promptUser = (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh || config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium) &&
-                            config.RunningMode == DesktopConsts.AntiHookRunningModes.NormalMode;
-                        saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode;
+                        promptUser = (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced || config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity) &&
+                            config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal;
+                        saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
                         response.RememberAnswer = saveRule;
                         break;
                     }
@@ -64,7 +61,7 @@ namespace MinoNix.Hip.Workstation.Framework
                         if (rule.RuleActive)
                             response.Allow = rule.RuleAllowed;
                         else
-                            response.Allow = !(config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium);
+                            response.Allow = !(config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity);
 
                         break;
                     }                            
@@ -75,13 +72,13 @@ namespace MinoNix.Hip.Workstation.Framework
             // record the hook.
             if (!isInRuleCache)
             {
-                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.LearningMode)
+                if (config.RunningMode == DesktopConsts.AntiHookRunningModes.AllowAll)
                 {
                     promptUser = false;
                     saveRule = false;
                     return;
                 }
-                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode)
+                else if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint)
                 {
                     promptUser = false;
                     saveRule = true;
@@ -89,9 +86,9 @@ namespace MinoNix.Hip.Workstation.Framework
                 }
 
                 // saveRule is always false here, since unattended mode returned above.
-                promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.NormalMode &&
-                    config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh;
-                saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.UnattendedMode;
+                promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal &&
+                    config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced;
+                saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
                 response.RememberAnswer = saveRule;
 
                 if (!promptUser)
@@ -100,17 +97,17 @@ namespace MinoNix.Hip.Workstation.Framework
 
                     // Without a prompt, low and high allow and medium denies. Other values leave
                     // response.Allow unchanged.
-                    if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityLow)
+                    if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment)
                     {
                         response.Allow = true;
                         return;
                     }
-                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityMedium)
+                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity)
                     {
                         response.Allow = false;
                         return;
                     }
-                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.SecurityHigh)
+                    else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced)
                     {
                         response.Allow = true;
                         return;

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using MinoNix.Diagnostics;
+using MinoNix.Hip.Globals;
+using MinoNix.Hip.Workstation.Framework;
+using Xunit;
+
+namespace HipWorkstation.Tests
+{
+    public class DataTests
+    {
+        [Fact]
+        public void RulesSubmittedThroughFacadeAreReadBackFromTheEncryptedFile()
+        {
+            DecisionTests.ClearRules();
+            ProcessItem host = new ProcessItem(DriverMessages.Host, "1.0", "Company", "Shell", "hash");
+            WindowsHookRuleEntry rule = new WindowsHookRuleEntry(true, false, true, host, "notes", DateTime.Now, DateTime.Now);
+            Facade.Instance.SubmitRules(new List<WindowsHookRuleEntry> { rule }, false);
+
+            string file = FileNameRuleEntry.GetFileName<WindowsHookRuleEntry>();
+            Assert.True(File.Exists(file));
+            Assert.DoesNotContain("notes", File.ReadAllText(file, System.Text.Encoding.Unicode));
+
+            IList<WindowsHookRuleEntry> read = Facade.Instance.GetRules<WindowsHookRuleEntry>(true);
+            Assert.Single(read);
+            Assert.Equal(rule.Id, read[0].Id);
+            Assert.Equal(DriverMessages.Host, read[0].HostDriveProcessName);
+            Assert.False(read[0].RuleAllowed);
+            Assert.Equal("notes", read[0].RuleNotes);
+        }
+
+        [Fact]
+        public void RuntimeConfigurationSaveThenLoadKeepsEveryField()
+        {
+            DesktopRuntimeConfiguration saved = new DesktopRuntimeConfiguration();
+            saved.RunningMode = DesktopConsts.AntiHookRunningModes.Fingerprint;
+            saved.SecurityMode = DesktopConsts.AntiHookSecurityModes.HighSecurity;
+            saved.DetectedAreas = DetectedAreas.Registry | DetectedAreas.WindowsHooks;
+            saved.Locked = true;
+            saved.LockingPassword = "secret";
+            saved.InstallDate = new DateTime(2020, 5, 17, 10, 0, 0);
+            saved.Save();
+
+            DesktopRuntimeConfiguration loaded = new DesktopRuntimeConfiguration();
+            loaded.Load();
+
+            Assert.Equal(DesktopConsts.AntiHookRunningModes.Fingerprint, loaded.RunningMode);
+            Assert.Equal(DesktopConsts.AntiHookSecurityModes.HighSecurity, loaded.SecurityMode);
+            Assert.Equal(DetectedAreas.Registry | DetectedAreas.WindowsHooks, loaded.DetectedAreas);
+            Assert.True(loaded.Locked);
+            Assert.Equal("secret", loaded.LockingPassword);
+            Assert.Equal(saved.InstallDate, loaded.InstallDate);
+        }
+
+        [Fact]
+        public void LoggedEventIsReadBackFromTheEventLog()
+        {
+            Facade.Instance.DeleteLog();
+            DesktopRuntimeConfiguration config = new DesktopRuntimeConfiguration();
+            MinoNix.Hip.Workstation.Framework.ExecutionContext context = DecisionTests.Context("create");
+            DotNetUsermodeResponse response = new DotNetUsermodeResponse();
+            response.Allow = false;
+            EventLoggerFacade.Instance.Log(new EventEntry(config, context, response, true, string.Empty, false, DateTime.UtcNow, "alice", Environment.MachineName));
+
+            List<EventEntry> log = null;
+            for (int i = 0; i < 100 && (log == null || log.Count == 0); i++)
+            {
+                Thread.Sleep(50);
+                log = Facade.Instance.GetEventLog();
+            }
+            Assert.Single(log);
+            Assert.Equal(DriverMessages.Host, log[0].Host);
+            Assert.Equal(context.GetEventDescription(false), log[0].EventDescription);
+            Assert.False(log[0].Response.Allow);
+
+            Assert.True(Facade.Instance.DeleteLog());
+            Assert.Empty(Facade.Instance.GetEventLog());
+        }
+
+        [Fact]
+        public void WinlogonNoticeIsParsed()
+        {
+            WinlogonSessionEvent e = WinlogonSessionManager.Instance.Parse(
+                "<SessionId>2</SessionId><UserName>alice</UserName><Domain>HOME</Domain><WindowStation>WinSta0</WindowStation>" +
+                "<Event>Unlock</Event><DateTime>2026-12-14 08:30:00</DateTime>");
+            Assert.Equal(2, e.SessionId);
+            Assert.Equal("alice", e.UserName);
+            Assert.Equal("HOME", e.Domain);
+            Assert.Equal(WinlogonEvents.Unlock, e.WinlogonEvent);
+            Assert.Equal(new DateTime(2026, 12, 14, 8, 30, 0), e.EventDateTime);
+            Assert.Throws<ArgumentException>(() => WinlogonSessionManager.Instance.Parse(
+                "<SessionId>2</SessionId><Event>unlock</Event><DateTime>2026-12-14 08:30:00</DateTime>"));
+        }
+
+        [Fact]
+        public void UpdateInOneMonitorRaisesTheEventInAnother()
+        {
+            using (ConfigChangesMonitor service = new ConfigChangesMonitor(ConfigModifiers.Service))
+            using (ConfigChangesMonitor editor = new ConfigChangesMonitor(ConfigModifiers.Editor))
+            {
+                ManualResetEvent heard = new ManualResetEvent(false);
+                editor.OnConfigChangedEventHandler += delegate { heard.Set(); };
+                editor.Start();
+                service.Update();
+                Assert.True(heard.WaitOne(5000));
+                editor.Stop();
+            }
+        }
+    }
+}
