@@ -67,7 +67,7 @@ namespace MinoNix.Enforce.Desktop.InteractiveClient
                     "sessionid_{0}_pid_{1}_EFEE5EE6-3636-49f2-95D9-EDAD226B57FC",
                     m_GuiSessionId,
                     m_GuiProcessId);
-            m_ClientChannel = new IpcClientChannel(fullChannelName, null);
+            m_ClientChannel = new IpcClientChannel(fullChannelName, new BinaryClientFormatterSinkProvider());
             ChannelServices.RegisterChannel(m_ClientChannel, false);
     
         }

@@ -104,9 +104,11 @@ namespace MinoNix.Enforce.Desktop.RegistrationService
             m_ServerChannel = new IpcServerChannel(properties,null);
 
             //
-            // Register all of our channels.
+            // Register all of our channels. Mono names every IPC server channel "unix", so only the
+            // first one of a process can be registered; this one listens all the same.
             //
-            ChannelServices.RegisterChannel(m_ServerChannel, false);
+            if (ChannelServices.GetChannel(m_ServerChannel.ChannelName) == null)
+                ChannelServices.RegisterChannel(m_ServerChannel, false);
 
             //
             // Register the remoted object

@@ -219,9 +219,9 @@ namespace InstallerHelper
                     DeleteFilesOnUninstall(installPath, ".pdb");
 
                     //Delete the data directory, only after all necessary files are removed
-                    DeleteFilesOnUninstall(installPath + "\\data", ".ah3");
-                    DeleteFilesOnUninstall(installPath + "\\data", ".bin");
-                    DeleteDirectoryOnUninstall(installPath + "\\data");
+                    DeleteFilesOnUninstall(installPath + "\\Data", ".ah3");
+                    DeleteFilesOnUninstall(installPath + "\\Data", ".bin");
+                    DeleteDirectoryOnUninstall(installPath + "\\Data");
 
                     ManagedInstallerHelper helper = new ManagedInstallerHelper();
                     string errorMessage;
@@ -235,7 +235,7 @@ namespace InstallerHelper
                     }                    
 
                     //Mark log files to get deleted on reboot in case the user has ability to reboot after uninstall
-                    ManagedInstallerHelper.MoveFileEx(installPath + "\\data\\eventlog.bin", null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
+                    ManagedInstallerHelper.MoveFileEx(installPath + "\\Data\\eventlog.bin", null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
 
                     //Mark files to get deleted on reboot in case the user has ability to reboot after uninstall
                     ManagedInstallerHelper.MoveFileEx("*System*\\LogonMonitor.dll", null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
@@ -243,7 +243,7 @@ namespace InstallerHelper
                     // come first and their folders after, leaving each folder empty when its turn
                     // comes.
                     ManagedInstallerHelper.MoveFileEx(installPath + "\\license.bin", null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
-                    DirectoryInfo dir = new DirectoryInfo(installPath + "\\data");
+                    DirectoryInfo dir = new DirectoryInfo(installPath + "\\Data");
 
                     ManagedInstallerHelper.MoveFileEx(dir.FullName, null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
                     // The parent of "data" is the install folder itself; it is null only when
