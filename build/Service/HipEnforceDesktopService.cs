@@ -49,6 +49,7 @@ namespace MinoNix.Hip.Workstation.Service
     public class ServiceRunner : MarshalByRefObject
     {
         private DesktopServiceHelper _desktopServiceHelper;
+        private LoadFramework _loadFramework;
 
         public override object InitializeLifetimeService()
         {
@@ -61,10 +62,13 @@ namespace MinoNix.Hip.Workstation.Service
             EventLoggerFacade.Instance.Initialise();
             _desktopServiceHelper = new DesktopServiceHelper();
             _desktopServiceHelper.StartListening();
+            _loadFramework = new LoadFramework();
+            _loadFramework.Start();
         }
 
         public void Stop()
         {
+            _loadFramework.Stop();
             _desktopServiceHelper.Finalise();
             ServiceHouseKeeper.Instance.Close();
             EventLoggerFacade.Instance.Finalise();

@@ -81,6 +81,10 @@ namespace MinoNix.Hip.Workstation.Framework
 
         private bool IsLaunchedMinoNixApp(CreateProcessContext currentContext)
         {
+            // A device that maps to no drive leaves the name empty.
+            if (currentContext.DriveBasedSubjectProcessName.Length == 0)
+                return false;
+
             FileInfo subjectFileInfo = new FileInfo(currentContext.DriveBasedSubjectProcessName);            
             // The directory and the file name must both match, so a same-named copy elsewhere is
             // not exempt.
@@ -370,22 +374,26 @@ namespace MinoNix.Hip.Workstation.Framework
                     hostVersionInfo.Description, currentContext.HashOfHostProcessFileContent), string.Empty,
                     DateTime.Now, DateTime.Now, subjectItem);
             }
+            else
+            {
+                currentRule.RuleAllowed = response.Allow;
+                currentRule.RuleValidForAllSubjects = response.ApplyToAllForHost;
+                currentRule.SubjectProcessItem = subjectItem;
+            }
 
             LaunchedProcessRuleEntry rule1;
             bool isAttached;
 
             if (response.ApplyToAllForHost)
             {
-                // The index advances only when nothing is removed, so adjacent entries for this
-                // host are not skipped.
-                for (int currentIndex = 0; currentIndex < rules.Count; )
+                // Every rule for this host leaves the cache, which is what is submitted below; the
+                // chosen rule goes back in with the update.
+                for (int currentIndex = 0; currentIndex < rules.Count; ++currentIndex)
                 {
                     rule1 = rules[currentIndex];
 
                     if (currentContext.DriveBasedHostProcessName.Equals(rule1.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
-                        rules.RemoveAt(currentIndex);
-                    else
-                        ++currentIndex;      
+                        Facade.Instance.RemoveRulesFromCache<LaunchedProcessRuleEntry>(new object[] { rule1.Id });
                 }
             }            
 

@@ -1,17 +1,120 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
 
+using MinoNix.Diagnostics;
+using MinoNix.Enforce.Desktop.InteractiveClient;
 using MinoNix.Hip.Globals;
 using MinoNix.Tools;
 using MinoNix.Hip.Workstation.Framework;
 
 namespace MinoNix.Hip.Workstation.Framework
 {
+    /// <summary>
+    /// The request loop: decides each request the driver intercepts, asking a registered GUI when
+    /// the rules say so, saves the rules, logs the event and replies to the driver.
+    /// </summary>
     public class LoadFramework
     {
+        private readonly RequestFactory _requestFactory = new RequestFactory();
+        private Thread _requestThread;
+        private volatile bool _running;
+
         public LoadFramework() { }
+
+        public void Start()
+        {
+            _running = true;
+            _requestThread = new Thread(ServeDriverRequests);
+            _requestThread.IsBackground = true;
+            _requestThread.Start();
+        }
+
+        public void Stop()
+        {
+            _running = false;
+            _requestThread.Join();
+        }
+
+        /// <summary>
+        /// The driver (its stand-in) queues requests as files in its spool's "requests" folder and
+        /// reads one reply per RequestId from "replies".
+        /// </summary>
+        private void ServeDriverRequests()
+        {
+            while (_running)
+            {
+                string requests = Path.Combine(ServiceHouseKeeper.DriverSpoolFolder, "requests");
+                string[] files = Directory.Exists(requests) ? Directory.GetFiles(requests, "*.req") : new string[0];
+                Array.Sort(files);
+                foreach (string file in files)
+                {
+                    try
+                    {
+                        string request = File.ReadAllText(file);
+                        File.Delete(file);
+                        ulong requestId = XmlValueReader<ulong>.GetXmlValue(request, "RequestId");
+                        DotNetUsermodeResponse response = HandleRequest(request);
+
+                        string reply = Path.Combine(ServiceHouseKeeper.DriverSpoolFolder, "replies", requestId + ".reply");
+                        File.WriteAllText(reply + ".tmp", string.Format("<RequestId>{0}</RequestId><Allow>{1}</Allow>", requestId, response.Allow ? 1 : 0));
+                        File.Move(reply + ".tmp", reply);
+                    }
+                    catch (Exception)
+                    {
+                        // A malformed request gets no reply.
+                    }
+                }
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>
+        /// The decision on one driver request; a request of no known operation is allowed.
+        /// </summary>
+        public DotNetUsermodeResponse HandleRequest(string request)
+        {
+            DotNetUsermodeResponse response = new DotNetUsermodeResponse();
+            response.Allow = true;
+
+            ExecutionContext context = _requestFactory.CreateInstance(request);
+            if (context == null)
+                return response;
+
+            ServiceHouseKeeper houseKeeper = ServiceHouseKeeper.Instance;
+            DesktopRuntimeConfiguration config = houseKeeper.RuntimeConfiguration;
+            context.UserName = Environment.UserName;
+            context.ComputerName = Environment.MachineName;
+
+            bool promptUser, saveRule;
+            OperationService service = OperationServiceFactory.Instance.GetOperationService(context);
+            service.CheckRule(config, ref context, ref response, out promptUser, out saveRule);
+
+            if (promptUser)
+            {
+                foreach (DesktopInteractiveClient gui in houseKeeper.RegisteredGuis)
+                {
+                    string whoAmI;
+                    if (gui.IsGuiAvailable(out whoAmI))
+                    {
+                        context.UserName = whoAmI;
+                        gui.PromptUser(context, ref response, context.BuiltInRuleDescriptor.Reason);
+                        break;
+                    }
+                }
+            }
+
+            if (saveRule || response.RememberAnswer)
+                service.SaveRule(context, response);
+
+            if (config.LoggingEnabled)
+                EventLoggerFacade.Instance.Log(new EventEntry(config, context, response, promptUser, context.BuiltInRuleDescriptor.Reason,
+                    saveRule, context.GmtSystemTime, context.UserName, context.ComputerName));
+
+            return response;
+        }
     }
 
     /// <summary>
@@ -176,29 +279,30 @@ namespace MinoNix.Hip.Workstation.Framework
                 ruleForMP = new ModifiedProcessRuleEntry(true, response.Allow, response.ApplyToAllForHost, new ProcessItem(context.DriveBasedHostProcessName, retriever.Version, retriever.Company, retriever.Description, context.HashOfHostProcessFileContent),
                  string.Empty, DateTime.Now, DateTime.Now, subjectItem);
             }
+            else
+            {
+                ruleForMP.RuleAllowed = response.Allow;
+                ruleForMP.RuleValidForAllSubjects = response.ApplyToAllForHost;
+                ruleForMP.SubjectProcessItem = subjectItem;
+            }
 
-            // For a host-wide answer, every rule for this host is removed from the list; the index
-            // advances only when nothing is removed, so no entry is skipped.
+            // For a host-wide answer, every rule for this host leaves the cache, which is what is
+            // submitted below.
             if (response.ApplyToAllForHost)
             {
-                for (int i = 0; i < rulesForMP.Count; )
+                for (int i = 0; i < rulesForMP.Count; i++)
                 {
                     ModifiedProcessRuleEntry rule = rulesForMP[i];
 
                     if (context.DriveBasedHostProcessName.Equals(rule.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        rulesForMP.RemoveAt(i);
-                    }
-                    else
-                    {
-                        i++;
+                        Facade.Instance.RemoveRulesFromCache<ModifiedProcessRuleEntry>(new object[] { rule.Id });
                     }
                 }
             }
 
             bool booTmp;
-            // This runs after the removal loop, so the chosen rule is written to the cache even if
-            // it was just removed from the list.
+            // This runs after the removal loop, so the chosen rule goes back into the cache.
             Facade.Instance.UpdateRuleInCache<ModifiedProcessRuleEntry>(ruleForMP, out booTmp);
 
             // The list is fetched again so that what is submitted reflects the cache update.

@@ -2,10 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 
+using ActivationWSTest.au.com.minonix.www;
 using MinoNix.Enforce.Desktop.InteractiveClient;
 using MinoNix.Hip.Globals;
+using MinoNix.Security.Cryptography;
 using MinoNix.Serialisation;
+using MinoNix.Tools;
+using MinoNix.Utilities;
 
 namespace MinoNix.Hip.Workstation.Framework
 {
@@ -24,6 +29,7 @@ namespace MinoNix.Hip.Workstation.Framework
         private DesktopRuntimeConfiguration _config;
         private readonly ConfigChangesMonitor _configChangesMonitor;
         private readonly Dictionary<string, DesktopInteractiveClient> _guis = new Dictionary<string, DesktopInteractiveClient>();
+        private readonly CryptEncryptHelper _licenceEncryption = new CryptEncryptHelper(true, HashAlgorithmString.SHA1, EncryptionKeySizeInBits.KeySize256);
 
         public ServiceHouseKeeper()
         {
@@ -208,28 +214,119 @@ namespace MinoNix.Hip.Workstation.Framework
             }
         }
 
+        /// <summary>
+        /// True while in trial or registered, with the licence type's text (and the days left in
+        /// trial).
+        /// </summary>
         public bool GetProductRegistrationStatus(out string desc)
         {
-            desc = LicensingTypeConverter.ToString(LicensingType.Unknown);
-            return false;
+            int daysLeft;
+            LicensingType type = GetLicensingType(LoadLicence(), out daysLeft);
+            desc = LicensingTypeConverter.ToString(type);
+            if (type == LicensingType.InTrial)
+                desc = string.Format("{0} ({1} days left)", desc, daysLeft);
+            return type == LicensingType.InTrial || type == LicensingType.Registered;
         }
 
         public bool GetLicensingDetails(out byte[] licensingDetailsInBytes)
         {
-            licensingDetailsInBytes = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(new LicensingInfo());
+            LicensingInfo licence = LoadLicence();
+            int daysLeft;
+            licence.LicensingType = GetLicensingType(licence, out daysLeft);
+            licensingDetailsInBytes = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(licence);
             return licensingDetailsInBytes != null;
         }
 
+        /// <summary>
+        /// Registers the product with the details given, only when the activation server accepts
+        /// them and returns an activation code.
+        /// </summary>
         public bool SetLicensingDetails(byte[] licensingDetails)
         {
-            return false;
+            LicensingInfo licence = SerialisationUtil.DeserialiseFromByteArrayUsingBinaryFormatter<LicensingInfo>(licensingDetails);
+            if (licence == null)
+                return false;
+
+            string activationCode, reason;
+            try
+            {
+                ActivationService activation = new ActivationService();
+                activation.Url = ActivationServiceUrl;
+                if (!activation.Activate(licence.Name, licence.Email, ConvertUtils.GetHexStringFromBytes(licence.RegistrationKey.RawSerialKey),
+                    MacAddressRetriever.Instance.Mac, VolumeSerialReader.VolumeSerialOfCDrive, ProductInformation.FullVersion,
+                    Environment.MachineName, ProductInformation.ShortProductName, out activationCode, out reason) ||
+                    string.IsNullOrEmpty(activationCode))
+                {
+                    return false;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            licence.ActivationCode = new SerialKey(activationCode);
+            licence.LicensingType = LicensingType.Registered;
+            SaveLicence(licence);
+            return true;
         }
 
         public bool CheckVersion(out int status, out int daysLeft)
         {
-            status = (int)LicensingType.Unknown;
-            daysLeft = 0;
+            status = (int)GetLicensingType(LoadLicence(), out daysLeft);
             return true;
+        }
+
+        /// <summary>
+        /// The activation web service: HIP_ACTIVATION_URL, by default the stand-in on this machine.
+        /// </summary>
+        public static string ActivationServiceUrl
+        {
+            get
+            {
+                string url = Environment.GetEnvironmentVariable("HIP_ACTIVATION_URL");
+                return string.IsNullOrEmpty(url) ? "http://localhost:8731/activation/2/service.asmx" : url;
+            }
+        }
+
+        /// <summary>
+        /// Registered once activated; otherwise in trial for ProductInformation.TrialDays from the
+        /// install date.
+        /// </summary>
+        private LicensingType GetLicensingType(LicensingInfo licence, out int daysLeft)
+        {
+            int daysUsed = (int)Math.Floor((DateTime.Now - RuntimeConfiguration.InstallDate).TotalDays);
+            daysLeft = Math.Min(ProductInformation.TrialDays, Math.Max(0, ProductInformation.TrialDays - daysUsed));
+            if (licence.LicensingType == LicensingType.Registered)
+                return LicensingType.Registered;
+            return daysLeft > 0 ? LicensingType.InTrial : LicensingType.ExpiredTrial;
+        }
+
+        private static string LicenceFileName
+        {
+            get { return AppDomain.CurrentDomain.BaseDirectory + "license.bin"; }
+        }
+
+        private LicensingInfo LoadLicence()
+        {
+            try
+            {
+                string encrypted = File.ReadAllText(LicenceFileName, Encoding.Unicode);
+                LicensingInfo licence = SerialisationUtil.DeserialiseFromByteArrayUsingBinaryFormatter<LicensingInfo>(
+                    _licenceEncryption.DecryptBase64StringToByteArray(encrypted));
+                if (licence != null)
+                    return licence;
+            }
+            catch (Exception)
+            {
+            }
+            return new LicensingInfo();
+        }
+
+        private void SaveLicence(LicensingInfo licence)
+        {
+            byte[] serialised = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(licence);
+            File.WriteAllText(LicenceFileName, _licenceEncryption.EncryptByteArrayToBase64String(serialised), Encoding.Unicode);
         }
 
         #endregion

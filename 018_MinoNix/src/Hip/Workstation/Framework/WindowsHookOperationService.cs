@@ -142,6 +142,10 @@ namespace MinoNix.Hip.Workstation.Framework
                     new ProcessItem(currentContext.DriveBasedHostProcessName, versionInfo.Version, versionInfo.Company, versionInfo.Description, currentContext.HashOfHostProcessFileContent), string.Empty,
                     DateTime.Now, DateTime.Now);
             }
+            else
+            {
+                currentRule.RuleAllowed = response.Allow;
+            }
 
             bool isAttached;
 

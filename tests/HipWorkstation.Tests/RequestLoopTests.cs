@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using MinoNix.Hip.Globals;
+using MinoNix.Hip.Workstation.Framework;
+using MinoNix.Serialisation;
+using Xunit;
+
+namespace HipWorkstation.Tests
+{
+    public class RequestLoopTests
+    {
+        static readonly LoadFramework Loop = new LoadFramework();
+
+        internal static void SetModes(DesktopConsts.AntiHookRunningModes running, DesktopConsts.AntiHookSecurityModes security)
+        {
+            byte[] bytes;
+            ServiceFixture.Data.GetRuntimeConfiguration(out bytes);
+            DesktopRuntimeConfiguration config = SerialisationUtil.DeserialiseFromByteArrayUsingBinaryFormatter<DesktopRuntimeConfiguration>(bytes);
+            config.RunningMode = running;
+            config.SecurityMode = security;
+            config.DetectedAreas = DetectedAreas.All;
+            config.LoggingEnabled = true;
+            ServiceFixture.Data.SetRuntimeConfiguration(SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(config));
+        }
+
+        static string Request(string operation)
+        {
+            switch (operation)
+            {
+                case "CreateProcess": return "<Operation>CreateProcess</Operation>" + DriverMessages.CreateProcess(11);
+                case "TerminateProcess": return "<Operation>TerminateProcess</Operation>" + DriverMessages.TerminateProcess(12);
+                case "ModifyProcess": return "<Operation>ModifyProcess</Operation>" + DriverMessages.ModifyProcess(13);
+                case "Registry": return "<Operation>Registry</Operation>" + DriverMessages.Registry(14);
+                default: return "<Operation>WindowsHook</Operation>" + DriverMessages.WindowsHook(15);
+            }
+        }
+
+        static int RuleCount(string operation)
+        {
+            switch (operation)
+            {
+                case "CreateProcess": return Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true).Count;
+                case "TerminateProcess": return Facade.Instance.GetRules<TerminatedProcessRuleEntry>(true).Count;
+                case "ModifyProcess": return Facade.Instance.GetRules<ModifiedProcessRuleEntry>(true).Count;
+                case "Registry": return Facade.Instance.GetRules<RegistryRuleEntry>(true).Count;
+                default: return Facade.Instance.GetRules<WindowsHookRuleEntry>(true).Count;
+            }
+        }
+
+        internal static List<EventEntry> WaitForLog(int count)
+        {
+            List<EventEntry> log = Facade.Instance.GetEventLog();
+            for (int i = 0; i < 100 && log.Count < count; i++)
+            {
+                Thread.Sleep(50);
+                log = Facade.Instance.GetEventLog();
+            }
+            return log;
+        }
+
+        [Theory]
+        [InlineData("CreateProcess")]
+        [InlineData("TerminateProcess")]
+        [InlineData("ModifyProcess")]
+        [InlineData("Registry")]
+        [InlineData("WindowsHook")]
+        public void FingerprintSavesWhatItSeesAndLaterRequestsFollowTheRule(string operation)
+        {
+            DecisionTests.ClearRules();
+            Facade.Instance.DeleteLog();
+
+            SetModes(DesktopConsts.AntiHookRunningModes.Fingerprint, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+            Assert.True(Loop.HandleRequest(Request(operation)).Allow);
+            Assert.Equal(1, RuleCount(operation));
+            EventEntry logged = Assert.Single(WaitForLog(1));
+            Assert.Equal(DriverMessages.Host, logged.Host);
+            Assert.True(logged.Response.Allow);
+
+            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+            Assert.True(Loop.HandleRequest(Request(operation)).Allow);
+            Assert.Equal(1, RuleCount(operation));
+            Assert.Equal(2, WaitForLog(2).Count);
+        }
+
+        [Fact]
+        public void WithoutRulesTheModesDecideAndNothingIsSaved()
+        {
+            DecisionTests.ClearRules();
+            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+            Assert.False(Loop.HandleRequest(Request("CreateProcess")).Allow);
+            SetModes(DesktopConsts.AntiHookRunningModes.AllowAll, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+            Assert.True(Loop.HandleRequest(Request("CreateProcess")).Allow);
+            // Advanced asks the user; with no GUI registered the request passes.
+            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
+            Assert.True(Loop.HandleRequest(Request("CreateProcess")).Allow);
+            Assert.Equal(0, RuleCount("CreateProcess"));
+            Assert.True(Loop.HandleRequest("<Operation>Unknown</Operation><RequestId>1</RequestId>").Allow);
+        }
+
+        [Fact]
+        public void DriverRequestsAreAnsweredThroughTheSpool()
+        {
+            DecisionTests.ClearRules();
+            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+            string spool = Path.Combine(Path.GetTempPath(), "hipdriver-" + Guid.NewGuid());
+            Directory.CreateDirectory(Path.Combine(spool, "requests"));
+            Directory.CreateDirectory(Path.Combine(spool, "replies"));
+            Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", spool);
+            LoadFramework loop = new LoadFramework();
+            loop.Start();
+            try
+            {
+                File.WriteAllText(Path.Combine(spool, "requests", "11.req"), Request("CreateProcess"));
+                string reply = Path.Combine(spool, "replies", "11.reply");
+                for (int i = 0; i < 100 && !File.Exists(reply); i++)
+                    Thread.Sleep(50);
+                Assert.Equal("<RequestId>11</RequestId><Allow>0</Allow>", File.ReadAllText(reply));
+                Assert.Empty(Directory.GetFiles(Path.Combine(spool, "requests")));
+            }
+            finally
+            {
+                loop.Stop();
+                Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
+                Directory.Delete(spool, true);
+            }
+        }
+    }
+}
