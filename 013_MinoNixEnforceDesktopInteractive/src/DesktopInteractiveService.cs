@@ -32,7 +32,10 @@ namespace MinoNix.Enforce.Desktop.InteractiveService
 			props["authorizedGroup"] = sid;
 
 			m_ServerChannel = new IpcServerChannel(props, (IServerChannelSinkProvider)null);
-			ChannelServices.RegisterChannel(m_ServerChannel, false);
+			// Mono names every IPC server channel "unix", so only the first one of a process can be
+			// registered; this one listens all the same.
+			if (ChannelServices.GetChannel(m_ServerChannel.ChannelName) == null)
+				ChannelServices.RegisterChannel(m_ServerChannel, false);
 			// Register as an available service with the name DesktopInteractiveObject   
 			RemotingConfiguration.RegisterWellKnownServiceType(typeof(DesktopInteractiveObject), "DesktopInteractiveObject", WellKnownObjectMode.Singleton);  
 

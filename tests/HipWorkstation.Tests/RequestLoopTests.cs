@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
+using MinoNix.Enforce.Desktop.InteractiveService;
 using MinoNix.Hip.Globals;
+using MinoNix.Hip.Workstation.GUI;
 using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Serialisation;
 using Xunit;
@@ -124,6 +127,49 @@ namespace HipWorkstation.Tests
                 loop.Stop();
                 Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
                 Directory.Delete(spool, true);
+            }
+        }
+
+        [Fact]
+        public void PromptIsAnsweredByTheRegisteredGuiThroughRemoting()
+        {
+            DecisionTests.ClearRules();
+            Facade.Instance.DeleteLog();
+            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
+            new DesktopInteractiveService();
+            uint pid = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
+            ServiceFixture.Registration.RegisterGUI(1, pid, IntPtr.Zero);
+
+            Thread user = new Thread(delegate ()
+            {
+                for (int i = 0; i < 200; i++)
+                {
+                    Thread.Sleep(100);
+                    foreach (Form form in Application.OpenForms)
+                    {
+                        if (form is FormAlert && form.IsHandleCreated)
+                        {
+                            form.Invoke((MethodInvoker)delegate
+                            {
+                                ((CheckBox)form.Controls.Find("chkRememberAnswer", true)[0]).Checked = true;
+                                ((Button)form.Controls.Find("btnBlock", true)[0]).PerformClick();
+                            });
+                            return;
+                        }
+                    }
+                }
+            });
+            user.Start();
+            try
+            {
+                Assert.False(Loop.HandleRequest(Request("CreateProcess")).Allow);
+                Assert.False(Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true)).RuleAllowed);
+                Assert.True(Assert.Single(WaitForLog(1)).PromptUser);
+            }
+            finally
+            {
+                user.Join();
+                ServiceFixture.Registration.UnregisterGUI(1, pid);
             }
         }
     }

@@ -26,7 +26,7 @@ namespace MinoNix.Hip.Globals
 
 		public static readonly string FrontendTitle = ShortProductNameAndMajorMinorVersion;
 
-		public static readonly string DesktopTitle = ShortProductName;
+		public static readonly string DesktopTitle = "HIP Workstation";
 
 		public const string HelpFileName = "HipWorkstation.chm";
 

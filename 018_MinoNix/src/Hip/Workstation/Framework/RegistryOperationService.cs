@@ -37,37 +37,9 @@ namespace MinoNix.Hip.Workstation.Framework
 
             RegistryRuleEntry rule = FindRule(Facade.Instance.GetRules<RegistryRuleEntry>(false), context);
             if (rule != null)
-            {
-                // A changed host file asks again in normal mode unless new events are allowed.
-                if (context.HashOfHostProcessFileContent != rule.HostProcessItem.HashOfProcessFileContent)
-                {
-                    context.BuiltInRuleDescriptor.Reason = "The content of the process changing the registry has changed.";
-
-                    promptUser = config.SecurityMode != DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment &&
-                        config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal;
-                    saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
-                    response.RememberAnswer = saveRule;
-                }
-                else if (rule.RuleActive)
-                    response.Allow = rule.RuleAllowed;
-                else
-                    response.Allow = config.SecurityMode != DesktopConsts.AntiHookSecurityModes.HighSecurity;
-                return;
-            }
-
-            if (config.RunningMode == DesktopConsts.AntiHookRunningModes.AllowAll)
-            {
-                return;
-            }
-            if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint)
-            {
-                saveRule = true;
-                return;
-            }
-
-            promptUser = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced;
-            if (!promptUser)
-                response.Allow = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment;
+                DecideByRule(config, context, rule, "The content of the process changing the registry has changed.", ref response, out promptUser, out saveRule);
+            else
+                DecideWithoutRule(config, ref response, out promptUser, out saveRule);
         }
 
         /// <summary>

@@ -36,40 +36,14 @@ namespace MinoNix.Hip.Workstation.Framework
 
             foreach (TerminatedProcessRuleEntry rule in Facade.Instance.GetRules<TerminatedProcessRuleEntry>(false))
             {
-                if (!Matches(currentContext, rule))
-                    continue;
-
-                // A changed host file asks again in normal mode unless new events are allowed.
-                if (currentContext.HashOfHostProcessFileContent != rule.HostProcessItem.HashOfProcessFileContent)
+                if (Matches(currentContext, rule))
                 {
-                    context.BuiltInRuleDescriptor.Reason = "The content of the terminating process has changed.";
-
-                    promptUser = config.SecurityMode != DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment &&
-                        config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal;
-                    saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
-                    response.RememberAnswer = saveRule;
+                    DecideByRule(config, context, rule, "The content of the terminating process has changed.", ref response, out promptUser, out saveRule);
+                    return;
                 }
-                else if (rule.RuleActive)
-                    response.Allow = rule.RuleAllowed;
-                else
-                    response.Allow = config.SecurityMode != DesktopConsts.AntiHookSecurityModes.HighSecurity;
-
-                return;
             }
 
-            if (config.RunningMode == DesktopConsts.AntiHookRunningModes.AllowAll)
-            {
-                return;
-            }
-            if (config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint)
-            {
-                saveRule = true;
-                return;
-            }
-
-            promptUser = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced;
-            if (!promptUser)
-                response.Allow = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment;
+            DecideWithoutRule(config, ref response, out promptUser, out saveRule);
         }
 
         /// <summary>
