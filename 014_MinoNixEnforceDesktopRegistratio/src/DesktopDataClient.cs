@@ -31,7 +31,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
         public DesktopDataClient()
         {
             string channelName = string.Format("pid_{0}_FE21BA58-8788-454a-AFEE-0E738F4ABF34", Win32.NativeMethods.GetCurrentProcessId());
-            _clientChannel = new IpcClientChannel(channelName, null);
+            _clientChannel = new IpcClientChannel(channelName, new BinaryClientFormatterSinkProvider());
             ChannelServices.RegisterChannel(_clientChannel, false);
         }
 

@@ -36,15 +36,13 @@ namespace MinoNix.Hip.Workstation.GUI
 			form.Text = GetTitle();
 			form.chkRuleActive.Checked = RuleActive;
 			form.chkRuleAllowed.Checked = RuleAllowed;
-			// The caption is built from the allow-for-all-subjects box before that box is set from
-			// the rule, so it uses the value the form already holds.
-			form.chkRuleAllowed.Text = GetTextForAllowCheckBox(form.chkRuleAllowed.Checked, form.chkAllowHostForAllSubjects.Checked);
 			form.lblRuleCreatedOn.Text = "Created on: " + RuleCreatedOn.ToString("yyyy-MM-dd");
 			form.lblRuleModifiedOn.Text = "Modified on: " + RuleModifiedOn.ToString("yyyy-MM-dd");
 			form.UpdateAllowDisallowForAllSubjectsCheckBox();
 			// Set after UpdateAllowDisallowForAllSubjectsCheckBox, so the rule's value is the last
 			// one written to the box.
 			form.chkAllowHostForAllSubjects.Checked = RuleValidForAllSubjects;
+			form.chkRuleAllowed.Text = GetTextForAllowCheckBox(form.chkRuleAllowed.Checked, form.chkAllowHostForAllSubjects.Checked);
 
 			// With no rule entry the host fields start empty; RuleActive and RuleAllowed default
 			// to true, the dates to the current time.

@@ -168,6 +168,14 @@ namespace MinoNix.Hip.Workstation.GUI
             }
         }
 
+        /// <summary>
+        /// Shows the page's help, as F1 on the page does.
+        /// </summary>
+        public void ShowHelp()
+        {
+            FormBaseTabPage_HelpRequested(this, new HelpEventArgs(System.Drawing.Point.Empty));
+        }
+
         private void FormBaseTabPage_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
             try

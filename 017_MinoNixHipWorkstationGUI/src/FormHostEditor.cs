@@ -27,9 +27,9 @@ namespace MinoNix.Hip.Workstation.GUI
             string fileName = FileNameRuleEntry.GetFileName(context.GetUnderlyingRuleEntryType());
             FileInfo fileInfo = new FileInfo(fileName);
             _fileSystemWatcher = new FileSystemWatcher(fileInfo.DirectoryName, fileInfo.Name);
-            // Including LastAccess means an update to the file's access time also raises Changed
-            // and reloads the grid.
-            _fileSystemWatcher.NotifyFilter = NotifyFilters.LastAccess | NotifyFilters.LastWrite | NotifyFilters.FileName;
+            // LastAccess is left out: the reload reads the file, and a read would raise the next
+            // reload.
+            _fileSystemWatcher.NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName;
             _fileSystemWatcher.Changed += new FileSystemEventHandler(OnChanged);
             // Created and Deleted also reload, so a file that is replaced or removed is reflected.
             _fileSystemWatcher.Created += new FileSystemEventHandler(OnChanged);
@@ -84,6 +84,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         public override void ModifyExisting()
         {
+            if (dataGridViewRules.CurrentCell == null) return;
             _fileSystemWatcher.EnableRaisingEvents = false;
 
             UpdateDataSourceFromGui();

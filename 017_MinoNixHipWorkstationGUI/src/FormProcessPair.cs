@@ -47,10 +47,10 @@ namespace MinoNix.Hip.Workstation.GUI
             // there raise no events.
             _fileSystemWatcher = new System.IO.FileSystemWatcher(fi.DirectoryName, fi.Name);
 
-            // LastAccess is included, so a plain read of the rule file can also trigger a reload.
+            // LastAccess is left out: the reload reads the file, and a read would raise the next
+            // reload.
             _fileSystemWatcher.NotifyFilter = System.IO.NotifyFilters.FileName
-                                            | System.IO.NotifyFilters.LastWrite
-                                            | System.IO.NotifyFilters.LastAccess;
+                                            | System.IO.NotifyFilters.LastWrite;
                 
             _fileSystemWatcher.Changed += new FileSystemEventHandler(OnChanged);
             _fileSystemWatcher.Created += new FileSystemEventHandler(OnChanged);
@@ -107,6 +107,7 @@ namespace MinoNix.Hip.Workstation.GUI
         }
         public override void ModifyExisting()
         {
+            if (dataGridViewRules.CurrentCell == null) return;
             _fileSystemWatcher.EnableRaisingEvents = false;
             UpdateDataSourceFromGui();
 

@@ -12,15 +12,15 @@ namespace MinoNix.Hip.Workstation.GUI
     /// </summary>
     public class LaunchedEntryEditor : BaseProcessPairEntryEditor
     {
-        private MinoNix.Hip.Workstation.Framework.LaunchedProcessRuleEntry _currentRuleEntry = null;
+        private MinoNix.Hip.Workstation.Framework.BaseProcessPairRuleEntry _currentRuleEntry = null;
 
         public LaunchedEntryEditor(MinoNix.Hip.Workstation.Framework.RuleEntry ruleEntry, ContextHelper contextHelper)
             : base(ruleEntry, contextHelper)
         {
-            // Holds the same object as the base RuleEntry, typed as a launched-process rule. It
+            // Holds the same object as the base RuleEntry, typed as a process-pair rule. It
             // stays null when the entry passed in is null or of another rule type, and the text
             // and duplicate methods below treat null as "no rule yet".
-            this._currentRuleEntry = ruleEntry as MinoNix.Hip.Workstation.Framework.LaunchedProcessRuleEntry;
+            this._currentRuleEntry = ruleEntry as MinoNix.Hip.Workstation.Framework.BaseProcessPairRuleEntry;
         }
 
         protected override bool ValidateForm(MinoNix.Hip.Workstation.GUI.FormSingleRuleEditor form)
@@ -152,7 +152,7 @@ namespace MinoNix.Hip.Workstation.GUI
             if (null == this.RuleEntry)
             {
                 // Create the instance
-                this.RuleEntry = new LaunchedProcessRuleEntry(
+                this.RuleEntry = CreateRuleEntry(
                     form.chkRuleActive.Checked,
                     form.chkRuleAllowed.Checked,
                     form.chkAllowHostForAllSubjects.Checked,
@@ -164,7 +164,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
                 // Keeps the typed field pointing at the new rule. The label, checkbox text and
                 // duplicate checks all read _currentRuleEntry rather than RuleEntry.
-                this._currentRuleEntry = this.RuleEntry as LaunchedProcessRuleEntry;
+                this._currentRuleEntry = this.RuleEntry as BaseProcessPairRuleEntry;
             }
             else
             {
@@ -191,9 +191,27 @@ namespace MinoNix.Hip.Workstation.GUI
             return "Rule entry for a launching application";
         }
 
+        /// <summary>
+        /// Builds the rule this editor edits; a derived editor builds its own rule type.
+        /// </summary>
+        protected virtual BaseProcessPairRuleEntry CreateRuleEntry(bool ruleActive, bool ruleAllowed, bool ruleAllowedForAllSubjects,
+            ProcessItem hostProcessItem, string ruleNotes, DateTime dtCreatedOn, DateTime dtModifiedOn, ProcessItem subjectProcessItem)
+        {
+            return new LaunchedProcessRuleEntry(ruleActive, ruleAllowed, ruleAllowedForAllSubjects,
+                hostProcessItem, ruleNotes, dtCreatedOn, dtModifiedOn, subjectProcessItem);
+        }
+
+        /// <summary>
+        /// What the host does to the subject, as the captions word it.
+        /// </summary>
+        protected virtual string Verb
+        {
+            get { return "launch"; }
+        }
+
         public override string GetTextForAllowCheckBox(bool bAllowForHost, bool bAllowForAllSubjects)
         {
-            string sRet = "Allow host application to launch a program";
+            string sRet = string.Format("Allow host application to {0} a program", Verb);
 
             // Without a launched-process rule there are no descriptions to use, so the generic
             // text is returned.
@@ -204,24 +222,24 @@ namespace MinoNix.Hip.Workstation.GUI
 
             if (false == bAllowForAllSubjects)
             {
-                // "[]" marks a host with no short description; such a host is left out of the
-                // sentence.
-                if ("[]" == _currentRuleEntry.HostShortFileDescription)
+                // "[Not available]" marks a host with no short description; such a host is left out
+                // of the sentence.
+                if ("[Not available]" == _currentRuleEntry.HostShortFileDescription)
                 {
-                    sRet = "Allow host application to launch a program";
+                    sRet = string.Format("Allow host application to {0} a program", Verb);
                 }
                 else if ("[]" == _currentRuleEntry.SubjectShortFileDescription
                     || "Not available" == _currentRuleEntry.SubjectShortFileDescription)
                 {
                     sRet = string.Format(
-                    "Allow host application {0} to launch a program",
-                    _currentRuleEntry.HostShortFileDescription);
+                    "Allow host application {0} to {1} a program",
+                    _currentRuleEntry.HostShortFileDescription, Verb);
                 }
                 else
                 {
                     sRet = string.Format(
-                    "Allow host application {0} to launch program {1}",
-                    _currentRuleEntry.HostShortFileDescription,
+                    "Allow host application {0} to {1} program {2}",
+                    _currentRuleEntry.HostShortFileDescription, Verb,
                     _currentRuleEntry.SubjectShortFileDescription);
                 }
             }
@@ -229,15 +247,15 @@ namespace MinoNix.Hip.Workstation.GUI
             {
                 // With all subjects allowed, the subject is never named; only the host's
                 // description can appear.
-                if ("[]" == _currentRuleEntry.HostShortFileDescription)
+                if ("[Not available]" == _currentRuleEntry.HostShortFileDescription)
                 {
-                    sRet = "Allow host application to launch any program";
+                    sRet = string.Format("Allow host application to {0} any program", Verb);
                 }
                 else
                 {
                     sRet = string.Format(
-                        "Allow host application {0} to launch any program",
-                        _currentRuleEntry.HostShortFileDescription);
+                        "Allow host application {0} to {1} any program",
+                        _currentRuleEntry.HostShortFileDescription, Verb);
                 } 
             }
 
@@ -252,11 +270,11 @@ namespace MinoNix.Hip.Workstation.GUI
             // allowed.
             if (bAllow)
             {
-                sRet = "Allow host application to launch any program";
+                sRet = string.Format("Allow host application to {0} any program", Verb);
             }
             else
             {
-                sRet = "Do NOT allow host application to launch any program";
+                sRet = string.Format("Do NOT allow host application to {0} any program", Verb);
             }
 
             return sRet;
@@ -279,14 +297,7 @@ namespace MinoNix.Hip.Workstation.GUI
             // is allowed.
             if (null == _currentRuleEntry || null == _currentRuleEntry.SubjectProcessItem)
             {
-                if (bAllowForHost)
-                {
-                    return "Select a program that will be allowed to run ...";
-                }
-                else
-                {
-                    return "Select a program that will NOT be allowed to run ...";
-                }
+                return GetSubjectPrompt(bAllowForHost);
             }
             else
             {
@@ -299,6 +310,22 @@ namespace MinoNix.Hip.Workstation.GUI
                     return string.Empty;
                 }
             }           
+        }
+
+        /// <summary>
+        /// The subject box's prompt while no program is chosen, worded by whether the host is
+        /// allowed.
+        /// </summary>
+        protected virtual string GetSubjectPrompt(bool bAllowForHost)
+        {
+            if (bAllowForHost)
+            {
+                return "Select a program that will be allowed to run ...";
+            }
+            else
+            {
+                return "Select a program that will NOT be allowed to run ...";
+            }
         }
 
         public override bool CheckForDuplicates(bool bAllowForAllSubjects)

@@ -165,9 +165,9 @@ namespace MinoNix.Hip.Workstation.GUI
 
             if (bAllowForAllSubjects == false)
             {
-                // "[]" marks a host without a usable description, so no host name goes into the
-                // text.
-                if (_currentRuleEntry.HostShortFileDescription == "[]")
+                // "[Not available]" marks a host without a usable description, so no host name goes
+                // into the text.
+                if (_currentRuleEntry.HostShortFileDescription == "[Not available]")
                 {
                     msgTemplate = "Allow host application to modify a program";
                 }
@@ -187,7 +187,7 @@ namespace MinoNix.Hip.Workstation.GUI
             }
             else
             {
-                if (_currentRuleEntry.HostShortFileDescription == "[]")
+                if (_currentRuleEntry.HostShortFileDescription == "[Not available]")
                 {
                     msgTemplate = "Allow host application to modify any program";
                 }

@@ -232,15 +232,14 @@ EXPORT BOOL SetEvent(void *h)
 }
 
 /* The state file of a named event is left in place when its last handle closes: there is no
- * cheap cross-process reference count, and a leftover file only holds one byte of state. */
+ * cheap cross-process reference count, and a leftover file only holds one byte of state.
+ * A closed handle is no longer accepted, but the event itself stays allocated: a thread may
+ * still be waiting on it (the product closes its events while its listener finishes). */
 EXPORT BOOL CloseHandle(void *h)
 {
     event_t *e = as_event(h);
     if (!e) return 0;
     e->magic = 0;
-    if (e->fd >= 0) close(e->fd);
-    pthread_mutex_destroy(&e->mu);
-    free(e);
     set_err(ERROR_SUCCESS);
     return 1;
 }

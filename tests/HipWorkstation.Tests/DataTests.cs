@@ -98,14 +98,14 @@ namespace HipWorkstation.Tests
         public void UpdateInOneMonitorRaisesTheEventInAnother()
         {
             using (ConfigChangesMonitor service = new ConfigChangesMonitor(ConfigModifiers.Service))
-            using (ConfigChangesMonitor editor = new ConfigChangesMonitor(ConfigModifiers.Editor))
+            using (ConfigChangesMonitor desktop = new ConfigChangesMonitor(ConfigModifiers.Desktop))
             {
                 ManualResetEvent heard = new ManualResetEvent(false);
-                editor.OnConfigChangedEventHandler += delegate { heard.Set(); };
-                editor.Start();
+                desktop.OnConfigChangedEventHandler += delegate { heard.Set(); };
+                desktop.Start();
                 service.Update();
                 Assert.True(heard.WaitOne(5000));
-                editor.Stop();
+                desktop.Stop();
             }
         }
     }

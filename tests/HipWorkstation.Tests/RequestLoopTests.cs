@@ -96,6 +96,8 @@ namespace HipWorkstation.Tests
             SetModes(DesktopConsts.AntiHookRunningModes.AllowAll, DesktopConsts.AntiHookSecurityModes.HighSecurity);
             Assert.True(Loop.HandleRequest(Request("CreateProcess")).Allow);
             // Advanced asks the user; with no GUI registered the request passes.
+            foreach (var gui in ServiceHouseKeeper.Instance.RegisteredGuis)
+                ServiceFixture.Registration.UnregisterGUI(gui.GuiSessionId, gui.GuiProcessId);
             SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
             Assert.True(Loop.HandleRequest(Request("CreateProcess")).Allow);
             Assert.Equal(0, RuleCount("CreateProcess"));
@@ -142,7 +144,7 @@ namespace HipWorkstation.Tests
 
             Thread user = new Thread(delegate ()
             {
-                for (int i = 0; i < 200; i++)
+                for (int i = 0; i < 600; i++)
                 {
                     Thread.Sleep(100);
                     foreach (Form form in Application.OpenForms)
