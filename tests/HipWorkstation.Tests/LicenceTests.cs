@@ -21,6 +21,12 @@ namespace HipWorkstation.Tests
             return new ServiceHouseKeeper();
         }
 
+        static void Close(ServiceHouseKeeper houseKeeper)
+        {
+            houseKeeper.Close();
+            InstalledDaysAgo(0).Close();
+        }
+
         [Fact]
         public void TrialDaysAreCountedFromTheInstallDate()
         {
@@ -37,7 +43,7 @@ namespace HipWorkstation.Tests
             }
             finally
             {
-                houseKeeper.Close();
+                Close(houseKeeper);
             }
         }
 
@@ -60,7 +66,7 @@ namespace HipWorkstation.Tests
             }
             finally
             {
-                houseKeeper.Close();
+                Close(houseKeeper);
             }
         }
 
@@ -97,9 +103,29 @@ namespace HipWorkstation.Tests
                 finally
                 {
                     server.Kill();
-                    houseKeeper.Close();
+                    Close(houseKeeper);
                     Environment.SetEnvironmentVariable("HIP_ACTIVATION_URL", null);
                 }
+            }
+        }
+    
+        [Fact]
+        public void ExpiredTrialProtectsNothing()
+        {
+            ServiceHouseKeeper running = ServiceHouseKeeper.Instance;
+            ServiceHouseKeeper expired = InstalledDaysAgo(31);
+            DesktopRuntimeConfiguration config = expired.RuntimeConfiguration;
+            config.RunningMode = DesktopConsts.AntiHookRunningModes.Normal;
+            config.SecurityMode = DesktopConsts.AntiHookSecurityModes.HighSecurity;
+            ServiceHouseKeeper.Instance = expired;
+            try
+            {
+                Assert.True(new LoadFramework().HandleRequest("<Operation>CreateProcess</Operation>" + DriverMessages.CreateProcess(21)).Allow);
+            }
+            finally
+            {
+                ServiceHouseKeeper.Instance = running;
+                Close(expired);
             }
         }
     }

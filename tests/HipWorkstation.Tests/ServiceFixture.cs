@@ -21,6 +21,8 @@ namespace HipWorkstation.Tests
             {
                 if (_data != null)
                     return;
+                // A fresh install, in trial from now.
+                new DesktopRuntimeConfiguration().Save();
                 ServiceHouseKeeper.Instance = new ServiceHouseKeeper();
                 new DesktopServiceHelper().StartListening();
                 ChannelServices.RegisterChannel(new IpcClientChannel("tests_" + Guid.NewGuid(), new BinaryClientFormatterSinkProvider()), false);

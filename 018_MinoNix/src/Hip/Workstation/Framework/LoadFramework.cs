@@ -72,18 +72,21 @@ namespace MinoNix.Hip.Workstation.Framework
         }
 
         /// <summary>
-        /// The decision on one driver request; a request of no known operation is allowed.
+        /// The decision on one driver request; a request of no known operation is allowed, and so
+        /// is every request once the trial has expired unregistered (the product then protects
+        /// nothing, as Home says).
         /// </summary>
         public DotNetUsermodeResponse HandleRequest(string request)
         {
             DotNetUsermodeResponse response = new DotNetUsermodeResponse();
             response.Allow = true;
 
+            ServiceHouseKeeper houseKeeper = ServiceHouseKeeper.Instance;
+            string registration;
             ExecutionContext context = _requestFactory.CreateInstance(request);
-            if (context == null)
+            if (context == null || !houseKeeper.GetProductRegistrationStatus(out registration))
                 return response;
 
-            ServiceHouseKeeper houseKeeper = ServiceHouseKeeper.Instance;
             DesktopRuntimeConfiguration config = houseKeeper.RuntimeConfiguration;
             context.UserName = Environment.UserName;
             context.ComputerName = Environment.MachineName;
