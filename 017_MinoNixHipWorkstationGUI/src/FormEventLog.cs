@@ -72,10 +72,21 @@ namespace MinoNix.Hip.Workstation.GUI
 
 
         /// <summary>
-        /// The list is reloaded every time the tab is shown, not only on first load.
+        /// The configuration page and other editors can lock or unlock the configuration, so it
+        /// is read again with the list.
+        /// </summary>
+        public override bool MustReloadConfiguration
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// The list and the configuration are reloaded every time the tab is shown, not only on
+        /// first load.
         /// </summary>
         public override void BeforeDisplaying()
         {
+            LoadRuntimeConfiguration();
             this.RefreshGui();
         }
 
@@ -261,8 +272,8 @@ namespace MinoNix.Hip.Workstation.GUI
         }
 
         /// <summary>
-        /// If the service call throws, a default configuration stands in, so _configuration is
-        /// never null when the menu opens.
+        /// If the service call throws or replies with no configuration, a default configuration
+        /// stands in, so _configuration is never null when the menu opens.
         /// </summary>
         private void LoadRuntimeConfiguration()
         {
@@ -274,12 +285,17 @@ namespace MinoNix.Hip.Workstation.GUI
             {
                 _configuration = new DesktopRuntimeConfiguration();
             }
+            if (_configuration == null)
+            {
+                _configuration = new DesktopRuntimeConfiguration();
+            }
         }
 
         private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
         {
             // Deleting the log is only offered while the configuration is unlocked; this is
-            // checked each time the menu opens, against the configuration read at load.
+            // checked each time the menu opens, against the configuration read when the page was
+            // last shown or told of a change.
             deleteLogToolStripMenuItem.Enabled = !_configuration.Locked;
         }
     }

@@ -41,6 +41,7 @@ namespace MinoNix.Hip.Workstation.GUI
 		private OpenFileDialog openFileDialog;
 		private BindingSource _bindingSource;
 		private SortableBindingList<AnalysedProcessItem> _objItems;
+		private static readonly Image _blankIcon = new Bitmap(16, 16);
 		#endregion
 
 		#region Dispose
@@ -116,6 +117,7 @@ namespace MinoNix.Hip.Workstation.GUI
 			this.dgvProcessSnapshot.ShowCellToolTips = false;
 			this.dgvProcessSnapshot.Size = new System.Drawing.Size(599, 280);
 			this.dgvProcessSnapshot.TabIndex = 2;
+			this.dgvProcessSnapshot.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dgvProcessSnapshot_CellFormatting);
 			// 
 			// AppIcon
 			// 
@@ -319,6 +321,9 @@ namespace MinoNix.Hip.Workstation.GUI
 			// Replaces the list with a fresh copy from the service, discarding any unsubmitted
 			// local changes.
 			_service.GetProcessSnapshot(out _objItems);
+			// A reply with no snapshot shows an empty one.
+			if (_objItems == null)
+				_objItems = new SortableBindingList<AnalysedProcessItem>();
 			_bindingSource = new BindingSource { DataSource = _objItems };
 			dgvProcessSnapshot.DataSource = _bindingSource;
 		}
@@ -375,6 +380,13 @@ namespace MinoNix.Hip.Workstation.GUI
 			get { return "CC Tools.html"; }
 		}
 		#endregion
+
+		private void dgvProcessSnapshot_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			// A program with no icon gets a blank one; Mono's image cell throws on null.
+			if (e.Value == null && dgvProcessSnapshot.Columns[e.ColumnIndex] == AppIcon)
+				e.Value = _blankIcon;
+		}
 
 		private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
 		{

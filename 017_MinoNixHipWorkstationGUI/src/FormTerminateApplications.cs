@@ -64,6 +64,9 @@ namespace MinoNix.Hip.Workstation.GUI
         private void RefreshGui(bool bAllItems)
         {
             _service.GetListOfRunningProcessesBeingAnalysed(out _allItems);
+            // A reply with no list shows an empty one.
+            if (_allItems == null)
+                _allItems = new SortableBindingList<AnalysedProcessItem>();
             _unrecognisedItems = new SortableBindingList<AnalysedProcessItem>();
             foreach (AnalysedProcessItem item in _allItems)
             {
@@ -173,6 +176,10 @@ namespace MinoNix.Hip.Workstation.GUI
             // Detaching first and reattaching at the end stops that re-entry.
             dgvProcesses.CellFormatting -= dgvProcesses_CellFormatting;
 
+            // A program with no icon gets a blank one; Mono's image cell throws on null.
+            if (e.Value == null && dgvProcesses.Columns[e.ColumnIndex] == AppIcon)
+                e.Value = _blankIcon;
+
             // Rows whose hidden InSnapshotList value is false are painted red and bold, and only
             // while the highlight box is ticked. The cast expects that bound value to be a bool.
             int rowIdx = e.RowIndex;
@@ -217,7 +224,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 option = 1; // Terminate all unrecognised applications
                 foreach (AnalysedProcessItem item in _allItems)
                 {
-                    if (item.InSnapshotList)
+                    if (!item.InSnapshotList)
                     {
                         listOfPIDs.Add(item.ProcessId);
                     }
@@ -253,7 +260,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 option = 1; // Terminate all unrecognised applications
                 foreach (AnalysedProcessItem item in _allItems)
                 {
-                    if (item.InSnapshotList)
+                    if (!item.InSnapshotList)
                     {
                         listOfPIDs.Add(item.ProcessId);
                     }
@@ -279,6 +286,7 @@ namespace MinoNix.Hip.Workstation.GUI
         private SortableBindingList<AnalysedProcessItem> _allItems;
         private SortableBindingList<AnalysedProcessItem> _unrecognisedItems;
         private bool _bAllItems;
+        private static readonly Image _blankIcon = new Bitmap(16, 16);
         #endregion //fields
 
     }

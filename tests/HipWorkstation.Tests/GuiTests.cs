@@ -39,10 +39,15 @@ namespace HipWorkstation.Tests
             // A fresh install, as the GUI meets it after setup (other tests move the install date).
             ServiceHouseKeeper.Instance.RuntimeConfiguration.InstallDate = DateTime.Now;
 
+            // Forms other tests left behind are finalised now, not while this window lays out:
+            // Mono's handle table is not safe against the finaliser thread.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
             ManualResetEvent shown = new ManualResetEvent(false);
             _thread = new Thread(() =>
             {
-                Client = new DesktopDataClient();
+                Client = ServiceFixture.Client;
                 RegistrationClient = new DesktopRegistrationClient();
                 Main = new FormMain(Client, RegistrationClient);
                 Main.Shown += delegate

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
+using MinoNix.Enforce.Desktop.RegistrationClient;
 using MinoNix.Hip.Workstation.Framework;
 
 namespace HipWorkstation.Tests
@@ -14,6 +15,7 @@ namespace HipWorkstation.Tests
         static readonly object _sync = new object();
         static DesktopDataObject _data;
         static DesktopRegistrationObject _registration;
+        static DesktopDataClient _client;
 
         static void Start()
         {
@@ -39,6 +41,23 @@ namespace HipWorkstation.Tests
         public static DesktopRegistrationObject Registration
         {
             get { Start(); return _registration; }
+        }
+
+        /// <summary>
+        /// The GUI's client; its channel name is fixed per process, so there is one.
+        /// </summary>
+        public static DesktopDataClient Client
+        {
+            get
+            {
+                Start();
+                lock (_sync)
+                {
+                    if (_client == null)
+                        _client = new DesktopDataClient();
+                    return _client;
+                }
+            }
         }
     }
 }
