@@ -30,11 +30,13 @@ namespace MinoNix.Hip.Workstation.Framework
         private readonly ConfigChangesMonitor _configChangesMonitor;
         private readonly Dictionary<string, DesktopInteractiveClient> _guis = new Dictionary<string, DesktopInteractiveClient>();
         private readonly CryptEncryptHelper _licenceEncryption = new CryptEncryptHelper(true, HashAlgorithmString.SHA1, EncryptionKeySizeInBits.KeySize256);
+        private bool _registered;
 
         public ServiceHouseKeeper()
         {
             _config = new DesktopRuntimeConfiguration();
             _config.Load();
+            _registered = LoadLicence().LicensingType == LicensingType.Registered;
             _configChangesMonitor = new ConfigChangesMonitor(ConfigModifiers.Service);
         }
 
@@ -221,7 +223,7 @@ namespace MinoNix.Hip.Workstation.Framework
         public bool GetProductRegistrationStatus(out string desc)
         {
             int daysLeft;
-            LicensingType type = GetLicensingType(LoadLicence(), out daysLeft);
+            LicensingType type = GetLicensingType(out daysLeft);
             desc = LicensingTypeConverter.ToString(type);
             if (type == LicensingType.InTrial)
                 desc = string.Format("{0} ({1} days left)", desc, daysLeft);
@@ -232,7 +234,7 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             LicensingInfo licence = LoadLicence();
             int daysLeft;
-            licence.LicensingType = GetLicensingType(licence, out daysLeft);
+            licence.LicensingType = GetLicensingType(out daysLeft);
             licensingDetailsInBytes = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(licence);
             return licensingDetailsInBytes != null;
         }
@@ -268,12 +270,13 @@ namespace MinoNix.Hip.Workstation.Framework
             licence.ActivationCode = new SerialKey(activationCode);
             licence.LicensingType = LicensingType.Registered;
             SaveLicence(licence);
+            _registered = true;
             return true;
         }
 
         public bool CheckVersion(out int status, out int daysLeft)
         {
-            status = (int)GetLicensingType(LoadLicence(), out daysLeft);
+            status = (int)GetLicensingType(out daysLeft);
             return true;
         }
 
@@ -293,11 +296,11 @@ namespace MinoNix.Hip.Workstation.Framework
         /// Registered once activated; otherwise in trial for ProductInformation.TrialDays from the
         /// install date.
         /// </summary>
-        private LicensingType GetLicensingType(LicensingInfo licence, out int daysLeft)
+        private LicensingType GetLicensingType(out int daysLeft)
         {
             int daysUsed = (int)Math.Floor((DateTime.Now - RuntimeConfiguration.InstallDate).TotalDays);
             daysLeft = Math.Min(ProductInformation.TrialDays, Math.Max(0, ProductInformation.TrialDays - daysUsed));
-            if (licence.LicensingType == LicensingType.Registered)
+            if (_registered)
                 return LicensingType.Registered;
             return daysLeft > 0 ? LicensingType.InTrial : LicensingType.ExpiredTrial;
         }
