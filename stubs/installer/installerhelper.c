@@ -28,43 +28,12 @@
 #include <time.h>
 #include <unistd.h>
 
+#include "../win32/winpath.h"
+
 #define EXPORT __attribute__((visibility("default")))
 typedef int BOOL;
 
 /* ---------------------------------------------------------------- strings */
-
-/* NUL-terminated UTF-16 -> malloc'd UTF-8 (NULL in, NULL out). */
-static char *u16_to_utf8(const uint16_t *s)
-{
-    size_t n = 0, o = 0;
-    if (!s) return NULL;
-    while (s[n]) n++;
-    char *r = malloc(n * 3 + 1);
-    if (!r) return NULL;
-    for (size_t i = 0; i < n; i++) {
-        uint32_t c = s[i];
-        if (c >= 0xD800 && c < 0xDC00 && s[i + 1] >= 0xDC00 && s[i + 1] < 0xE000)
-            c = 0x10000 + ((c - 0xD800) << 10) + (s[++i] - 0xDC00);
-        if (c < 0x80) r[o++] = (char)c;
-        else if (c < 0x800) { r[o++] = (char)(0xC0 | c >> 6); r[o++] = (char)(0x80 | (c & 0x3F)); }
-        else if (c < 0x10000) { r[o++] = (char)(0xE0 | c >> 12); r[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
-                                r[o++] = (char)(0x80 | (c & 0x3F)); }
-        else { r[o++] = (char)(0xF0 | c >> 18); r[o++] = (char)(0x80 | ((c >> 12) & 0x3F));
-               r[o++] = (char)(0x80 | ((c >> 6) & 0x3F)); r[o++] = (char)(0x80 | (c & 0x3F)); }
-    }
-    r[o] = 0;
-    return r;
-}
-
-/* Windows path (UTF-16) -> malloc'd Linux path: "C:" dropped, '\' -> '/'.  NULL/empty -> "". */
-static char *linux_path(const uint16_t *p)
-{
-    char *s = p ? u16_to_utf8(p) : strdup("");
-    if (!s) return NULL;
-    if ((s[0] == 'C' || s[0] == 'c') && s[1] == ':') memmove(s, s + 2, strlen(s + 2) + 1);
-    for (char *c = s; *c; c++) if (*c == '\\') *c = '/';
-    return s;
-}
 
 /* UTF-8 `s` -> UTF-16 into dst, at most cap units including the NUL (truncated if longer). */
 static void put_u16(const char *s, uint16_t *dst, int cap)

@@ -30,6 +30,8 @@
 #include <time.h>
 #include <unistd.h>
 
+#include "winpath.h"
+
 #define EXPORT __attribute__((visibility("default")))
 typedef int BOOL;
 
@@ -65,29 +67,6 @@ static uint32_t win_err(int e)
 EXPORT uint32_t GetLastError(void) { return last_error; }
 
 /* ---------------------------------------------------------------- UTF-16 <-> UTF-8 */
-
-/* Convert a NUL-terminated UTF-16 string to a malloc'd UTF-8 string (NULL in, NULL out). */
-static char *u16_to_utf8(const uint16_t *s)
-{
-    size_t n = 0, o = 0;
-    if (!s) return NULL;
-    while (s[n]) n++;
-    char *r = malloc(n * 3 + 1);
-    if (!r) return NULL;
-    for (size_t i = 0; i < n; i++) {
-        uint32_t c = s[i];
-        if (c >= 0xD800 && c < 0xDC00 && s[i + 1] >= 0xDC00 && s[i + 1] < 0xE000)
-            c = 0x10000 + ((c - 0xD800) << 10) + (s[++i] - 0xDC00);
-        if (c < 0x80) r[o++] = (char)c;
-        else if (c < 0x800) { r[o++] = (char)(0xC0 | c >> 6); r[o++] = (char)(0x80 | (c & 0x3F)); }
-        else if (c < 0x10000) { r[o++] = (char)(0xE0 | c >> 12); r[o++] = (char)(0x80 | ((c >> 6) & 0x3F));
-                                r[o++] = (char)(0x80 | (c & 0x3F)); }
-        else { r[o++] = (char)(0xF0 | c >> 18); r[o++] = (char)(0x80 | ((c >> 12) & 0x3F));
-               r[o++] = (char)(0x80 | ((c >> 6) & 0x3F)); r[o++] = (char)(0x80 | (c & 0x3F)); }
-    }
-    r[o] = 0;
-    return r;
-}
 
 /* Encode UTF-8 `s` as UTF-16 into dst (if dst and it fits in cap chars incl. NUL).
  * Returns the length in UTF-16 units, without the terminator. */
@@ -571,16 +550,6 @@ EXPORT void *GetDesktopWindow(void) { return (void *)(uintptr_t)0x10010; }
 #define MOVEFILE_REPLACE_EXISTING 0x1u
 #define MOVEFILE_COPY_ALLOWED 0x2u
 #define MOVEFILE_DELAY_UNTIL_REBOOT 0x4u
-
-/* Windows path to Linux path: "C:" prefix dropped, backslashes become '/'. Malloc'd. */
-static char *linux_path(const uint16_t *p)
-{
-    char *s = u16_to_utf8(p);
-    if (!s) return NULL;
-    if ((s[0] == 'C' || s[0] == 'c') && s[1] == ':') memmove(s, s + 2, strlen(s + 2) + 1);
-    for (char *c = s; *c; c++) if (*c == '\\') *c = '/';
-    return s;
-}
 
 static int copy_then_delete(const char *from, const char *to)
 {
