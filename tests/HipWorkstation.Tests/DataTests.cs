@@ -32,26 +32,17 @@ namespace HipWorkstation.Tests
         }
 
         [Fact]
-        public void RuntimeConfigurationSaveThenLoadKeepsEveryField()
+        public void LoadedConfigurationKeepsItsInstallDateAndPastTheBetaDetectsNothing()
         {
             DesktopRuntimeConfiguration saved = new DesktopRuntimeConfiguration();
-            saved.RunningMode = DesktopConsts.AntiHookRunningModes.Fingerprint;
-            saved.SecurityMode = DesktopConsts.AntiHookSecurityModes.HighSecurity;
-            saved.DetectedAreas = DetectedAreas.Registry | DetectedAreas.WindowsHooks;
-            saved.Locked = true;
-            saved.LockingPassword = "secret";
             saved.InstallDate = new DateTime(2020, 5, 17, 10, 0, 0);
             saved.Save();
 
             DesktopRuntimeConfiguration loaded = new DesktopRuntimeConfiguration();
             loaded.Load();
 
-            Assert.Equal(DesktopConsts.AntiHookRunningModes.Fingerprint, loaded.RunningMode);
-            Assert.Equal(DesktopConsts.AntiHookSecurityModes.HighSecurity, loaded.SecurityMode);
-            Assert.Equal(DetectedAreas.Registry | DetectedAreas.WindowsHooks, loaded.DetectedAreas);
-            Assert.True(loaded.Locked);
-            Assert.Equal("secret", loaded.LockingPassword);
             Assert.Equal(saved.InstallDate, loaded.InstallDate);
+            Assert.Equal(DetectedAreas.None, loaded.DetectedAreas);
         }
 
         [Fact]

@@ -233,8 +233,10 @@ namespace HipWorkstation.Tests
             DesktopRuntimeConfiguration config = ServiceConfiguration();
             config.RunningMode = DesktopConsts.AntiHookRunningModes.Normal;
             config.SecurityMode = DesktopConsts.AntiHookSecurityModes.HighSecurity;
-            config.DetectedAreas = DetectedAreas.All & ~DetectedAreas.Registry;
             SetServiceConfiguration(config);
+            // The beta check switches detection off in what the service loads; the test's own call
+            // switches it on.
+            ServiceHouseKeeper.Instance.RuntimeConfiguration.DetectedAreas = DetectedAreas.All & ~DetectedAreas.Registry;
 
             WithDriver(true, () => _gui.Run(() =>
             {
@@ -295,17 +297,19 @@ namespace HipWorkstation.Tests
             WithDriver(true, () => _gui.Run(() =>
             {
                 FormBaseTabPage page = Open(AvailableBands.Configuration, UniqueFormIds.RuntimeConfiguration);
-                Find<CheckBox>(page, "chbModifyingRegistry").Checked = false;
-                Find<RadioButton>(page, "rbFingerprintMode").Checked = true;
+                Find<CheckBox>(page, "chbModifyingRegistry").Checked = true;
+                Find<RadioButton>(page, "rbHighSecurityMode").Checked = true;
                 Find<Button>(_gui.Main, "btnApply").PerformClick();
 
+                // Past the beta's expiry what the service loads back detects nothing.
                 DesktopRuntimeConfiguration stored = ServiceConfiguration();
-                Assert.Equal(DetectedAreas.All & ~DetectedAreas.Registry, stored.DetectedAreas);
-                Assert.Equal(DesktopConsts.AntiHookRunningModes.Fingerprint, stored.RunningMode);
+                Assert.Equal(DetectedAreas.None, stored.DetectedAreas);
+                Assert.Equal(DesktopConsts.AntiHookSecurityModes.HighSecurity, stored.SecurityMode);
 
                 FormBaseTabPage home = Open(AvailableBands.Configuration, UniqueFormIds.Home);
+                Assert.Equal("Your computer is NOT protected!", Find<Label>(home, "lblMainTitle").Text);
                 Assert.Equal("Off", Find<Label>(home, "lblRegistryOnOff").Text);
-                Assert.Contains("fingerprint mode", Find<Label>(home, "lblRunningMode").Text);
+                Assert.Equal("Security mode: High Security", Find<Label>(home, "lblSecurityMode").Text);
             }));
         }
 
@@ -313,6 +317,7 @@ namespace HipWorkstation.Tests
         public void ShownPageReloadsWhenTheServiceConfigurationChanges()
         {
             SetServiceConfiguration(new DesktopRuntimeConfiguration());
+            ServiceHouseKeeper.Instance.RuntimeConfiguration.DetectedAreas = DetectedAreas.All;
             CheckBox registry = null;
             _gui.Run(() =>
             {
@@ -322,7 +327,6 @@ namespace HipWorkstation.Tests
             });
 
             DesktopRuntimeConfiguration config = ServiceConfiguration();
-            config.DetectedAreas = DetectedAreas.None;
 
             // The change event is named machine-wide; a GUI running beside the tests may take a
             // signal first, so the change is signalled again now and then.

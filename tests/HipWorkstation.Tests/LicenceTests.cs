@@ -48,9 +48,29 @@ namespace HipWorkstation.Tests
         }
 
         [Fact]
-        public void ExpiredTrialIsReportedAsNotRegistered()
+        public void FirstStartKeepsItsInstallDateForLaterStarts()
         {
-            ServiceHouseKeeper houseKeeper = InstalledDaysAgo(30);
+            File.Delete(AppDomain.CurrentDomain.BaseDirectory + "Data/config.bin");
+            ServiceHouseKeeper first = new ServiceHouseKeeper();
+            DateTime installed = first.RuntimeConfiguration.InstallDate;
+            first.Close();
+            ServiceHouseKeeper again = new ServiceHouseKeeper();
+            try
+            {
+                Assert.Equal(installed, again.RuntimeConfiguration.InstallDate);
+            }
+            finally
+            {
+                Close(again);
+            }
+        }
+
+        [Theory]
+        [InlineData(30)]
+        [InlineData(-5)]
+        public void ExpiredTrialIsReportedAsNotRegistered(int installedDaysAgo)
+        {
+            ServiceHouseKeeper houseKeeper = InstalledDaysAgo(installedDaysAgo);
             try
             {
                 int status, daysLeft;
@@ -117,6 +137,7 @@ namespace HipWorkstation.Tests
             DesktopRuntimeConfiguration config = expired.RuntimeConfiguration;
             config.RunningMode = DesktopConsts.AntiHookRunningModes.Normal;
             config.SecurityMode = DesktopConsts.AntiHookSecurityModes.HighSecurity;
+            config.DetectedAreas = DetectedAreas.All;
             ServiceHouseKeeper.Instance = expired;
             try
             {

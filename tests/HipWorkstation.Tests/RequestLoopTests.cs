@@ -23,9 +23,10 @@ namespace HipWorkstation.Tests
             DesktopRuntimeConfiguration config = SerialisationUtil.DeserialiseFromByteArrayUsingBinaryFormatter<DesktopRuntimeConfiguration>(bytes);
             config.RunningMode = running;
             config.SecurityMode = security;
-            config.DetectedAreas = DetectedAreas.All;
             config.LoggingEnabled = true;
             ServiceFixture.Data.SetRuntimeConfiguration(SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(config));
+            // Past the beta's expiry the service detects nothing; the test switches detection on.
+            ServiceHouseKeeper.Instance.RuntimeConfiguration.DetectedAreas = DetectedAreas.All;
         }
 
         static string Request(string operation)

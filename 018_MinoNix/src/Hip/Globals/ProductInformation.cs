@@ -16,7 +16,7 @@ namespace MinoNix.Hip.Globals
 
 		public static readonly string MajorMinorVersion = string.Format("{0}.{1}", Version.Major, Version.Minor);
 
-		public const bool IsRtm = true;
+		public const bool IsRtm = false;
 
 		public static readonly DateTime BetaValidUntil = new DateTime(2006, 12, 31, 23, 59, 59);
 

@@ -35,6 +35,9 @@ namespace MinoNix.Hip.Workstation.Framework
         public ServiceHouseKeeper()
         {
             _config = new DesktopRuntimeConfiguration();
+            // A fresh install keeps the install date of the service's first start.
+            if (!File.Exists(AppDomain.CurrentDomain.BaseDirectory + @"Data\config.bin"))
+                _config.Save();
             _config.Load();
             _registered = LoadLicence().LicensingType == LicensingType.Registered;
             _configChangesMonitor = new ConfigChangesMonitor(ConfigModifiers.Service);
@@ -91,6 +94,7 @@ namespace MinoNix.Hip.Workstation.Framework
                 // The trial runs from the service's own install date, whatever a client sends.
                 config.InstallDate = _config.InstallDate;
                 config.Save();
+                config.Load();
                 _config = config;
             }
             _configChangesMonitor.Update();
@@ -294,12 +298,12 @@ namespace MinoNix.Hip.Workstation.Framework
 
         /// <summary>
         /// Registered once activated; otherwise in trial for ProductInformation.TrialDays from the
-        /// install date.
+        /// install date; a clock before the install date leaves no trial days.
         /// </summary>
         private LicensingType GetLicensingType(out int daysLeft)
         {
             int daysUsed = (int)Math.Floor((DateTime.Now - RuntimeConfiguration.InstallDate).TotalDays);
-            daysLeft = Math.Min(ProductInformation.TrialDays, Math.Max(0, ProductInformation.TrialDays - daysUsed));
+            daysLeft = daysUsed < 0 ? 0 : Math.Max(0, ProductInformation.TrialDays - daysUsed);
             if (_registered)
                 return LicensingType.Registered;
             return daysLeft > 0 ? LicensingType.InTrial : LicensingType.ExpiredTrial;
