@@ -91,9 +91,7 @@ namespace MinoNix.Diagnostics
 
                                 if (i==0)
                                 {
-                                    // The hh pattern is a 12-hour clock with no AM/PM marker, so
-                                    // 09:30 and 21:30 both print as 09:30.
-                                    string s = string.Format("[{0:yyyy-MM-dd hh:mm}]", DateTime.Now);
+                                    string s = string.Format("[{0:yyyy-MM-dd HH:mm}]", DateTime.Now);
                                     l = string.Format("{0} {1}", s, l);
                                 }
                                 else

@@ -170,7 +170,7 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             get
             {
-                return string.Format("{0:yyyy-MM-dd hh:mm:ss}", TimeZone.CurrentTimeZone.ToLocalTime(_gmtSystemTime));
+                return string.Format("{0:yyyy-MM-dd HH:mm:ss}", TimeZone.CurrentTimeZone.ToLocalTime(_gmtSystemTime));
             }
         }
 

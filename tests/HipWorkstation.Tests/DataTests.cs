@@ -53,7 +53,8 @@ namespace HipWorkstation.Tests
             MinoNix.Hip.Workstation.Framework.ExecutionContext context = DecisionTests.Context("create");
             DotNetUsermodeResponse response = new DotNetUsermodeResponse();
             response.Allow = false;
-            EventLoggerFacade.Instance.Log(new EventEntry(config, context, response, true, string.Empty, false, DateTime.UtcNow, "alice", Environment.MachineName));
+            DateTime evening = new DateTime(2026, 12, 14, 22, 34, 44, DateTimeKind.Local).ToUniversalTime();
+            EventLoggerFacade.Instance.Log(new EventEntry(config, context, response, true, string.Empty, false, evening, "alice", Environment.MachineName));
 
             List<EventEntry> log = null;
             for (int i = 0; i < 100 && (log == null || log.Count == 0); i++)
@@ -65,6 +66,7 @@ namespace HipWorkstation.Tests
             Assert.Equal(DriverMessages.Host, log[0].Host);
             Assert.Equal(context.GetEventDescription(false), log[0].EventDescription);
             Assert.False(log[0].Response.Allow);
+            Assert.Equal("2026-12-14 22:34:44", log[0].When);
 
             Assert.True(Facade.Instance.DeleteLog());
             Assert.Empty(Facade.Instance.GetEventLog());
