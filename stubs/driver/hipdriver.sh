@@ -7,7 +7,9 @@
 #   hipdriver.sh                                   run the driver until Ctrl-C or SIGTERM
 #   hipdriver.sh request OPERATION HOST [SUBJECT]  intercept one request and print the decision;
 #       OPERATION is CreateProcess, TerminateProcess, ModifyProcess, Registry or WindowsHook,
-#       HOST the program doing it and SUBJECT the program it is done to (Linux paths).
+#       HOST the program doing it and SUBJECT the program it is done to. Programs are named as
+#       this machine's file system names them (/usr/bin/bash), after the "\??\" prefix the driver
+#       gives names read from a process's PEB.
 set -eu
 spool=${HIP_DRIVER_SPOOL:-/var/tmp/hipdriver}
 mkdir -p "$spool/requests" "$spool/replies"
@@ -21,18 +23,17 @@ if [ "${1:-}" != request ]; then
 fi
 
 operation=$2 host=$3 subject=${4:-$3}
-win() { printf 'C:%s' "${1//\//\\}"; }
 id=$(date +%s%N) now=$(date '+%Y-%m-%d %H:%M:%S') base=$(basename "$host")
 msg="<Operation>$operation</Operation><SuspiciousProcessId>$$</SuspiciousProcessId>"
-msg+="<SuspiciousProcessName>\\??\\$(win "$host")</SuspiciousProcessName><PebBasedSuspiciousProcessName>1</PebBasedSuspiciousProcessName>"
+msg+="<SuspiciousProcessName>\\??\\$host</SuspiciousProcessName><PebBasedSuspiciousProcessName>1</PebBasedSuspiciousProcessName>"
 msg+="<SuspiciousThreadId>$$</SuspiciousThreadId><RequestId>$id</RequestId><ApiBeingCalled>$operation</ApiBeingCalled>"
 msg+="<GMTSystemTime>$(date -u '+%Y-%m-%d %H:%M:%S')</GMTSystemTime><PresentLocalTime>$now</PresentLocalTime>"
 case $operation in
-CreateProcess) msg+="<ProcessBeingCreatedName>\\??\\$(win "$subject")</ProcessBeingCreatedName><PebBasedProcessBeingCreatedName>1</PebBasedProcessBeingCreatedName><HostSystemProcessName>${base%.*}</HostSystemProcessName>" ;;
-TerminateProcess) msg+="<ProcessBeingTerminatedName>\\??\\$(win "$subject")</ProcessBeingTerminatedName><PebBasedProcessBeingTerminatedName>1</PebBasedProcessBeingTerminatedName><ProcessBeingTerminatedId>0</ProcessBeingTerminatedId>" ;;
-ModifyProcess) msg+="<VictimProcessName>\\??\\$(win "$subject")</VictimProcessName><PebBasedVictimProcessName>1</PebBasedVictimProcessName><VictimProcessId>0</VictimProcessId>" ;;
-Registry) msg+="<TextMessage>LoadAtStartupAppIsBeingInstalled</TextMessage><KeyPath>\\REGISTRY\\MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run</KeyPath><ValueName>$(basename "$subject")</ValueName><Data>$(win "$subject")</Data>" ;;
-WindowsHook) msg+="<HookIdAsString>WH_KEYBOARD_LL</HookIdAsString><ModuleName>$(win "$subject")</ModuleName><AssociatedThreadId>0</AssociatedThreadId>" ;;
+CreateProcess) msg+="<ProcessBeingCreatedName>\\??\\$subject</ProcessBeingCreatedName><PebBasedProcessBeingCreatedName>1</PebBasedProcessBeingCreatedName><HostSystemProcessName>${base%.*}</HostSystemProcessName>" ;;
+TerminateProcess) msg+="<ProcessBeingTerminatedName>\\??\\$subject</ProcessBeingTerminatedName><PebBasedProcessBeingTerminatedName>1</PebBasedProcessBeingTerminatedName><ProcessBeingTerminatedId>0</ProcessBeingTerminatedId>" ;;
+ModifyProcess) msg+="<VictimProcessName>\\??\\$subject</VictimProcessName><PebBasedVictimProcessName>1</PebBasedVictimProcessName><VictimProcessId>0</VictimProcessId>" ;;
+Registry) msg+="<TextMessage>LoadAtStartupAppIsBeingInstalled</TextMessage><KeyPath>\\REGISTRY\\MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run</KeyPath><ValueName>$(basename "$subject")</ValueName><Data>$subject</Data>" ;;
+WindowsHook) msg+="<HookIdAsString>WH_KEYBOARD_LL</HookIdAsString><ModuleName>$subject</ModuleName><AssociatedThreadId>0</AssociatedThreadId>" ;;
 *) echo "unknown operation $operation" >&2; exit 2 ;;
 esac
 printf '%s\n' "$msg" > "$spool/requests/$id.tmp" && mv "$spool/requests/$id.tmp" "$spool/requests/$id.req"

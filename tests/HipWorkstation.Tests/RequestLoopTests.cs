@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -8,6 +9,7 @@ using MinoNix.Hip.Globals;
 using MinoNix.Hip.Workstation.GUI;
 using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Serialisation;
+using MinoNix.Tools;
 using Xunit;
 
 namespace HipWorkstation.Tests
@@ -129,6 +131,66 @@ namespace HipWorkstation.Tests
                 loop.Stop();
                 Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
                 Directory.Delete(spool, true);
+            }
+        }
+
+        /// <summary>
+        /// The driver stand-in intercepts one request ("hipdriver.sh request ...") while a request
+        /// loop serves its spool folder, as the service does; true when it was allowed.
+        /// </summary>
+        internal static bool Intercept(string operation, string host, string subject)
+        {
+            string spool = Path.Combine(Path.GetTempPath(), "hipdriver-" + Guid.NewGuid());
+            Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", spool);
+            LoadFramework loop = new LoadFramework();
+            loop.Start();
+            try
+            {
+                string driverStandIn = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "stubs", "driver", "hipdriver.sh");
+                ProcessStartInfo start = new ProcessStartInfo("bash", string.Join(" ", driverStandIn, "request", operation, host, subject));
+                start.UseShellExecute = false;
+                start.RedirectStandardOutput = true;
+                start.EnvironmentVariables["HIP_DRIVER_SPOOL"] = spool;
+                using (Process driver = Process.Start(start))
+                {
+                    string decision = driver.StandardOutput.ReadToEnd();
+                    driver.WaitForExit();
+                    Assert.Equal(0, driver.ExitCode);
+                    return decision.EndsWith(": allowed\n");
+                }
+            }
+            finally
+            {
+                loop.Stop();
+                Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
+                Directory.Delete(spool, true);
+            }
+        }
+
+        [Fact]
+        public void ChangedContentOfAProgramWithARuleIsNoticed()
+        {
+            DecisionTests.ClearRules();
+            Facade.Instance.DeleteLog();
+            string copy = Path.Combine(Path.GetTempPath(), "head-" + Guid.NewGuid());
+            File.Copy("/usr/bin/head", copy);
+            try
+            {
+                SetModes(DesktopConsts.AntiHookRunningModes.Fingerprint, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+                Assert.True(Intercept("CreateProcess", "/usr/bin/bash", copy));
+                LaunchedProcessRuleEntry rule = Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true));
+                Assert.Equal(Md5ManagedHelper.EncodeFileContent(copy), rule.SubjectProcessItem.HashOfProcessFileContent);
+
+                // With a rule for the program, only a changed content saves it again.
+                File.AppendAllText(copy, "x");
+                Assert.True(Intercept("CreateProcess", "/usr/bin/bash", copy));
+                Assert.True(WaitForLog(2)[1].SaveRule);
+                rule = Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true));
+                Assert.Equal(Md5ManagedHelper.EncodeFileContent(copy), rule.SubjectProcessItem.HashOfProcessFileContent);
+            }
+            finally
+            {
+                File.Delete(copy);
             }
         }
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
+using MinoNix.Hip.Globals;
 using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Hip.Workstation.GUI;
 using Xunit;
@@ -162,6 +163,26 @@ namespace HipWorkstation.Tests
                 Application.DoEvents();
                 Assert.False(answer.Answered);
             }
+        }
+
+        [Fact]
+        public void RuleMadeOnThePageDecidesTheDriversRequest()
+        {
+            DecisionTests.ClearRules();
+            using (RulePage page = new RulePage("launched"))
+            using (DialogAnswer answer = new DialogAnswer(dialog =>
+                {
+                    Fill(dialog, "/usr/bin/bash", "/usr/bin/head");
+                    Find<Button>(dialog, "btnOK").PerformClick();
+                }))
+            {
+                page.Page.AddNew();
+                answer.Verify();
+            }
+
+            // Without a rule this mode blocks the launch, and asks no one.
+            RequestLoopTests.SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+            Assert.True(RequestLoopTests.Intercept("CreateProcess", "/usr/bin/bash", "/usr/bin/head"));
         }
 
         [Theory]

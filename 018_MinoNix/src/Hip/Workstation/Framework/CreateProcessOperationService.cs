@@ -24,9 +24,9 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             _desktopServiceDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
-            // The trailing backslash is removed so this equals FileInfo.DirectoryName, which has
+            // The trailing separator is removed so this equals FileInfo.DirectoryName, which has
             // none: "C:\Hip\" becomes "C:\Hip".
-            if (_desktopServiceDirectory.EndsWith("\\"))
+            if (_desktopServiceDirectory.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 _desktopServiceDirectory = _desktopServiceDirectory.Remove(_desktopServiceDirectory.Length - 1);
         }
 
