@@ -195,11 +195,19 @@ namespace HipWorkstation.Tests
         }
 
         [Fact]
-        public void PromptIsAnsweredByTheRegisteredGuiThroughRemoting()
+        public void EventLogSaysWhetherTheUserWasAskedAndTheAnswerStored()
         {
             DecisionTests.ClearRules();
             Facade.Instance.DeleteLog();
             SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
+            foreach (var registered in ServiceHouseKeeper.Instance.RegisteredGuis)
+                ServiceFixture.Registration.UnregisterGUI(registered.GuiSessionId, registered.GuiProcessId);
+            // No GUI to ask: the request passes, unasked.
+            Assert.True(Intercept("CreateProcess", "/usr/bin/bash", "/usr/bin/ls"));
+            EventEntry unasked = Assert.Single(WaitForLog(1));
+            Assert.False(unasked.PromptUser);
+            Assert.False(unasked.SaveRule);
+
             new DesktopInteractiveService();
             uint pid = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
             ServiceFixture.Registration.RegisterGUI(1, pid, IntPtr.Zero);
@@ -226,9 +234,11 @@ namespace HipWorkstation.Tests
             user.Start();
             try
             {
-                Assert.False(Loop.HandleRequest(Request("CreateProcess")).Allow);
+                Assert.False(Intercept("CreateProcess", "/usr/bin/bash", "/usr/bin/ls"));
                 Assert.False(Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true)).RuleAllowed);
-                Assert.True(Assert.Single(WaitForLog(1)).PromptUser);
+                EventEntry answered = WaitForLog(2)[1];
+                Assert.True(answered.PromptUser);
+                Assert.True(answered.SaveRule);
             }
             finally
             {

@@ -95,6 +95,7 @@ namespace MinoNix.Hip.Workstation.Framework
             OperationService service = OperationServiceFactory.Instance.GetOperationService(context);
             service.CheckRule(config, ref context, ref response, out promptUser, out saveRule);
 
+            bool asked = false;
             if (promptUser)
             {
                 foreach (DesktopInteractiveClient gui in houseKeeper.RegisteredGuis)
@@ -103,17 +104,18 @@ namespace MinoNix.Hip.Workstation.Framework
                     if (gui.IsGuiAvailable(out whoAmI))
                     {
                         context.UserName = whoAmI;
-                        gui.PromptUser(context, ref response, context.BuiltInRuleDescriptor.Reason);
+                        asked = gui.PromptUser(context, ref response, context.BuiltInRuleDescriptor.Reason);
                         break;
                     }
                 }
             }
 
-            if (saveRule || response.RememberAnswer)
+            saveRule = saveRule || response.RememberAnswer;
+            if (saveRule)
                 service.SaveRule(context, response);
 
             if (config.LoggingEnabled)
-                EventLoggerFacade.Instance.Log(new EventEntry(config, context, response, promptUser, context.BuiltInRuleDescriptor.Reason,
+                EventLoggerFacade.Instance.Log(new EventEntry(config, context, response, asked, context.BuiltInRuleDescriptor.Reason,
                     saveRule, context.GmtSystemTime, context.UserName, context.ComputerName));
 
             return response;
