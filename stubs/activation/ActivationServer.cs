@@ -1,9 +1,9 @@
 // Stand-in for the product maker's activation (licence) web service, which cannot be had: the
 // SOAP 1.1 endpoint that ActivationWSTest.au.com.minonix.www.ActivationService (018) calls.
-// It answers P1ngM3, Activate, Test and dbTest (document/literal wrapped, namespace
-// http://www.activation.example/), with the values of Activate and Test encrypted both ways by
+// It answers Activate, the one operation the product calls (document/literal wrapped, namespace
+// http://www.activation.example/), with its values encrypted both ways by
 // EncryptionExtension.CryptEncryptHelper as the proxy's EncryptionExtension expects. It ALWAYS
-// refuses an activation (DESIGN.md, "Licence and trial").
+// refuses the activation.
 //   mono activationserver.exe [url]   (default $HIP_ACTIVATION_URL, else the URL below)
 using System;
 using System.IO;
@@ -44,7 +44,7 @@ public static class ActivationServer
 
     static string Encrypt(string plain)
     {
-        return plain.Length == 0 ? "" : EncryptionExtension.CryptEncryptHelper.EncryptStringToBase64String(plain);
+        return EncryptionExtension.CryptEncryptHelper.EncryptStringToBase64String(plain);
     }
 
     static void Handle(HttpListenerContext context, string path)
@@ -74,37 +74,20 @@ public static class ActivationServer
         }
         catch (XmlException e) { op = ""; log += " (bad XML: " + e.Message + ")"; }
 
-        switch (op.StartsWith(Ns) && method != null && method.LocalName == op.Substring(Ns.Length) ? method.LocalName : "")
+        if (op == Ns + "Activate" && method != null && method.LocalName == "Activate")
         {
-            case "P1ngM3":
-                Reply(context, log + " P1ngM3", "P1ngM3", false, "Activation server stand-in is alive.");
-                return;
-            case "dbTest":
-                Reply(context, log + " dbTest", "dbTest", false, "Activation server stand-in: there is no database.");
-                return;
-            case "Test":
-            {
-                string wire = Field(method, "test");
-                Reply(context, string.Format("{0} Test wire test='{1}' -> '{2}'", log, wire, Decrypt(wire)), "Test", true, "Test: " + Decrypt(wire));
-                return;
-            }
-            case "Activate":
-            {
-                string[] s = new string[9];
-                for (int i = 1; i <= 8; i++) s[i] = Decrypt(Field(method, "s" + i));
-                string reason = string.Format("Activation refused for {0} {1}: this activation server accepts no registration key.", s[1], s[2]);
-                Reply(context, string.Format("{0} Activate wire s1='{1}' -> name='{2}' email='{3}' key='{4}' mac='{5}' volume='{6}' version='{7}' machine='{8}' product='{9}': refused",
-                    log, Field(method, "s1"), s[1], s[2], s[3], s[4], s[5], s[6], s[7], s[8]), "Activate", true, "false", "s9", "", "s10", reason);
-                return;
-            }
-            default:
-                fault = op.Length == 0 ? "The request names no SOAP operation."
-                    : string.Format("Server did not recognize the value of HTTP Header SOAPAction: {0}.", op);
-                context.Response.StatusCode = 500;
-                Write(context, "<soap:Fault><faultcode>soap:Client</faultcode><faultstring>" + SecurityElementEscape(fault) + "</faultstring></soap:Fault>");
-                Console.WriteLine("{0} '{1}' -> SOAP Fault", log, op);
-                return;
+            string[] s = new string[9];
+            for (int i = 1; i <= 8; i++) s[i] = Decrypt(Field(method, "s" + i));
+            string reason = string.Format("Activation refused for {0} {1}: this activation server accepts no registration key.", s[1], s[2]);
+            Reply(context, string.Format("{0} Activate wire s1='{1}' -> name='{2}' email='{3}' key='{4}' mac='{5}' volume='{6}' version='{7}' machine='{8}' product='{9}': refused",
+                log, Field(method, "s1"), s[1], s[2], s[3], s[4], s[5], s[6], s[7], s[8]), reason);
+            return;
         }
+        fault = op.Length == 0 ? "The request names no SOAP operation."
+            : string.Format("Server did not recognize the value of HTTP Header SOAPAction: {0}.", op);
+        context.Response.StatusCode = 500;
+        Write(context, "<soap:Fault><faultcode>soap:Client</faultcode><faultstring>" + SecurityElementEscape(fault) + "</faultstring></soap:Fault>");
+        Console.WriteLine("{0} '{1}' -> SOAP Fault", log, op);
     }
 
     static string Field(XmlElement method, string name)
@@ -113,21 +96,13 @@ public static class ActivationServer
         return node == null ? "" : node.InnerText;
     }
 
-    // Writes <opResponse><opResult>result</opResult>[<name>value</name>...]</opResponse>;
-    // encrypted: every non-empty value is encrypted (an empty element carries no text to encrypt).
-    static void Reply(HttpListenerContext context, string log, string op, bool encrypted, string result, params string[] outs)
+    // Writes the ActivateResponse: ActivateResult false, s9 empty and s10 the reason, the values
+    // encrypted (Base64, so no escaping is needed).
+    static void Reply(HttpListenerContext context, string log, string reason)
     {
-        StringBuilder xml = new StringBuilder();
-        xml.AppendFormat("<{0}Response xmlns=\"{1}\">", op, Ns);
-        for (int i = -2; i < outs.Length; i += 2)
-        {
-            string name = i < 0 ? op + "Result" : outs[i], value = i < 0 ? result : outs[i + 1];
-            if (encrypted) value = Encrypt(value);
-            xml.Append(value.Length == 0 ? string.Format("<{0} />", name) : string.Format("<{0}>{1}</{0}>", name, SecurityElementEscape(value)));
-        }
-        xml.AppendFormat("</{0}Response>", op);
         context.Response.StatusCode = 200;
-        Write(context, xml.ToString());
+        Write(context, string.Format("<ActivateResponse xmlns=\"{0}\"><ActivateResult>{1}</ActivateResult><s9 /><s10>{2}</s10></ActivateResponse>",
+            Ns, Encrypt("false"), Encrypt(reason)));
         Console.WriteLine("{0} -> 200", log);
     }
 
