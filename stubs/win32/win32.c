@@ -36,9 +36,8 @@
 typedef int BOOL;
 
 enum { ERROR_SUCCESS = 0, ERROR_FILE_NOT_FOUND = 2, ERROR_PATH_NOT_FOUND = 3, ERROR_ACCESS_DENIED = 5,
-       ERROR_INVALID_HANDLE = 6, ERROR_NOT_ENOUGH_MEMORY = 8, ERROR_NOT_SAME_DEVICE = 17,
-       ERROR_GEN_FAILURE = 31, ERROR_SHARING_VIOLATION = 32, ERROR_INVALID_PARAMETER = 87,
-       ERROR_INSUFFICIENT_BUFFER = 122, ERROR_DIR_NOT_EMPTY = 145, ERROR_ALREADY_EXISTS = 183,
+       ERROR_INVALID_HANDLE = 6, ERROR_NOT_ENOUGH_MEMORY = 8, ERROR_GEN_FAILURE = 31,
+       ERROR_INVALID_PARAMETER = 87, ERROR_INSUFFICIENT_BUFFER = 122, ERROR_ALREADY_EXISTS = 183,
        ERROR_NONE_MAPPED = 1332, ERROR_INVALID_SID = 1337 };
 
 /* ---------------------------------------------------------------- last error */
@@ -55,9 +54,6 @@ static uint32_t win_err(int e)
     case ENOTDIR: return ERROR_PATH_NOT_FOUND;
     case EACCES: case EPERM: case EROFS: return ERROR_ACCESS_DENIED;
     case EEXIST: return ERROR_ALREADY_EXISTS;
-    case EXDEV: return ERROR_NOT_SAME_DEVICE;
-    case EBUSY: return ERROR_SHARING_VIOLATION;
-    case ENOTEMPTY: return ERROR_DIR_NOT_EMPTY;
     case ENOMEM: return ERROR_NOT_ENOUGH_MEMORY;
     case EINVAL: return ERROR_INVALID_PARAMETER;
     default: return ERROR_GEN_FAILURE;
@@ -352,18 +348,6 @@ EXPORT BOOL ConvertStringSidToSid(const char *str, void **out)
     return 1;
 }
 
-/* The result is an LPTStr `ref string`: a malloc'd UTF-8 string under Mono. */
-EXPORT BOOL ConvertSidToStringSid(const void *p, char **out)
-{
-    sid_t sid;
-    char buf[256];
-    if (!out || !sid_from_ptr(p, &sid)) { set_err(ERROR_INVALID_SID); return 0; }
-    sid_format(&sid, buf, sizeof buf);
-    if (!(*out = strdup(buf))) { set_err(ERROR_NOT_ENOUGH_MEMORY); return 0; }
-    set_err(ERROR_SUCCESS);
-    return 1;
-}
-
 /* Windows two-call protocol: if either buffer is too small, report the sizes needed (incl. the
  * terminator) and fail with ERROR_INSUFFICIENT_BUFFER; on success report the lengths copied.
  * `a` goes to a UTF-8 buffer (sized in bytes), `b` to a UTF-16 one. */
@@ -410,53 +394,6 @@ EXPORT BOOL LookupAccountSid(const char *system, const void *p, char *name, int 
     }
     set_err(ERROR_NONE_MAPPED);
     return 0;
-}
-
-/* Accepts "name" or "DOMAIN\name"; the domain part must be the host, or the well-known
- * account's own domain.  systemName and accountName are LPTStr (UTF-8 under Mono); the domain
- * StringBuilder is UTF-16. */
-EXPORT BOOL LookupAccountName(const char *system, const char *account, void *sidbuf, int *cbSid,
-                              uint16_t *domain, int *cchDomain, int *use)
-{
-    (void)system;
-    char host[256], *acc = account ? strdup(account) : NULL;
-    const char *dom = NULL, *user = acc, *rdom = NULL;
-    sid_t sid;
-    int found = 0, u = 0;
-    if (!acc || !cbSid || !cchDomain) { free(acc); set_err(ERROR_INVALID_PARAMETER); return 0; }
-    host_name(host, sizeof host);
-    char *bs = strchr(acc, '\\');
-    if (bs) { *bs = 0; dom = acc; user = bs + 1; }
-    for (size_t i = 0; i < NWELLKNOWN && !found; i++)
-        if (strcasecmp(user, wellknown[i].name) == 0 && (!dom || strcasecmp(dom, wellknown[i].domain) == 0)) {
-            found = sid_parse(wellknown[i].sid, &sid);
-            rdom = wellknown[i].domain;
-            u = wellknown[i].use;
-        }
-    struct passwd *pw = NULL;
-    if (!found && (!dom || strcasecmp(dom, host) == 0) && (pw = getpwnam(user))) {
-        char s[64];
-        snprintf(s, sizeof s, "S-1-5-21-0-0-0-%u", (unsigned)pw->pw_uid);
-        found = sid_parse(s, &sid);
-        rdom = host;
-        u = 1;
-    }
-    free(acc);
-    if (!found) { set_err(ERROR_NONE_MAPPED); return 0; }
-    int need = (int)SID_SIZE(&sid), nd = (int)utf8_to_u16(rdom, NULL, 0);
-    if (*cbSid < need || *cchDomain <= nd || !sidbuf || !domain) {
-        *cbSid = need;
-        *cchDomain = nd + 1;
-        set_err(ERROR_INSUFFICIENT_BUFFER);
-        return 0;
-    }
-    memcpy(sidbuf, &sid, (size_t)need);
-    utf8_to_u16(rdom, domain, (uint32_t)*cchDomain);
-    *cbSid = need;
-    *cchDomain = nd;
-    if (use) *use = u;
-    set_err(ERROR_SUCCESS);
-    return 1;
 }
 
 /* ---------------------------------------------------------------- volumes and drives */
@@ -547,34 +484,12 @@ EXPORT void *GetDesktopWindow(void) { return (void *)(uintptr_t)0x10010; }
 
 /* ---------------------------------------------------------------- files */
 
-#define MOVEFILE_REPLACE_EXISTING 0x1u
-#define MOVEFILE_COPY_ALLOWED 0x2u
 #define MOVEFILE_DELAY_UNTIL_REBOOT 0x4u
 
-static int copy_then_delete(const char *from, const char *to)
-{
-    char buf[65536];
-    ssize_t r;
-    struct stat st;
-    int in = open(from, O_RDONLY | O_CLOEXEC), out = -1, ok = 0;
-    if (in >= 0 && fstat(in, &st) == 0 && !S_ISREG(st.st_mode)) errno = EISDIR; /* files only */
-    else if (in >= 0 && (out = open(to, O_WRONLY | O_CREAT | O_TRUNC | O_CLOEXEC, st.st_mode & 07777)) >= 0) {
-        while ((r = read(in, buf, sizeof buf)) > 0)
-            if (write(out, buf, (size_t)r) != r) { r = -1; break; }
-        ok = r == 0;
-    }
-    int e = errno;
-    if (in >= 0) close(in);
-    if (out >= 0 && close(out) != 0) ok = 0;
-    if (ok) return unlink(from);
-    if (out >= 0) unlink(to);
-    errno = e;
-    return -1;
-}
-
-/* With MOVEFILE_DELAY_UNTIL_REBOOT the operation is appended as "<existing>\t<new or empty>\n"
- * (Linux paths, UTF-8) to $HIP_PENDING_FILE_RENAMES, default
- * /var/tmp/hipwin32-pending-file-renames, for whatever runs at the next boot to carry out. */
+/* With MOVEFILE_DELAY_UNTIL_REBOOT, the one way the product moves files (other calls are refused),
+ * the operation is appended as "<existing>\t<new or empty>\n" (Linux paths, UTF-8) to
+ * $HIP_PENDING_FILE_RENAMES, default /var/tmp/hipwin32-pending-file-renames, for whatever runs at
+ * the next boot to carry out. */
 EXPORT BOOL MoveFileEx(const uint16_t *existing, const uint16_t *newName, uint32_t flags)
 {
     char *from = linux_path(existing), *to = linux_path(newName);
@@ -596,15 +511,7 @@ EXPORT BOOL MoveFileEx(const uint16_t *existing, const uint16_t *newName, uint32
         free(line);
         goto done;
     }
-    if (!to) {
-        ok = unlink(from) == 0;
-    } else {
-        struct stat st;
-        if (!(flags & MOVEFILE_REPLACE_EXISTING) && lstat(to, &st) == 0) { err = ERROR_ALREADY_EXISTS; goto done; }
-        ok = rename(from, to) == 0;
-        if (!ok && errno == EXDEV && (flags & MOVEFILE_COPY_ALLOWED)) ok = copy_then_delete(from, to) == 0;
-    }
-    if (!ok) err = win_err(errno);
+    err = ERROR_INVALID_PARAMETER;
 done:
     free(from);
     free(to);
