@@ -33,32 +33,6 @@
 #define EXPORT __attribute__((visibility("default")))
 typedef int BOOL;
 
-/* ---------------------------------------------------------------- strings */
-
-/* UTF-8 `s` -> UTF-16 into dst, at most cap units including the NUL (truncated if longer). */
-static void put_u16(const char *s, uint16_t *dst, int cap)
-{
-    const unsigned char *p = (const unsigned char *)s;
-    int n = 0;
-    if (!dst || cap <= 0) return;
-    while (*p) {
-        uint32_t c = *p++;
-        int extra = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
-        if (extra) c &= 0x3F >> extra;
-        while (extra-- > 0 && (*p & 0xC0) == 0x80) c = (c << 6) | (*p++ & 0x3F);
-        if (c >= 0x10000) {
-            if (n + 2 > cap - 1) break;
-            c -= 0x10000;
-            dst[n++] = (uint16_t)(0xD800 + (c >> 10));
-            dst[n++] = (uint16_t)(0xDC00 + (c & 0x3FF));
-        } else {
-            if (n + 1 > cap - 1) break;
-            dst[n++] = (uint16_t)c;
-        }
-    }
-    dst[n] = 0;
-}
-
 /* ---------------------------------------------------------------- log */
 
 static void log_line(BOOL enabled, const uint16_t *logFile, const char *text)
@@ -179,7 +153,7 @@ done:
     free(all);
     free(dir);
     log_line(bLog, logFile, msg);
-    put_u16(ok ? "" : msg, pszError, size);
+    if (pszError && size > 0) utf8_to_u16(ok ? "" : msg, pszError, (uint32_t)size);
     return ok;
 }
 

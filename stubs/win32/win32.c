@@ -62,30 +62,6 @@ static uint32_t win_err(int e)
 
 EXPORT uint32_t GetLastError(void) { return last_error; }
 
-/* ---------------------------------------------------------------- UTF-16 <-> UTF-8 */
-
-/* Encode UTF-8 `s` as UTF-16 into dst (if dst and it fits in cap chars incl. NUL).
- * Returns the length in UTF-16 units, without the terminator. */
-static uint32_t utf8_to_u16(const char *s, uint16_t *dst, uint32_t cap)
-{
-    const unsigned char *p = (const unsigned char *)s;
-    uint32_t n = 0;
-    uint16_t tmp[2];
-    while (*p) {
-        uint32_t c = *p++;
-        int extra = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
-        if (extra) c &= 0x3F >> extra;
-        while (extra-- > 0 && (*p & 0xC0) == 0x80) c = (c << 6) | (*p++ & 0x3F);
-        int k = 0;
-        if (c >= 0x10000) { c -= 0x10000; tmp[k++] = (uint16_t)(0xD800 + (c >> 10)); tmp[k++] = (uint16_t)(0xDC00 + (c & 0x3FF)); }
-        else tmp[k++] = (uint16_t)c;
-        for (int i = 0; i < k; i++, n++)
-            if (dst && n < cap) dst[n] = tmp[i];
-    }
-    if (dst && n < cap) dst[n] = 0;
-    return n;
-}
-
 /* ---------------------------------------------------------------- events */
 
 #define EVENT_MAGIC 0x45564E54u

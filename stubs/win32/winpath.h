@@ -30,6 +30,29 @@ static inline char *u16_to_utf8(const uint16_t *s)
     return r;
 }
 
+/* Encode UTF-8 `s` as UTF-16 into dst (if not NULL and cap > 0), at most cap units including the
+ * NUL that always ends it; a longer string is cut, never inside a surrogate pair.
+ * Returns the whole length in UTF-16 units, without the terminator. */
+static inline uint32_t utf8_to_u16(const char *s, uint16_t *dst, uint32_t cap)
+{
+    const unsigned char *p = (const unsigned char *)s;
+    uint32_t n = 0, w = 0;
+    while (*p) {
+        uint32_t c = *p++;
+        int extra = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
+        if (extra) c &= 0x3F >> extra;
+        while (extra-- > 0 && (*p & 0xC0) == 0x80) c = (c << 6) | (*p++ & 0x3F);
+        uint32_t k = c >= 0x10000 ? 2 : 1;
+        if (dst && w == n && n + k < cap) {
+            if (k == 2) { c -= 0x10000; dst[w++] = (uint16_t)(0xD800 + (c >> 10)); c = 0xDC00 + (c & 0x3FF); }
+            dst[w++] = (uint16_t)c;
+        }
+        n += k;
+    }
+    if (dst && cap > 0) dst[w] = 0;
+    return n;
+}
+
 /* Windows path to Linux path: "C:" prefix dropped, backslashes become '/'. Malloc'd. */
 static inline char *linux_path(const uint16_t *p)
 {
