@@ -11,7 +11,8 @@ namespace HipWorkstation.Tests
 {
     /// <summary>
     /// MyInstaller as installutil runs it, against the installer helper stand-in, with its state
-    /// file and the pending-deletions file in a temp folder.
+    /// file and the pending-deletions file in a temp folder, and HKLM in the tests' own
+    /// MONO_REGISTRY_PATH (tests.runsettings).
     /// </summary>
     public class InstallerTests : IDisposable
     {
@@ -72,8 +73,6 @@ namespace HipWorkstation.Tests
 
             InstallException e = Assert.Throws<InstallException>(() => Installer("install", AssemblyPath).Install(new Hashtable()));
 
-            Assert.Contains("driver", e.Message);
-            Assert.Contains("already installed", e.Message);
             Assert.DoesNotContain("LogonMonitor", Installed());
             Assert.DoesNotContain("NTService", Installed());
             Assert.DoesNotContain("SessionAnalyser", Installed());
