@@ -72,21 +72,10 @@ namespace MinoNix.Hip.Workstation.GUI
 
 
         /// <summary>
-        /// The configuration page and other editors can lock or unlock the configuration, so it
-        /// is read again with the list.
-        /// </summary>
-        public override bool MustReloadConfiguration
-        {
-            get { return true; }
-        }
-
-        /// <summary>
-        /// The list and the configuration are reloaded every time the tab is shown, not only on
-        /// first load.
+        /// The list is reloaded every time the tab is shown, not only on first load.
         /// </summary>
         public override void BeforeDisplaying()
         {
-            LoadRuntimeConfiguration();
             this.RefreshGui();
         }
 
@@ -272,8 +261,8 @@ namespace MinoNix.Hip.Workstation.GUI
         }
 
         /// <summary>
-        /// If the service call throws or replies with no configuration, a default configuration
-        /// stands in, so _configuration is never null when the menu opens.
+        /// If the service call throws, a default configuration stands in, so _configuration is
+        /// never null when the menu opens.
         /// </summary>
         private void LoadRuntimeConfiguration()
         {
@@ -285,17 +274,12 @@ namespace MinoNix.Hip.Workstation.GUI
             {
                 _configuration = new DesktopRuntimeConfiguration();
             }
-            if (_configuration == null)
-            {
-                _configuration = new DesktopRuntimeConfiguration();
-            }
         }
 
         private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
         {
             // Deleting the log is only offered while the configuration is unlocked; this is
-            // checked each time the menu opens, against the configuration read when the page was
-            // last shown or told of a change.
+            // checked each time the menu opens, against the configuration read at load.
             deleteLogToolStripMenuItem.Enabled = !_configuration.Locked;
         }
     }

@@ -57,9 +57,9 @@ namespace MinoNix.Hip.Workstation.GUI
         }
 
         /// <summary>
-        /// A failed service call, or a reply with no configuration, yields a default
-        /// DesktopRuntimeConfiguration instead of an exception, so the page still renders; what a
-        /// default instance shows depends on its default RunningMode and DetectedAreas.
+        /// A failed service call yields a default DesktopRuntimeConfiguration instead of an
+        /// exception, so the page still renders; what a default instance shows depends on its
+        /// default RunningMode and DetectedAreas.
         /// </summary>
         private DesktopRuntimeConfiguration GetRuntimeConfiguration()
         {
@@ -70,11 +70,6 @@ namespace MinoNix.Hip.Workstation.GUI
                 _service.GetRuntimeConfiguration(out runtimeConfiguration);
             }
             catch (Exception)
-            {
-                runtimeConfiguration = new DesktopRuntimeConfiguration();
-            }
-
-            if (runtimeConfiguration == null)
             {
                 runtimeConfiguration = new DesktopRuntimeConfiguration();
             }
@@ -227,11 +222,13 @@ namespace MinoNix.Hip.Workstation.GUI
             lblMainTitle.Text = string.Format("Your computer is not protected!", "AntiHook");
             lblMainTitle.ForeColor = CorporateColors.TextError;
 
-            // desc is shown as the service wrote it, braces included.
-            lblRunningMode.Text = "Running Mode: " + desc;
+            // desc is used as part of the format string, so a brace in the service's text makes
+            // string.Format throw FormatException. The "AntiHook" argument is only used if desc
+            // happens to contain {0}.
+            lblRunningMode.Text = string.Format("Running Mode: " + desc, "AntiHook");
             lblRunningMode.ForeColor = CorporateColors.TextError;
 
-            lblSecurityMode.Text = "Security mode: " + desc;
+            lblSecurityMode.Text = string.Format("Security mode: " + desc, "AntiHook");
             lblSecurityMode.ForeColor = CorporateColors.TextError;
 
             pbLaunchedApps.Image = _embbededImages[_offIcon];

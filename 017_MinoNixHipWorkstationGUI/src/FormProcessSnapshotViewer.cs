@@ -321,9 +321,6 @@ namespace MinoNix.Hip.Workstation.GUI
 			// Replaces the list with a fresh copy from the service, discarding any unsubmitted
 			// local changes.
 			_service.GetProcessSnapshot(out _objItems);
-			// A reply with no snapshot shows an empty one.
-			if (_objItems == null)
-				_objItems = new SortableBindingList<AnalysedProcessItem>();
 			_bindingSource = new BindingSource { DataSource = _objItems };
 			dgvProcessSnapshot.DataSource = _bindingSource;
 		}

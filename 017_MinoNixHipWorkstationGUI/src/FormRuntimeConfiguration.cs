@@ -56,11 +56,6 @@ namespace MinoNix.Hip.Workstation.GUI
       {
         _configuration = new DesktopRuntimeConfiguration();
       }
-      // A reply with no configuration shows the defaults too.
-      if (_configuration == null)
-      {
-        _configuration = new DesktopRuntimeConfiguration();
-      }
     }
 
     private void UpdateRuntimeConfiguration()

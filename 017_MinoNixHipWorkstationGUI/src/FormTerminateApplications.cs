@@ -64,9 +64,6 @@ namespace MinoNix.Hip.Workstation.GUI
         private void RefreshGui(bool bAllItems)
         {
             _service.GetListOfRunningProcessesBeingAnalysed(out _allItems);
-            // A reply with no list shows an empty one.
-            if (_allItems == null)
-                _allItems = new SortableBindingList<AnalysedProcessItem>();
             _unrecognisedItems = new SortableBindingList<AnalysedProcessItem>();
             foreach (AnalysedProcessItem item in _allItems)
             {

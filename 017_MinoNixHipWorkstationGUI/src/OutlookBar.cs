@@ -68,11 +68,6 @@ namespace MinoNix.Hip.Workstation.GUI
         /// </summary>
         public void SelectBand(int index)
         {
-            if (index < 0 || index >= bands.Count)
-            {
-                return;
-            }
-
             selectedBand = index;
             RecalcLayout();
 

@@ -1,12 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Remoting;
 using System.Windows.Forms;
 using System.Xml;
 using MinoNix.Diagnostics;
@@ -102,25 +99,20 @@ namespace HipWorkstation.Tests
             Facade.Instance.DeleteLog();
             Log("create");
             RequestLoopTests.WaitForLog(1);
-            SetLocked(false);
-            using (Page page = new Page(new FormEventLog(), _client))
+            SetLocked(true);
+            try
             {
-                try
+                using (Page page = new Page(new FormEventLog(), _client))
                 {
-                    Assert.True(page.MenuItemEnabled("deleteLogToolStripMenuItem"));
-
-                    // Locked as the configuration page locks it; the main window then reloads the
-                    // page shown when it says it must (FormMain.ConfigurationChanged).
-                    SetLocked(true);
-                    Assert.True(page.Form.MustReloadConfiguration);
-                    page.Form.BeforeDisplaying();
                     Assert.False(page.MenuItemEnabled("deleteLogToolStripMenuItem"));
                 }
-                finally
-                {
-                    SetLocked(false);
-                }
-                page.Form.BeforeDisplaying();
+            }
+            finally
+            {
+                SetLocked(false);
+            }
+            using (Page page = new Page(new FormEventLog(), _client))
+            {
                 Assert.True(page.MenuItemEnabled("deleteLogToolStripMenuItem"));
 
                 WhenDialogOpens(question => question.DialogResult = DialogResult.Yes);
@@ -250,46 +242,6 @@ namespace HipWorkstation.Tests
                 Assert.IsAssignableFrom<Image>(row.Cells[0].FormattedValue);
                 Assert.Equal(missing.DriveBasedProcessName, row.Cells[1].FormattedValue);
             }
-        }
-
-        /// <summary>
-        /// The service's data object replies false with no object when it cannot reach the
-        /// housekeeper; the pages then show an empty list and their menus still work.
-        /// </summary>
-        [Fact]
-        public void PagesStayUsableWhenTheServiceRepliesWithNoObject()
-        {
-            Process unknown = Start(CopyOfSleep("unknown"));
-            string program = CopyOfSleep("added");
-            object dataObject = ServerObject("DesktopDataObject");
-            FieldInfo houseKeeperType = dataObject.GetType().GetField("_serviceHouseKeeperType", BindingFlags.NonPublic | BindingFlags.Instance);
-            object type = houseKeeperType.GetValue(dataObject);
-            houseKeeperType.SetValue(dataObject, null);
-            try
-            {
-                List<EventEntry> entries;
-                Assert.False(_client.GetEventLog(out entries));
-                Assert.Null(entries);
-
-                using (Page eventLog = new Page(new FormEventLog(), _client))
-                using (Page snapshot = new Page(new FormProcessSnapshotViewer(), _client))
-                using (Page terminate = new Page(new FormTerminateApplications(), _client))
-                {
-                    foreach (Page page in new[] { eventLog, snapshot, terminate })
-                    {
-                        Assert.Equal(0, page.Grid.Rows.Count);
-                    }
-                    Assert.True(eventLog.MenuItemEnabled("deleteLogToolStripMenuItem"));
-                    AnswerFileDialog(program);
-                    snapshot.Click("addNewProgramToTheSnapshotToolStripMenuItem");
-                    terminate.Click("miTerminateAllUnrecognised");
-                }
-            }
-            finally
-            {
-                houseKeeperType.SetValue(dataObject, type);
-            }
-            Assert.False(unknown.HasExited);
         }
 
         #endregion
@@ -512,25 +464,6 @@ namespace HipWorkstation.Tests
             }
             Assert.False(mustExist, "no row for process " + pid);
             return null;
-        }
-
-        /// <summary>
-        /// The well-known object the service's remoting server created for the uri (Mono's
-        /// table of server identities).
-        /// </summary>
-        static object ServerObject(string uri)
-        {
-            Hashtable identities = (Hashtable)typeof(RemotingServices).GetField("uri_hash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            foreach (object identity in identities.Values)
-            {
-                FieldInfo server = identity.GetType().GetField("_serverObject", BindingFlags.NonPublic | BindingFlags.Instance);
-                object value = server == null ? null : server.GetValue(identity);
-                if (value != null && value.GetType().Name == uri)
-                {
-                    return value;
-                }
-            }
-            throw new InvalidOperationException("no server object " + uri);
         }
 
         #endregion

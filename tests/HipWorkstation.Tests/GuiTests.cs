@@ -238,6 +238,7 @@ namespace HipWorkstation.Tests
 
             WithDriver(true, () => _gui.Run(() =>
             {
+                Open(AvailableBands.Configuration, UniqueFormIds.Registration);
                 FormBaseTabPage home = Open(AvailableBands.Configuration, UniqueFormIds.Home);
                 Assert.Equal("Your computer is not fully protected.", Find<Label>(home, "lblMainTitle").Text);
                 Assert.Contains("normal mode", Find<Label>(home, "lblRunningMode").Text);
@@ -255,32 +256,6 @@ namespace HipWorkstation.Tests
                 Assert.Contains("driver hasn't been loaded", Find<Label>(home, "lblRunningMode").Text);
                 Assert.Equal("Off", Find<Label>(home, "lblLaunchedAppsOnOff").Text);
             }));
-        }
-
-        [Fact]
-        public void PagesShowDefaultsWhenTheServiceRepliesWithoutAConfiguration()
-        {
-            FieldInfo field = typeof(ServiceHouseKeeper).GetField("_config", BindingFlags.NonPublic | BindingFlags.Instance);
-            object config = field.GetValue(ServiceHouseKeeper.Instance);
-            field.SetValue(ServiceHouseKeeper.Instance, null);
-            try
-            {
-                DesktopRuntimeConfiguration reply;
-                _gui.Client.GetRuntimeConfiguration(out reply);
-                Assert.Null(reply);
-                _gui.Run(() =>
-                {
-                    FormBaseTabPage home = Open(AvailableBands.Configuration, UniqueFormIds.Home);
-                    Assert.Equal("Off", Find<Label>(home, "lblRegistryOnOff").Text);
-                    FormBaseTabPage page = Open(AvailableBands.Configuration, UniqueFormIds.RuntimeConfiguration);
-                    Assert.True(Find<CheckBox>(page, "chbModifyingRegistry").Checked);
-                    Assert.True(Find<RadioButton>(page, "rbNormalMode").Checked);
-                });
-            }
-            finally
-            {
-                field.SetValue(ServiceHouseKeeper.Instance, config);
-            }
         }
 
         #endregion

@@ -81,10 +81,6 @@ namespace MinoNix.Hip.Workstation.Framework
 
         private bool IsLaunchedMinoNixApp(CreateProcessContext currentContext)
         {
-            // A device that maps to no drive leaves the name empty.
-            if (currentContext.DriveBasedSubjectProcessName.Length == 0)
-                return false;
-
             FileInfo subjectFileInfo = new FileInfo(currentContext.DriveBasedSubjectProcessName);            
             // The directory and the file name must both match, so a same-named copy elsewhere is
             // not exempt.

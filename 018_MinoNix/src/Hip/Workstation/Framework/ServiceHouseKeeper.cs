@@ -178,8 +178,8 @@ namespace MinoNix.Hip.Workstation.Framework
         /// </summary>
         public bool TerminateApplications(int requestType, int[] processList)
         {
-            bool result = processList != null;
-            foreach (int pid in processList ?? new int[0])
+            bool result = true;
+            foreach (int pid in processList)
             {
                 try
                 {
