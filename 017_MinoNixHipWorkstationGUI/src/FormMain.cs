@@ -75,7 +75,7 @@ namespace MinoNix.Hip.Workstation.GUI
             return AppDomain.CurrentDomain.BaseDirectory + @"Data\WorkstationFrontendSettings.bin";
         }
 
-        internal void SaveWindowBounds()
+        private void SaveWindowBounds()
         {
             // A minimised or maximised window is saved with its normal bounds.
             Rectangle bounds = (WindowState == FormWindowState.Normal) ? Bounds : RestoreBounds;
@@ -101,7 +101,7 @@ namespace MinoNix.Hip.Workstation.GUI
         /// Without saved bounds, or with bounds that no screen shows, the window keeps the
         /// designer's size and opens where Windows puts it.
         /// </summary>
-        internal void RestoreWindowBounds()
+        private void RestoreWindowBounds()
         {
             WorkstationFrontendSettings settings = null;
 

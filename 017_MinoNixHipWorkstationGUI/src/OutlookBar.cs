@@ -29,24 +29,9 @@ namespace MinoNix.Hip.Workstation.GUI
             BorderStyle = BorderStyle.FixedSingle;
         }
 
-        public int ButtonHeight
-        {
-            get { return buttonHeight; }
-            set
-            {
-                buttonHeight = value;
-                RecalcLayout();
-            }
-        }
-
         public int SelectedBand
         {
             get { return selectedBand; }
-        }
-
-        public int BandCount
-        {
-            get { return bands.Count; }
         }
 
         /// <summary>

@@ -1,10 +1,7 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using MinoNix.Enforce.Desktop.InteractiveService;
 using MinoNix.Enforce.Desktop.RegistrationClient;
-
-[assembly: InternalsVisibleTo("HipWorkstation.Tests")]
 
 namespace MinoNix.Hip.Workstation.GUI
 {

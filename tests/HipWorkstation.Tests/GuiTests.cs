@@ -54,7 +54,7 @@ namespace HipWorkstation.Tests
                 {
                     TitleWhenShown = GuiTests.Title(FormsHouseKeeper.Instance.SelectedTabPage);
                     OutlookBar bar = GuiTests.Find<OutlookBar>(Main, "outlookBar");
-                    for (int band = 0; band < bar.BandCount; band++)
+                    for (int band = 0; band < bar.Controls.Count; band++)
                     {
                         bar.SelectBand(band);
                         FirstTitles.Add(GuiTests.Title(FormsHouseKeeper.Instance.SelectedTabPage));
@@ -148,7 +148,7 @@ namespace HipWorkstation.Tests
             _gui.Run(() =>
             {
                 OutlookBar bar = Bar();
-                for (int band = 0; band < bar.BandCount; band++)
+                for (int band = 0; band < bar.Controls.Count; band++)
                 {
                     bar.SelectBand(band);
                     foreach (Control icon in bar.Controls[band].Controls[1].Controls)
@@ -213,8 +213,13 @@ namespace HipWorkstation.Tests
             Rectangle left = new Rectangle(70, 45, 830, 590);
             _gui.Run(() =>
             {
-                _gui.Main.Bounds = left;
-                _gui.Main.SaveWindowBounds();
+                // A second window, closed where it was left; the pages stay with the first, which
+                // registers again, as closing unregistered this process.
+                FormMain closed = new FormMain(_gui.Client, _gui.RegistrationClient);
+                closed.Bounds = left;
+                closed.Handle.ToString();
+                closed.Close();
+                _gui.RegistrationClient.RegisterGUI(_gui.Main.Handle);
                 using (FormMain next = new FormMain(_gui.Client, _gui.RegistrationClient))
                 {
                     Assert.Equal(FormStartPosition.Manual, next.StartPosition);

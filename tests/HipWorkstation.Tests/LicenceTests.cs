@@ -120,7 +120,8 @@ namespace HipWorkstation.Tests
             ServiceHouseKeeper.Instance = expired;
             try
             {
-                Assert.True(new LoadFramework().HandleRequest("<Operation>CreateProcess</Operation>" + DriverMessages.CreateProcess(21)).Allow);
+                using (DriverSpool driver = new DriverSpool())
+                    Assert.True(driver.Allows("<Operation>CreateProcess</Operation>" + DriverMessages.CreateProcess(21)));
             }
             finally
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using MinoNix.Enforce.Desktop.InteractiveService;
@@ -12,10 +13,55 @@ using Xunit;
 
 namespace HipWorkstation.Tests
 {
+    /// <summary>
+    /// The driver's side of a spool folder that one running request loop serves, as
+    /// stubs/driver/hipdriver.sh uses it.
+    /// </summary>
+    sealed class DriverSpool : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "hipdriver-" + Guid.NewGuid());
+        readonly LoadFramework _loop = new LoadFramework();
+
+        public DriverSpool()
+        {
+            Directory.CreateDirectory(Path.Combine(Folder, "requests"));
+            Directory.CreateDirectory(Path.Combine(Folder, "replies"));
+            Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", Folder);
+            _loop.Start();
+        }
+
+        /// <summary>
+        /// Queues the request and returns the loop's reply to its RequestId.
+        /// </summary>
+        public string Send(string request)
+        {
+            string id = Regex.Match(request, "<RequestId>(\\d+)</RequestId>").Groups[1].Value;
+            string queued = Path.Combine(Folder, "requests", id);
+            File.WriteAllText(queued + ".tmp", request);
+            File.Move(queued + ".tmp", queued + ".req");
+            string reply = Path.Combine(Folder, "replies", id + ".reply");
+            for (int i = 0; i < 1200 && !File.Exists(reply); i++)
+                Thread.Sleep(50);
+            string text = File.ReadAllText(reply);
+            File.Delete(reply);
+            return text;
+        }
+
+        public bool Allows(string request)
+        {
+            return Send(request).Contains("<Allow>1</Allow>");
+        }
+
+        public void Dispose()
+        {
+            _loop.Stop();
+            Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
+            Directory.Delete(Folder, true);
+        }
+    }
+
     public class RequestLoopTests
     {
-        static readonly LoadFramework Loop = new LoadFramework();
-
         internal static void SetModes(DesktopConsts.AntiHookRunningModes running, DesktopConsts.AntiHookSecurityModes security)
         {
             byte[] bytes;
@@ -74,61 +120,40 @@ namespace HipWorkstation.Tests
             DecisionTests.ClearRules();
             Facade.Instance.DeleteLog();
 
-            SetModes(DesktopConsts.AntiHookRunningModes.Fingerprint, DesktopConsts.AntiHookSecurityModes.HighSecurity);
-            Assert.True(Loop.HandleRequest(Request(operation)).Allow);
-            Assert.Equal(1, RuleCount(operation));
-            EventEntry logged = Assert.Single(WaitForLog(1));
-            Assert.Equal(DriverMessages.Host, logged.Host);
-            Assert.True(logged.Response.Allow);
+            using (DriverSpool driver = new DriverSpool())
+            {
+                SetModes(DesktopConsts.AntiHookRunningModes.Fingerprint, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+                Assert.True(driver.Allows(Request(operation)));
+                Assert.Equal(1, RuleCount(operation));
+                EventEntry logged = Assert.Single(WaitForLog(1));
+                Assert.Equal(DriverMessages.Host, logged.Host);
+                Assert.True(logged.Response.Allow);
 
-            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
-            Assert.True(Loop.HandleRequest(Request(operation)).Allow);
-            Assert.Equal(1, RuleCount(operation));
-            Assert.Equal(2, WaitForLog(2).Count);
+                SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+                Assert.True(driver.Allows(Request(operation)));
+                Assert.Equal(1, RuleCount(operation));
+                Assert.Equal(2, WaitForLog(2).Count);
+            }
         }
 
         [Fact]
         public void WithoutRulesTheModesDecideAndNothingIsSaved()
         {
             DecisionTests.ClearRules();
-            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
-            Assert.False(Loop.HandleRequest(Request("CreateProcess")).Allow);
-            SetModes(DesktopConsts.AntiHookRunningModes.AllowAll, DesktopConsts.AntiHookSecurityModes.HighSecurity);
-            Assert.True(Loop.HandleRequest(Request("CreateProcess")).Allow);
-            // Advanced asks the user; with no GUI registered the request passes.
-            foreach (var gui in ServiceHouseKeeper.Instance.RegisteredGuis)
-                ServiceFixture.Registration.UnregisterGUI(gui.GuiSessionId, gui.GuiProcessId);
-            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
-            Assert.True(Loop.HandleRequest(Request("CreateProcess")).Allow);
-            Assert.Equal(0, RuleCount("CreateProcess"));
-            Assert.True(Loop.HandleRequest("<Operation>Unknown</Operation><RequestId>1</RequestId>").Allow);
-        }
-
-        [Fact]
-        public void DriverRequestsAreAnsweredThroughTheSpool()
-        {
-            DecisionTests.ClearRules();
-            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
-            string spool = Path.Combine(Path.GetTempPath(), "hipdriver-" + Guid.NewGuid());
-            Directory.CreateDirectory(Path.Combine(spool, "requests"));
-            Directory.CreateDirectory(Path.Combine(spool, "replies"));
-            Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", spool);
-            LoadFramework loop = new LoadFramework();
-            loop.Start();
-            try
+            using (DriverSpool driver = new DriverSpool())
             {
-                File.WriteAllText(Path.Combine(spool, "requests", "11.req"), Request("CreateProcess"));
-                string reply = Path.Combine(spool, "replies", "11.reply");
-                for (int i = 0; i < 100 && !File.Exists(reply); i++)
-                    Thread.Sleep(50);
-                Assert.Equal("<RequestId>11</RequestId><Allow>0</Allow>", File.ReadAllText(reply));
-                Assert.Empty(Directory.GetFiles(Path.Combine(spool, "requests")));
-            }
-            finally
-            {
-                loop.Stop();
-                Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
-                Directory.Delete(spool, true);
+                SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+                Assert.Equal("<RequestId>11</RequestId><Allow>0</Allow>", driver.Send(Request("CreateProcess")));
+                Assert.Empty(Directory.GetFiles(Path.Combine(driver.Folder, "requests")));
+                SetModes(DesktopConsts.AntiHookRunningModes.AllowAll, DesktopConsts.AntiHookSecurityModes.HighSecurity);
+                Assert.True(driver.Allows(Request("CreateProcess")));
+                // Advanced asks the user; with no GUI registered the request passes.
+                foreach (var gui in ServiceHouseKeeper.Instance.RegisteredGuis)
+                    ServiceFixture.Registration.UnregisterGUI(gui.GuiSessionId, gui.GuiProcessId);
+                SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
+                Assert.True(driver.Allows(Request("CreateProcess")));
+                Assert.Equal(0, RuleCount("CreateProcess"));
+                Assert.True(driver.Allows("<Operation>Unknown</Operation><RequestId>1</RequestId>"));
             }
         }
 
@@ -164,7 +189,8 @@ namespace HipWorkstation.Tests
             user.Start();
             try
             {
-                Assert.False(Loop.HandleRequest(Request("CreateProcess")).Allow);
+                using (DriverSpool driver = new DriverSpool())
+                    Assert.False(driver.Allows(Request("CreateProcess")));
                 Assert.False(Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true)).RuleAllowed);
                 Assert.True(Assert.Single(WaitForLog(1)).PromptUser);
             }

@@ -76,7 +76,7 @@ namespace MinoNix.Hip.Workstation.Framework
         /// is every request once the trial has expired unregistered (the product then protects
         /// nothing, as Home says).
         /// </summary>
-        public DotNetUsermodeResponse HandleRequest(string request)
+        private DotNetUsermodeResponse HandleRequest(string request)
         {
             DotNetUsermodeResponse response = new DotNetUsermodeResponse();
             response.Allow = true;
