@@ -13,7 +13,7 @@ using MinoNix.Serialisation;
 namespace MinoNix.Hip.Workstation.Framework {
 	/// <summary>
 	/// Settings are persisted with BinaryFormatter, so renaming or retyping a field breaks loading
-	/// of files already written; Load then falls back to Normal/SWR defaults.
+	/// of files already written; Load then falls back to Normal/Advanced defaults.
 	/// </summary>
 	[Serializable()]
 	public class DesktopRuntimeConfiguration {

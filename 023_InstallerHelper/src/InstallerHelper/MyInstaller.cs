@@ -246,8 +246,8 @@ namespace InstallerHelper
                     DirectoryInfo dir = new DirectoryInfo(installPath + "\\Data");
 
                     ManagedInstallerHelper.MoveFileEx(dir.FullName, null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
-                    // The parent of "data" is the install folder itself; it is null only when
-                    // "data" sits at a drive root.
+                    // The parent of "Data" is the install folder itself; it is null only when
+                    // "Data" sits at a drive root.
                     DirectoryInfo parent = dir.Parent;
 
                     if (parent != null)

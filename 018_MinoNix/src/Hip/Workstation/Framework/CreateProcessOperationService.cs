@@ -251,8 +251,8 @@ namespace MinoNix.Hip.Workstation.Framework
                     isInRuleCache = true;
 
                     // A per-subject rule whose stored hash differs from the launched file counts
-                    // as changed. The user is prompted only in normal mode at high or medium
-                    // security, and unattended mode saves the answer. response.Allow is left as
+                    // as changed. The user is prompted only in Normal at Advanced or
+                    // HighSecurity, and Fingerprint saves the answer. response.Allow is left as
                     // supplied.
                     if (!rule.RuleValidForAllSubjects && currentContext.DriveBasedSubjectProcessName.Equals(rule.SubjectDriveProcessName, StringComparison.InvariantCultureIgnoreCase) &&
                         currentContext.HashOfSubjectProcessFileContent != rule.SubjectProcessItem.HashOfProcessFileContent)
@@ -270,7 +270,7 @@ namespace MinoNix.Hip.Workstation.Framework
                         promptUser = false;
                         saveRule = false;
 
-                        // An inactive rule allows the launch unless security is medium.
+                        // An inactive rule allows the launch unless security is HighSecurity.
                         if (rule.RuleActive)
                             response.Allow = rule.RuleAllowed;
                         else
@@ -281,8 +281,8 @@ namespace MinoNix.Hip.Workstation.Framework
                 }
             }
 
-            // Without a saved rule, learning mode returns without prompting or saving and leaves
-            // response.Allow unchanged. Unattended mode has SaveRule record the launch.
+            // Without a saved rule, AllowAll returns without prompting or saving and leaves
+            // response.Allow unchanged. Fingerprint has SaveRule record the launch.
             if (!isInRuleCache)
             {
                 if (config.RunningMode == DesktopConsts.AntiHookRunningModes.AllowAll)
@@ -298,8 +298,8 @@ namespace MinoNix.Hip.Workstation.Framework
                     return;
                 }
 
-                // Learning and unattended modes have already returned, so saveRule is always false
-                // here. A prompt happens only in normal mode at high security.
+                // AllowAll and Fingerprint have already returned, so saveRule is always false
+                // here. A prompt happens only in Normal at Advanced.
                 promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal &&
                     config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced;
                 saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
@@ -309,8 +309,8 @@ namespace MinoNix.Hip.Workstation.Framework
                 {
                     saveRule = false;
 
-                    // Without a prompt, low and high allow and medium denies. Any other security
-                    // value leaves response.Allow unchanged.
+                    // Without a prompt, LowRiskFriendlyEnvironment and Advanced allow and
+                    // HighSecurity denies. Any other security value leaves response.Allow unchanged.
                     if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment)
                     {
                         response.Allow = true;

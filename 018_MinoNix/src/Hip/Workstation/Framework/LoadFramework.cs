@@ -171,8 +171,8 @@ namespace MinoNix.Hip.Workstation.Framework
                         {
                             context.BuiltInRuleDescriptor.Reason = "The content of the modifying process has changed.";
 
-                            // A prompt is shown only in Low or Medium security when Protecting;
-                            // High security never prompts here.
+                            // A prompt is shown only in Advanced or HighSecurity when Normal;
+                            // LowRiskFriendlyEnvironment never prompts here.
                             promptUser = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced ||
                                         config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity ? config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal : false;
 
@@ -186,7 +186,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
                             if (ruleTmp.RuleActive == false)
                             {
-                                // An inactive rule denies in Medium security and allows in every
+                                // An inactive rule denies in HighSecurity and allows in every
                                 // other mode.
                                 response.Allow = config.SecurityMode == DesktopConsts.AntiHookSecurityModes.HighSecurity ? false : true;
                             }
@@ -215,8 +215,8 @@ namespace MinoNix.Hip.Workstation.Framework
                 }
                 else
                 {
-                    // With no rule, a prompt is shown only in Protecting plus Low security.
-                    // Training is handled above, so saveRule and RememberAnswer are always false
+                    // With no rule, a prompt is shown only in Normal plus Advanced.
+                    // Fingerprint is handled above, so saveRule and RememberAnswer are always false
                     // here.
                     promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal ? config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced : false;
                     saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint ? true : false;
@@ -236,8 +236,8 @@ namespace MinoNix.Hip.Workstation.Framework
                         }
                         else if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment)
                         {
-                            // High security allows unknown modifications when no prompt is shown,
-                            // unlike Medium.
+                            // LowRiskFriendlyEnvironment allows unknown modifications when no
+                            // prompt is shown, unlike HighSecurity.
                             response.Allow = true;
                         }
                     }

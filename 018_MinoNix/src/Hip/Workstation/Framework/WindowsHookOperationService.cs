@@ -40,8 +40,8 @@ namespace MinoNix.Hip.Workstation.Framework
                 {                    
                     isInRuleCache = true;
                     
-                    // A changed host file prompts only in normal mode at high or medium security.
-                    // Unattended mode saves the answer, and response.Allow is left as supplied.
+                    // A changed host file prompts only in Normal at Advanced or HighSecurity.
+                    // Fingerprint saves the answer, and response.Allow is left as supplied.
                     if (currentContext.HashOfHostProcessFileContent != rule.HostProcessItem.HashOfProcessFileContent)
                     {
                         context.BuiltInRuleDescriptor.Reason = "The content of the calling process has changed.";
@@ -57,7 +57,7 @@ namespace MinoNix.Hip.Workstation.Framework
                         promptUser = false;
                         saveRule = false;
 
-                        // An inactive rule allows the hook unless security is medium.
+                        // An inactive rule allows the hook unless security is HighSecurity.
                         if (rule.RuleActive)
                             response.Allow = rule.RuleAllowed;
                         else
@@ -68,7 +68,7 @@ namespace MinoNix.Hip.Workstation.Framework
                 }
             }
 
-            // Learning mode returns without prompting or saving, and unattended mode has SaveRule
+            // AllowAll returns without prompting or saving, and Fingerprint has SaveRule
             // record the hook.
             if (!isInRuleCache)
             {
@@ -85,7 +85,7 @@ namespace MinoNix.Hip.Workstation.Framework
                     return;
                 }
 
-                // saveRule is always false here, since unattended mode returned above.
+                // saveRule is always false here, since Fingerprint returned above.
                 promptUser = config.RunningMode == DesktopConsts.AntiHookRunningModes.Normal &&
                     config.SecurityMode == DesktopConsts.AntiHookSecurityModes.Advanced;
                 saveRule = config.RunningMode == DesktopConsts.AntiHookRunningModes.Fingerprint;
@@ -95,8 +95,8 @@ namespace MinoNix.Hip.Workstation.Framework
                 {
                     saveRule = false;
 
-                    // Without a prompt, low and high allow and medium denies. Other values leave
-                    // response.Allow unchanged.
+                    // Without a prompt, LowRiskFriendlyEnvironment and Advanced allow and
+                    // HighSecurity denies. Other values leave response.Allow unchanged.
                     if (config.SecurityMode == DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment)
                     {
                         response.Allow = true;
