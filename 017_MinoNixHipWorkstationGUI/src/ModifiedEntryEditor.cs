@@ -4,7 +4,6 @@ using System.IO;
 // Tools namespace
 using MinoNix.Tools;
 using MinoNix.Hip.Workstation.Framework;
-using MinoNix.Tools;
 
 namespace MinoNix.Hip.Workstation.GUI
 {
