@@ -84,6 +84,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         public override void ModifyExisting()
         {
+            if (dataGridViewRules.CurrentCell == null) return;
             _fileSystemWatcher.EnableRaisingEvents = false;
 
             UpdateDataSourceFromGui();

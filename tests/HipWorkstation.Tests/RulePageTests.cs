@@ -148,6 +148,24 @@ namespace HipWorkstation.Tests
 
         [Theory]
         [InlineData("launched")]
+        [InlineData("terminated")]
+        [InlineData("modified")]
+        [InlineData("registry")]
+        [InlineData("hook")]
+        public void ModifyOnAnEmptyPageDoesNothing(string kind)
+        {
+            DecisionTests.ClearRules();
+            using (RulePage page = new RulePage(kind))
+            using (DialogAnswer answer = new DialogAnswer(dialog => { }))
+            {
+                page.Page.ModifyExisting();
+                Application.DoEvents();
+                Assert.False(answer.Answered);
+            }
+        }
+
+        [Theory]
+        [InlineData("launched")]
         [InlineData("registry")]
         public void ReadingTheRuleFileDoesNotReloadThePage(string kind)
         {
