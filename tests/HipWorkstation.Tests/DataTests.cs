@@ -12,26 +12,6 @@ namespace HipWorkstation.Tests
     public class DataTests
     {
         [Fact]
-        public void RulesSubmittedThroughFacadeAreReadBackFromTheEncryptedFile()
-        {
-            DecisionTests.ClearRules();
-            ProcessItem host = new ProcessItem(DriverMessages.Host, "1.0", "Company", "Shell", "hash");
-            WindowsHookRuleEntry rule = new WindowsHookRuleEntry(true, false, true, host, "notes", DateTime.Now, DateTime.Now);
-            Facade.Instance.SubmitRules(new List<WindowsHookRuleEntry> { rule }, false);
-
-            string file = FileNameRuleEntry.GetFileName<WindowsHookRuleEntry>();
-            Assert.True(File.Exists(file));
-            Assert.DoesNotContain("notes", File.ReadAllText(file, System.Text.Encoding.Unicode));
-
-            IList<WindowsHookRuleEntry> read = Facade.Instance.GetRules<WindowsHookRuleEntry>(true);
-            Assert.Single(read);
-            Assert.Equal(rule.Id, read[0].Id);
-            Assert.Equal(DriverMessages.Host, read[0].HostDriveProcessName);
-            Assert.False(read[0].RuleAllowed);
-            Assert.Equal("notes", read[0].RuleNotes);
-        }
-
-        [Fact]
         public void LoadedConfigurationKeepsItsInstallDateAndPastTheBetaDetectsNothing()
         {
             DesktopRuntimeConfiguration saved = new DesktopRuntimeConfiguration();

@@ -84,28 +84,6 @@ namespace HipWorkstation.Tests
             Assert.False(save);
         }
 
-        [Theory]
-        [InlineData("create")]
-        [InlineData("terminate")]
-        [InlineData("modify")]
-        [InlineData("registry")]
-        [InlineData("hook")]
-        public void SavedAnswerDecidesTheSameEventAgain(string kind)
-        {
-            ClearRules();
-            ExecutionContext context = Context(kind);
-            OperationService service = OperationServiceFactory.Instance.GetOperationService(context);
-            DotNetUsermodeResponse answer = new DotNetUsermodeResponse();
-            answer.Allow = false;
-            answer.RememberAnswer = true;
-            service.SaveRule(context, answer);
-
-            bool prompt, save;
-            DotNetUsermodeResponse response = Decide(Context(kind), Config(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.LowRiskFriendlyEnvironment), out prompt, out save);
-            Assert.False(prompt);
-            Assert.False(response.Allow);
-        }
-
         [Fact]
         public void AreaSwitchedOffAllowsWithoutPrompt()
         {

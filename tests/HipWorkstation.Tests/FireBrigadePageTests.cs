@@ -228,24 +228,6 @@ namespace HipWorkstation.Tests
 
         #endregion
 
-        #region A reply with no object, a program with no icon
-
-        [Fact]
-        public void ProgramWithoutIconIsShownWithABlankOne()
-        {
-            AnalysedProcessItem missing = new AnalysedProcessItem(Path.Combine(_folder, "gone"), "", "", "", "", false);
-            Assert.Null(missing.AppIcon);
-            Assert.True(_client.SubmitProcessSnapshot(new SortableBindingList<AnalysedProcessItem> { missing }));
-            using (Page page = new Page(new FormProcessSnapshotViewer(), _client))
-            {
-                DataGridViewRow row = Assert.Single(page.Grid.Rows.Cast<DataGridViewRow>());
-                Assert.IsAssignableFrom<Image>(row.Cells[0].FormattedValue);
-                Assert.Equal(missing.DriveBasedProcessName, row.Cells[1].FormattedValue);
-            }
-        }
-
-        #endregion
-
         #region Helpers
 
         /// <summary>

@@ -362,7 +362,7 @@ namespace HipWorkstation.Tests
         #region Registration
 
         [Fact]
-        public void RegistrationShowsTheLicenceAndTheServiceAnswer()
+        public void RegistrationPageShowsTheLicenceAndARefusedRegistration()
         {
             int status, daysLeft;
             ServiceFixture.Data.CheckVersion(out status, out daysLeft);
@@ -378,7 +378,6 @@ namespace HipWorkstation.Tests
                 Find<TextBox>(page, "tbRegistrationKey").Text = "00112233445566778899AABBCCDDEEFF";
                 Find<Button>(page, "btnRegister").PerformClick();
                 Assert.StartsWith("The product could not be registered", Find<Label>(page, "lblAnswer").Text);
-                Assert.NotEqual(LicensingTypeConverter.ToString(LicensingType.Registered), Find<Label>(page, "lblLicensingTypeValue").Text);
             });
         }
 

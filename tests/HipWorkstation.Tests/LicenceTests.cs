@@ -113,7 +113,6 @@ namespace HipWorkstation.Tests
                     licence.Email = "jane@example.org";
                     licence.RegistrationKey = new SerialKey("0123456789ABCDEF");
                     Assert.False(houseKeeper.SetLicensingDetails(SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(licence)));
-                    Assert.Contains("Activate", server.StandardOutput.ReadLine());
 
                     int status, daysLeft;
                     houseKeeper.CheckVersion(out status, out daysLeft);

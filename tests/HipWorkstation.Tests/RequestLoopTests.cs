@@ -140,21 +140,17 @@ namespace HipWorkstation.Tests
         }
 
         [Fact]
-        public void WithoutRulesTheModesDecideAndNothingIsSaved()
+        public void RequestPassesWithNoGuiToAskAndForAnUnknownOperation()
         {
             DecisionTests.ClearRules();
             using (DriverSpool driver = new DriverSpool())
             {
-                SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.HighSecurity);
-                Assert.Equal("<RequestId>11</RequestId><Allow>0</Allow>", driver.Send(Request("CreateProcess")));
-                Assert.Empty(Directory.GetFiles(Path.Combine(driver.Folder, "requests")));
-                SetModes(DesktopConsts.AntiHookRunningModes.AllowAll, DesktopConsts.AntiHookSecurityModes.HighSecurity);
-                Assert.True(driver.Allows(Request("CreateProcess")));
                 // Advanced asks the user; with no GUI registered the request passes.
                 foreach (var gui in ServiceHouseKeeper.Instance.RegisteredGuis)
                     ServiceFixture.Registration.UnregisterGUI(gui.GuiSessionId, gui.GuiProcessId);
                 SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
-                Assert.True(driver.Allows(Request("CreateProcess")));
+                Assert.Equal("<RequestId>11</RequestId><Allow>1</Allow>", driver.Send(Request("CreateProcess")));
+                Assert.Empty(Directory.GetFiles(Path.Combine(driver.Folder, "requests")));
                 Assert.Equal(0, RuleCount("CreateProcess"));
                 Assert.True(driver.Allows("<Operation>Unknown</Operation><RequestId>1</RequestId>"));
             }

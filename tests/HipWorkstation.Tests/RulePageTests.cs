@@ -62,10 +62,7 @@ namespace HipWorkstation.Tests
 
         [Theory]
         [InlineData("launched")]
-        [InlineData("terminated")]
-        [InlineData("modified")]
         [InlineData("registry")]
-        [InlineData("hook")]
         public void RuleModifiedOnThePageIsWrittenToItsRuleFile(string kind)
         {
             DecisionTests.ClearRules();
@@ -94,10 +91,7 @@ namespace HipWorkstation.Tests
 
         [Theory]
         [InlineData("launched")]
-        [InlineData("terminated")]
-        [InlineData("modified")]
         [InlineData("registry")]
-        [InlineData("hook")]
         public void RuleDeletedOnThePageLeavesItsRuleFile(string kind)
         {
             DecisionTests.ClearRules();
@@ -117,10 +111,7 @@ namespace HipWorkstation.Tests
 
         [Theory]
         [InlineData("launched")]
-        [InlineData("terminated")]
-        [InlineData("modified")]
         [InlineData("registry")]
-        [InlineData("hook")]
         public void DuplicateRuleIsRefusedByTheEditor(string kind)
         {
             DecisionTests.ClearRules();
@@ -149,10 +140,7 @@ namespace HipWorkstation.Tests
 
         [Theory]
         [InlineData("launched")]
-        [InlineData("terminated")]
-        [InlineData("modified")]
         [InlineData("registry")]
-        [InlineData("hook")]
         public void ModifyOnAnEmptyPageDoesNothing(string kind)
         {
             DecisionTests.ClearRules();

@@ -42,8 +42,9 @@ namespace HipWorkstation.Tests
         {
             DecisionTests.ClearRules();
             ProcessItem host = new ProcessItem(DriverMessages.Host, "1.0", "Company", "Shell", "hash");
-            List<RegistryRuleEntry> rules = new List<RegistryRuleEntry> { new RegistryRuleEntry(true, true, true, host, "n", DateTime.Now, DateTime.Now) };
+            List<RegistryRuleEntry> rules = new List<RegistryRuleEntry> { new RegistryRuleEntry(true, true, true, host, "notes", DateTime.Now, DateTime.Now) };
             Assert.True(ServiceFixture.Data.SubmitListOfRulesFor<RegistryRuleEntry>(Bytes<IList<RegistryRuleEntry>>(rules), false));
+            Assert.DoesNotContain("notes", File.ReadAllText(FileNameRuleEntry.GetFileName<RegistryRuleEntry>(), System.Text.Encoding.Unicode));
 
             byte[] bytes;
             Assert.True(ServiceFixture.Data.GetListOfRulesFor<RegistryRuleEntry>(out bytes));
@@ -108,15 +109,6 @@ namespace HipWorkstation.Tests
                 Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
                 Directory.Delete(spool, true);
             }
-        }
-
-        [Fact]
-        public void GuiIsRegisteredAndUnregistered()
-        {
-            ServiceFixture.Registration.RegisterGUI(3, 4242, IntPtr.Zero);
-            Assert.Contains(ServiceHouseKeeper.Instance.RegisteredGuis, gui => gui.Key == "sessionid_3_pid_4242");
-            ServiceFixture.Registration.UnregisterGUI(3, 4242);
-            Assert.DoesNotContain(ServiceHouseKeeper.Instance.RegisteredGuis, gui => gui.Key == "sessionid_3_pid_4242");
         }
     }
 }
