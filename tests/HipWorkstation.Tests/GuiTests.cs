@@ -216,8 +216,8 @@ namespace HipWorkstation.Tests
                 // A second window, closed where it was left; the pages stay with the first, which
                 // registers again, as closing unregistered this process.
                 FormMain closed = new FormMain(_gui.Client, _gui.RegistrationClient);
-                closed.Bounds = left;
                 closed.Handle.ToString();
+                closed.Bounds = left;
                 closed.Close();
                 _gui.RegistrationClient.RegisterGUI(_gui.Main.Handle);
                 using (FormMain next = new FormMain(_gui.Client, _gui.RegistrationClient))
