@@ -210,7 +210,7 @@ namespace MinoNix.Hip.Workstation.Framework {
 
 		// ================================================================================
 
-		private string GetFileName()
+		internal string GetFileName()
 		{
 			// The file sits in a Data folder under the application base directory, which is
 			// expected to end with a separator.

@@ -36,7 +36,7 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             _config = new DesktopRuntimeConfiguration();
             // A fresh install keeps the install date of the service's first start.
-            if (!File.Exists(AppDomain.CurrentDomain.BaseDirectory + @"Data\config.bin"))
+            if (!File.Exists(_config.GetFileName()))
                 _config.Save();
             _config.Load();
             _registered = LoadLicence().LicensingType == LicensingType.Registered;
