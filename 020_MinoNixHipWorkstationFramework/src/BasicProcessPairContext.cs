@@ -83,11 +83,11 @@ namespace MinoNix.Hip.Workstation.Framework
             get
             {
                 // Cached after first use. An empty result, such as from a name ending in a
-                // backslash, is recomputed on each call.
+                // backslash or slash, is recomputed on each call.
                 if (string.IsNullOrEmpty(this._shortSubjectProcessName))
                 {
-                    // For example, "C:\Windows\notepad.exe" gives "notepad.exe".
-                    string[] parts = this.SubjectProcessName.Split('\\');
+                    // For example, "C:\Windows\notepad.exe" and "/usr/bin/notepad.exe" give "notepad.exe".
+                    string[] parts = this.SubjectProcessName.Split('\\', '/');
                     if (parts.Length > 0)
                     {
                         this._shortSubjectProcessName = parts[parts.Length - 1];

@@ -160,9 +160,9 @@ namespace MinoNix.Hip.Workstation.Framework
 
 
         /// <summary>
-        /// Takes the last part after a backslash and caches it. For example, "C:\\Dir\\a.exe" gives
-        /// "a.exe". A name with no backslash is returned whole. An empty name is worked out again
-        /// on every call, and a null HostProcessName throws.
+        /// Takes the last part after a backslash or slash and caches it. For example, "C:\\Dir\\a.exe"
+        /// and "/usr/bin/a.exe" give "a.exe". A name with neither is returned whole. An empty name is
+        /// worked out again on every call, and a null HostProcessName throws.
         /// </summary>
         public String   ShortHostProcessName
         {
@@ -170,7 +170,7 @@ namespace MinoNix.Hip.Workstation.Framework
             {
                 if (String.IsNullOrEmpty(_shortHostProcessName))
                 {
-                    String[] components = this.HostProcessName.Split('\\');
+                    String[] components = this.HostProcessName.Split('\\', '/');
                     if (components.Length > 0)
                     {
                         _shortHostProcessName = components[components.Length - 1];
@@ -295,7 +295,7 @@ namespace MinoNix.Hip.Workstation.Framework
             {
                 if (String.IsNullOrEmpty(_shortModuleName))
                 {
-                    String[] components = this.ModuleName.Split('\\');
+                    String[] components = this.ModuleName.Split('\\', '/');
                     if (components.Length > 0)
                     {
                         _shortModuleName = components[components.Length - 1];
@@ -515,7 +515,7 @@ namespace MinoNix.Hip.Workstation.Framework
             {
                 if (String.IsNullOrEmpty(_driverLogicalName))
                 {
-                    String[] components = this.FullPathToDriverService.Split('\\');
+                    String[] components = this.FullPathToDriverService.Split('\\', '/');
                     if (components.Length > 0)
                     {
                         _driverLogicalName = components[components.Length - 1];
@@ -535,7 +535,7 @@ namespace MinoNix.Hip.Workstation.Framework
             {
                 if (String.IsNullOrEmpty(_shortDriverImageName))
                 {
-                    String[] components = this.DriverImageName.Split('\\');
+                    String[] components = this.DriverImageName.Split('\\', '/');
                     if (components.Length > 0)
                     {
                         _shortDriverImageName = components[components.Length - 1];
@@ -663,7 +663,7 @@ namespace MinoNix.Hip.Workstation.Framework
             {
                 if (String.IsNullOrEmpty(_shortProgramBeingInstalledToRunAtStartup))
                 {
-                    String[] components = this.ProgramBeingInstalledToRunAtStartup.Split('\\');
+                    String[] components = this.ProgramBeingInstalledToRunAtStartup.Split('\\', '/');
                     if (components.Length > 0)
                     {
                         _shortProgramBeingInstalledToRunAtStartup = components[components.Length - 1];
@@ -792,7 +792,7 @@ namespace MinoNix.Hip.Workstation.Framework
             {
                 if (String.IsNullOrEmpty(_shortNameOfDllBeingInstalledToLoadAtStartup))
                 {
-                    String[] components = this.DllBeingInstalledToLoadAtStartup.Split('\\');
+                    String[] components = this.DllBeingInstalledToLoadAtStartup.Split('\\', '/');
                     if (components.Length > 0)
                     {
                         _shortNameOfDllBeingInstalledToLoadAtStartup = components[components.Length - 1];

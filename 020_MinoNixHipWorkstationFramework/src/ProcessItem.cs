@@ -44,8 +44,8 @@ namespace MinoNix.Hip.Workstation.Framework
 
             _shortFileDescription = null;
             // Split always returns at least one element, so the base name is always assigned. For
-            // example, "C:\Tools\app.exe" gives "app.exe".
-            string[] parts = _driveBasedProcessName.Split('\\');
+            // example, "C:\Tools\app.exe" and "/opt/tools/app.exe" give "app.exe".
+            string[] parts = _driveBasedProcessName.Split('\\', '/');
             if (parts.Length > 0)
             {
                 _baseFileName = parts[parts.Length - 1].Trim();

@@ -207,6 +207,18 @@ namespace HipWorkstation.Tests
         }
 
         [Fact]
+        public void BuiltInRuleKnowsAProgramOfThisMachineByItsFileName()
+        {
+            DecisionTests.ClearRules();
+            Facade.Instance.DeleteLog();
+            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
+            foreach (var registered in ServiceHouseKeeper.Instance.RegisteredGuis)
+                ServiceFixture.Registration.UnregisterGUI(registered.GuiSessionId, registered.GuiProcessId);
+            Assert.False(Intercept("CreateProcess", "/usr/bin/bash", "/opt/x/IceSword.exe"));
+            Assert.Equal("bash has been blocked from launching IceSword.exe", Assert.Single(WaitForLog(1)).EventDescription);
+        }
+
+        [Fact]
         public void EventLogSaysWhetherTheUserWasAskedAndTheAnswerStored()
         {
             DecisionTests.ClearRules();
