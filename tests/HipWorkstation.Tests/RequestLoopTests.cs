@@ -206,14 +206,19 @@ namespace HipWorkstation.Tests
             }
         }
 
-        [Fact]
-        public void BuiltInRuleKnowsAProgramOfThisMachineByItsFileName()
+        static void AdvancedWithNoGuiAndNoRules()
         {
             DecisionTests.ClearRules();
             Facade.Instance.DeleteLog();
             SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
             foreach (var registered in ServiceHouseKeeper.Instance.RegisteredGuis)
                 ServiceFixture.Registration.UnregisterGUI(registered.GuiSessionId, registered.GuiProcessId);
+        }
+
+        [Fact]
+        public void BuiltInRuleKnowsAProgramOfThisMachineByItsFileName()
+        {
+            AdvancedWithNoGuiAndNoRules();
             Assert.False(Intercept("CreateProcess", "/usr/bin/bash", "/opt/x/IceSword.exe"));
             Assert.Equal("bash has been blocked from launching IceSword.exe", Assert.Single(WaitForLog(1)).EventDescription);
         }
@@ -221,11 +226,7 @@ namespace HipWorkstation.Tests
         [Fact]
         public void EventLogSaysWhetherTheUserWasAskedAndTheAnswerStored()
         {
-            DecisionTests.ClearRules();
-            Facade.Instance.DeleteLog();
-            SetModes(DesktopConsts.AntiHookRunningModes.Normal, DesktopConsts.AntiHookSecurityModes.Advanced);
-            foreach (var registered in ServiceHouseKeeper.Instance.RegisteredGuis)
-                ServiceFixture.Registration.UnregisterGUI(registered.GuiSessionId, registered.GuiProcessId);
+            AdvancedWithNoGuiAndNoRules();
             // No GUI to ask: the request passes, unasked.
             Assert.True(Intercept("CreateProcess", "/usr/bin/bash", "/usr/bin/ls"));
             EventEntry unasked = Assert.Single(WaitForLog(1));
