@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using MinoNix.Diagnostics;
@@ -13,6 +12,7 @@ using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Hip.Workstation.GUI;
 using MinoNix.Serialisation;
 using Xunit;
+using static HipWorkstation.Tests.GuiTests;
 
 namespace HipWorkstation.Tests
 {
@@ -67,12 +67,9 @@ namespace HipWorkstation.Tests
                 string text = Path.Combine(_folder, "log.txt");
                 string csv = Path.Combine(_folder, "log.csv");
                 string xml = Path.Combine(_folder, "log.xml");
-                AnswerFileDialog(text);
-                page.Click("textFileToolStripMenuItem");
-                AnswerFileDialog(csv);
-                page.Click("excelFileToolStripMenuItem");
-                AnswerFileDialog(xml);
-                page.Click("xmlFileToolStripMenuItem");
+                page.Click("textFileToolStripMenuItem", FileDialogAnswer(text));
+                page.Click("excelFileToolStripMenuItem", FileDialogAnswer(csv));
+                page.Click("xmlFileToolStripMenuItem", FileDialogAnswer(xml));
 
                 List<EventEntry> log = Facade.Instance.GetEventLog();
                 string[] textLines = File.ReadAllLines(text);
@@ -115,8 +112,7 @@ namespace HipWorkstation.Tests
             {
                 Assert.True(page.MenuItemEnabled("deleteLogToolStripMenuItem"));
 
-                WhenDialogOpens(question => question.DialogResult = DialogResult.Yes);
-                page.Click("deleteLogToolStripMenuItem");
+                page.Click("deleteLogToolStripMenuItem", question => question.DialogResult = DialogResult.Yes);
                 Assert.Equal(0, page.Grid.Rows.Count);
             }
             Assert.Empty(Facade.Instance.GetEventLog());
@@ -135,20 +131,17 @@ namespace HipWorkstation.Tests
             {
                 Assert.Equal(0, page.Grid.Rows.Count);
 
-                WhenDialogOpens(question => question.DialogResult = DialogResult.Yes);
-                page.Click("takeASnapshotToolStripMenuItem");
+                page.Click("takeASnapshotToolStripMenuItem", question => question.DialogResult = DialogResult.Yes);
                 int taken = page.Grid.Rows.Count;
                 Assert.Contains(Process.GetCurrentProcess().MainModule.FileName, FileNames(page.Grid));
 
-                AnswerFileDialog(program);
-                page.Click("addNewProgramToTheSnapshotToolStripMenuItem");
+                page.Click("addNewProgramToTheSnapshotToolStripMenuItem", FileDialogAnswer(program));
                 Assert.Equal(taken + 1, page.Grid.Rows.Count);
                 DataGridViewRow added = page.Grid.CurrentRow;
                 Assert.Equal(program, added.Cells[1].Value);
                 Assert.True(added.Selected);
 
-                WhenDialogOpens(question => question.DialogResult = DialogResult.Yes);
-                page.Click("deleteSelectedProcessFromTheSnapshotToolStripMenuItem");
+                page.Click("deleteSelectedProcessFromTheSnapshotToolStripMenuItem", question => question.DialogResult = DialogResult.Yes);
                 Assert.Equal(taken, page.Grid.Rows.Count);
                 Assert.DoesNotContain(program, FileNames(page.Grid));
             }
@@ -304,6 +297,18 @@ namespace HipWorkstation.Tests
                 Application.DoEvents();
             }
 
+            /// <summary>
+            /// Clicks the item and answers the dialog it opens.
+            /// </summary>
+            public void Click(string name, Action<Form> answer)
+            {
+                using (DialogAnswer dialog = new DialogAnswer(answer))
+                {
+                    Click(name);
+                    dialog.Verify();
+                }
+            }
+
             public void Dispose()
             {
                 _host.Dispose();
@@ -322,47 +327,12 @@ namespace HipWorkstation.Tests
             }
         }
 
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
         /// <summary>
-        /// Runs answer on the next modal dialog from inside its own message loop, as a user would.
-        /// Mono keeps an answered message box in OpenForms, so the forms open now are passed over.
+        /// Types the file name into an open or save dialog and presses its Open or Save button.
         /// </summary>
-        static void WhenDialogOpens(Action<Form> answer)
+        static Action<Form> FileDialogAnswer(string fileName)
         {
-            List<Form> before = Application.OpenForms.Cast<Form>().ToList();
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                Form dialog = null;
-                foreach (Form form in Application.OpenForms)
-                {
-                    if (form.Modal && form.Visible && !before.Contains(form))
-                    {
-                        dialog = form;
-                    }
-                }
-                if (dialog != null)
-                {
-                    timer.Stop();
-                    timer.Dispose();
-                    answer(dialog);
-                }
-            };
-            timer.Start();
-        }
-
-        /// <summary>
-        /// Types the file name into the next open or save dialog and presses its Open or Save
-        /// button.
-        /// </summary>
-        static void AnswerFileDialog(string fileName)
-        {
-            WhenDialogOpens(dialog =>
+            return dialog =>
             {
                 Button confirm = null;
                 ComboBox name = null;
@@ -379,7 +349,7 @@ namespace HipWorkstation.Tests
                 }
                 name.Text = fileName;
                 confirm.PerformClick();
-            });
+            };
         }
 
         static void Log(string kind)

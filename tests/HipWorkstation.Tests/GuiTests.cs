@@ -106,6 +106,77 @@ namespace HipWorkstation.Tests
     {
     }
 
+    /// <summary>
+    /// Answers the next modal dialog from inside its own message loop, as a user would; a dialog
+    /// the answer leaves unanswered is cancelled. The forms open when it is made are passed over:
+    /// the dialog being answered already, and the message boxes Mono keeps in OpenForms once
+    /// answered.
+    /// </summary>
+    sealed class DialogAnswer : IDisposable
+    {
+        readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
+        Exception _failure;
+
+        public DialogAnswer(Action<Form> answer)
+        {
+            List<Form> before = new List<Form>();
+            foreach (Form form in Application.OpenForms)
+            {
+                before.Add(form);
+            }
+            _timer.Interval = 50;
+            _timer.Tick += delegate
+            {
+                Form dialog = null;
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.Modal && form.Visible && !before.Contains(form))
+                    {
+                        dialog = form;
+                    }
+                }
+                if (dialog == null)
+                {
+                    return;
+                }
+                _timer.Stop();
+                Answered = true;
+                try
+                {
+                    answer(dialog);
+                }
+                catch (Exception e)
+                {
+                    _failure = e;
+                }
+                if (dialog.DialogResult == DialogResult.None)
+                {
+                    dialog.DialogResult = DialogResult.Cancel;
+                }
+            };
+            _timer.Start();
+        }
+
+        public bool Answered { get; private set; }
+
+        /// <summary>
+        /// Fails when no dialog came, or with what the answer threw.
+        /// </summary>
+        public void Verify()
+        {
+            if (_failure != null)
+            {
+                ExceptionDispatchInfo.Capture(_failure).Throw();
+            }
+            Assert.True(Answered, "no dialog was shown");
+        }
+
+        public void Dispose()
+        {
+            _timer.Dispose();
+        }
+    }
+
     [Collection("GUI")]
     public class GuiTests
     {
@@ -333,24 +404,30 @@ namespace HipWorkstation.Tests
                 FormBaseTabPage page = Open(AvailableBands.Configuration, UniqueFormIds.RuntimeConfiguration);
                 Button lockUnlock = Find<Button>(page, "btnLockUnlock");
 
-                WhenPasswordIsAsked(dialog =>
+                using (DialogAnswer answer = new DialogAnswer(dialog =>
+                    {
+                        Find<TextBox>(dialog, "tbPassword").Text = "s3cret";
+                        Find<TextBox>(dialog, "tbConfirmPassword").Text = "s3cret";
+                        Find<Button>(dialog, "btnOK").PerformClick();
+                    }))
                 {
-                    Find<TextBox>(dialog, "tbPassword").Text = "s3cret";
-                    Find<TextBox>(dialog, "tbConfirmPassword").Text = "s3cret";
-                    Find<Button>(dialog, "btnOK").PerformClick();
-                });
-                lockUnlock.PerformClick();
+                    lockUnlock.PerformClick();
+                    answer.Verify();
+                }
                 Assert.True(ServiceConfiguration().Locked);
                 Assert.Equal("s3cret", ServiceConfiguration().LockingPassword);
                 Assert.False(Find<CheckBox>(page, "chbLaunchingApps").Enabled);
                 Assert.Equal("Unlock Configuration", lockUnlock.Text);
 
-                WhenPasswordIsAsked(dialog =>
+                using (DialogAnswer answer = new DialogAnswer(dialog =>
+                    {
+                        Find<TextBox>(dialog, "tbPassword").Text = "s3cret";
+                        Find<Button>(dialog, "btnOK").PerformClick();
+                    }))
                 {
-                    Find<TextBox>(dialog, "tbPassword").Text = "s3cret";
-                    Find<Button>(dialog, "btnOK").PerformClick();
-                });
-                lockUnlock.PerformClick();
+                    lockUnlock.PerformClick();
+                    answer.Verify();
+                }
                 Assert.False(ServiceConfiguration().Locked);
                 Assert.True(Find<CheckBox>(page, "chbLaunchingApps").Enabled);
                 Assert.Equal("Lock Configuration", lockUnlock.Text);
@@ -465,30 +542,6 @@ namespace HipWorkstation.Tests
                 Environment.SetEnvironmentVariable("HIP_DRIVER_SPOOL", null);
                 Directory.Delete(spool, true);
             }
-        }
-
-        /// <summary>
-        /// Runs answer on the next password dialog from inside its own message loop, as a user
-        /// would answer it.
-        /// </summary>
-        static void WhenPasswordIsAsked(Action<Form> answer)
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form form in Application.OpenForms)
-                {
-                    if (form is FormSetPassword && form.Modal && form.Visible)
-                    {
-                        timer.Stop();
-                        timer.Dispose();
-                        answer(form);
-                        return;
-                    }
-                }
-            };
-            timer.Start();
         }
 
         #endregion

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using MinoNix.Hip.Globals;
 using MinoNix.Hip.Workstation.Framework;
 using MinoNix.Hip.Workstation.GUI;
 using Xunit;
+using static HipWorkstation.Tests.GuiTests;
 
 namespace HipWorkstation.Tests
 {
@@ -120,7 +120,7 @@ namespace HipWorkstation.Tests
             using (DialogAnswer answer = new DialogAnswer(dialog =>
                 {
                     Fill(dialog, Host, page.HasSubject ? Subject : null);
-                    using (DialogAnswer warning = new DialogAnswer(box => box.DialogResult = DialogResult.OK, dialog))
+                    using (DialogAnswer warning = new DialogAnswer(box => box.DialogResult = DialogResult.OK))
                     {
                         Find<Button>(dialog, "btnOK").PerformClick();
                         warning.Verify();
@@ -283,70 +283,6 @@ namespace HipWorkstation.Tests
         }
 
         /// <summary>
-        /// Answers the next modal dialog (other than the one given) from inside its own message
-        /// loop, as a user would; a dialog the answer leaves unanswered is cancelled.
-        /// </summary>
-        sealed class DialogAnswer : IDisposable
-        {
-            readonly Timer _timer = new Timer();
-            Exception _failure;
-
-            public DialogAnswer(Action<Form> answer, Form besides = null)
-            {
-                _timer.Interval = 50;
-                _timer.Tick += delegate
-                {
-                    Form dialog = null;
-                    foreach (Form form in Application.OpenForms)
-                    {
-                        if (form.Modal && form.Visible && form != besides)
-                        {
-                            dialog = form;
-                        }
-                    }
-                    if (dialog == null)
-                    {
-                        return;
-                    }
-                    _timer.Stop();
-                    Answered = true;
-                    try
-                    {
-                        answer(dialog);
-                    }
-                    catch (Exception e)
-                    {
-                        _failure = e;
-                    }
-                    if (dialog.DialogResult == DialogResult.None)
-                    {
-                        dialog.DialogResult = DialogResult.Cancel;
-                    }
-                };
-                _timer.Start();
-            }
-
-            public bool Answered { get; private set; }
-
-            /// <summary>
-            /// Fails when no dialog came, or with what the answer threw.
-            /// </summary>
-            public void Verify()
-            {
-                if (_failure != null)
-                {
-                    ExceptionDispatchInfo.Capture(_failure).Throw();
-                }
-                Assert.True(Answered, "no dialog was shown");
-            }
-
-            public void Dispose()
-            {
-                _timer.Dispose();
-            }
-        }
-
-        /// <summary>
         /// The subject is set before the host, so the editor sees a complete rule when the host
         /// change makes it read the form.
         /// </summary>
@@ -358,11 +294,6 @@ namespace HipWorkstation.Tests
             }
             Find<TextBox>(dialog, "tbHost").Text = host;
             Assert.True(Find<Button>(dialog, "btnOK").Enabled);
-        }
-
-        static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
         }
 
         static ProcessItem Item(string path)
