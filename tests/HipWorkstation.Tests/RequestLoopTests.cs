@@ -237,6 +237,7 @@ namespace HipWorkstation.Tests
             uint pid = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
             ServiceFixture.Registration.RegisterGUI(1, pid, IntPtr.Zero);
 
+            string hostOption = null;
             Thread user = new Thread(delegate ()
             {
                 for (int i = 0; i < 600; i++)
@@ -248,6 +249,7 @@ namespace HipWorkstation.Tests
                         {
                             form.Invoke((MethodInvoker)delegate
                             {
+                                hostOption = form.Controls.Find("chkAllowOrBlockForHost", true)[0].Text;
                                 ((CheckBox)form.Controls.Find("chkRememberAnswer", true)[0]).Checked = true;
                                 ((Button)form.Controls.Find("btnBlock", true)[0]).PerformClick();
                             });
@@ -260,6 +262,7 @@ namespace HipWorkstation.Tests
             try
             {
                 Assert.False(Intercept("CreateProcess", "/usr/bin/bash", "/usr/bin/ls"));
+                Assert.Equal("Allow/Block bash to launch ANY program", hostOption);
                 Assert.False(Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true)).RuleAllowed);
                 EventEntry answered = WaitForLog(2)[1];
                 Assert.True(answered.PromptUser);

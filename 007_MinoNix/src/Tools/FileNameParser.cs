@@ -14,9 +14,9 @@ namespace MinoNix.Tools
                 return string.Empty;
             }
 
-            // Search from right side until we get a back slash
+            // Search from right side until we get a back slash or a slash
             // ... the portion to right of it is the short name 
-            int lastBackSlashPos = fullFileName.LastIndexOf(@"\");
+            int lastBackSlashPos = fullFileName.LastIndexOfAny(new char[] { '\\', '/' });
             if (lastBackSlashPos == -1 || lastBackSlashPos == fullFileName.Length - 1)
             {
                 return fullFileName;
@@ -24,7 +24,7 @@ namespace MinoNix.Tools
 
             string returnValue = string.Empty;
 
-            // Note: we need +1 here so as to not include the backslash
+            // Note: we need +1 here so as to not include the backslash or slash
             returnValue = fullFileName.Substring(lastBackSlashPos + 1);
             return returnValue;
         }
