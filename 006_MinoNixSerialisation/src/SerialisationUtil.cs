@@ -6,12 +6,63 @@ using System.Xml.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
+using System.Reflection;
 
 namespace MinoNix.Serialisation
 {
     public class SerialisationUtil
     {
         private Dictionary<Type, XmlSerializer> _cacheXmlSerialisers = null;
+
+        /// <summary>
+        /// Admits only the types the product's objects are made of: its own MinoNix types, structs,
+        /// enums and primitives, strings, arrays of these and the generic lists that hold them. Any
+        /// other type aborts the deserialisation before an object of it is made, and the caller
+        /// gets default(T) as for any unreadable data.
+        /// </summary>
+        private sealed class ExpectedTypesBinder : SerializationBinder
+        {
+            private static readonly Type[] _collections =
+            {
+                typeof(List<>),
+                typeof(SortedList<,>),
+                typeof(SortedList<,>).GetNestedType("ValueList", BindingFlags.NonPublic),
+                Comparer<ulong>.Default.GetType().GetGenericTypeDefinition()
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !IsExpected(type))
+                {
+                    throw new SerializationException("Unexpected type: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsExpected(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsExpected(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    foreach (Type argument in type.GetGenericArguments())
+                    {
+                        if (!IsExpected(argument))
+                        {
+                            return false;
+                        }
+                    }
+                    if (Array.IndexOf(_collections, type.GetGenericTypeDefinition()) >= 0)
+                    {
+                        return true;
+                    }
+                }
+                return type.IsValueType || type == typeof(string) || (type.Namespace != null && type.Namespace.StartsWith("MinoNix."));
+            }
+        }
 
         public SerialisationUtil()
         {
@@ -81,6 +132,7 @@ namespace MinoNix.Serialisation
             using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
             {
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new ExpectedTypesBinder();
                 try
                 {
                     instance = (T)bf.Deserialize(fs);
@@ -130,6 +182,7 @@ namespace MinoNix.Serialisation
                 using(MemoryStream ms = new MemoryStream(bytes, false))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new ExpectedTypesBinder();
                     try
                     {
                         instance = (T)bf.Deserialize(ms);                        
