@@ -131,10 +131,10 @@ namespace MinoNix.Hip.Workstation.Framework
 
 		public static string EncodePathString(string text, int fontSize, Style fontStyle, Color colour)
 		{
-			// Backslashes are doubled so that Windows paths are not read as RTF control words. For
-			// example, C:\temp becomes C:\\temp. This only suits text that has no other RTF
-			// markup.
-			string encodedText = text.Replace(@"\", @"\\");
+			// Backslashes are doubled so that Windows paths are not read as RTF control words, and
+			// braces are escaped so that they are not read as RTF groups. For example, C:\temp
+			// becomes C:\\temp. This only suits text that has no other RTF markup.
+			string encodedText = text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
 			return EncodeString(encodedText, fontSize, fontStyle, colour);
 		}
 	}
