@@ -82,6 +82,7 @@ namespace MinoNix.Hip.Workstation.Framework
           }
       }
       catch {
+        result = false;
       }
       return result;
     }

@@ -219,6 +219,7 @@ namespace MinoNix.Hip.Workstation.Framework
 				if (ruleList.ContainsKey(ruleEntry.Id))
 				{
 					ruleList[ruleEntry.Id] = ruleEntry;
+					bAdded = false;
 				}
 				else
 				{

@@ -49,6 +49,19 @@ namespace HipWorkstation.Tests
             byte[] bytes;
             Assert.True(ServiceFixture.Data.GetListOfRulesFor<RegistryRuleEntry>(out bytes));
             Assert.Equal(DriverMessages.Host, Assert.Single(Read<IList<RegistryRuleEntry>>(bytes)).HostDriveProcessName);
+
+            // A rule file that cannot be written is reported as not saved.
+            string file = FileNameRuleEntry.GetFileName<RegistryRuleEntry>();
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            try
+            {
+                Assert.False(ServiceFixture.Data.SubmitListOfRulesFor<RegistryRuleEntry>(Bytes<IList<RegistryRuleEntry>>(rules), false));
+            }
+            finally
+            {
+                Directory.Delete(file);
+            }
         }
 
         [Fact]

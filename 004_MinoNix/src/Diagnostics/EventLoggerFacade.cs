@@ -175,8 +175,19 @@ namespace MinoNix.Diagnostics
 
         public bool DeleteLog()
         {
-            // Only discards entries not yet written; the file on disk is left untouched.
+            // Discards the entries not yet written, then the file on disk.
             _pendingEntries.Clear();
+            lock (_sync)
+            {
+                try
+                {
+                    File.Delete(GetFileName());
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
             return true;
         }
 

@@ -104,15 +104,16 @@ namespace MinoNix.Tools
         /// <param name="fileName">Name of the file.</param>
         public static void SaveXmlToFile(string xml, string fileName)
         {
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.LoadXml(xml);
+
             FileInfo fi = new FileInfo(fileName);
             if (fi.Exists)
             {
                 fi.Delete();
             }
 
-            XmlDocument doc = new XmlDocument();
-            doc.XmlResolver = null;
-            doc.LoadXml(xml);
             doc.Save(fileName);
         }
 
