@@ -117,8 +117,15 @@ namespace MinoNix.Platform.Collections.Generic
             if (disposing && !m_bLiveQueueDisposed)
             {
                 m_bLiveQueueDisposed = true;
-                // This only closes the shutdown handle; Shutdown is what ends the worker loop.
+                // The worker is ended before its handles are closed, so it never waits on a closed
+                // handle; a handler that disposes the queue on the worker itself is not waited for.
+                _shutdownEvent.Set();
+                if (Thread.CurrentThread != m_ListeningThread)
+                {
+                    m_ListeningThread.Join();
+                }
                 _shutdownEvent.Close();
+                m_evtElementAvailable.Close();
             }
         }
         #endregion
@@ -198,15 +205,20 @@ namespace MinoNix.Platform.Collections.Generic
                     lock (m_LockMe)
                     {
                         // Only the dequeue is locked, so producers can keep adding while a handler
-                        // runs.
+                        // runs; a Clear since the count was read leaves nothing to take.
+                        if (m_InternalQueue.Count == 0)
+                        {
+                            break;
+                        }
                         item = m_InternalQueue.Dequeue();
                     }
                     // With no subscriber, the item has already been removed and is dropped.
-                    if (OnElementAvailable != null)
+                    ElementAvailable<T> handler = OnElementAvailable;
+                    if (handler != null)
                     {
                         ElementAvailableEventArgs<T> evt = new ElementAvailableEventArgs<T>(item);
                         // Handlers run on the worker thread, one item at a time, in enqueue order.
-                        OnElementAvailable(this, evt);
+                        handler(this, evt);
                     }
                 }
             }
