@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Xml;
 using MinoNix.Diagnostics;
 using MinoNix.Hip.Globals;
 using MinoNix.Hip.Workstation.Framework;
+using MinoNix.Platform.Collections.Generic;
+using MinoNix.Tools;
 using Xunit;
 
 namespace HipWorkstation.Tests
@@ -50,6 +53,30 @@ namespace HipWorkstation.Tests
 
             Assert.True(Facade.Instance.DeleteLog());
             Assert.Empty(Facade.Instance.GetEventLog());
+
+            // The logger's own DeleteLog empties the written log too.
+            EventLoggerFacade.Instance.Log(new EventEntry(config, context, response, true, string.Empty, false, evening, "alice", Environment.MachineName));
+            Assert.Single(RequestLoopTests.WaitForLog(1));
+            Assert.True(EventLoggerFacade.Instance.DeleteLog());
+            Assert.Empty(Facade.Instance.GetEventLog());
+        }
+
+        [Fact]
+        public void XmlThatDoesNotParseLeavesTheSavedFileAsItWas()
+        {
+            string file = Path.GetTempFileName();
+            FileUtil.SaveXmlToFile("<rules />", file);
+            Assert.Throws<XmlException>(() => FileUtil.SaveXmlToFile("<rules>", file));
+            Assert.Contains("<rules />", File.ReadAllText(file));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void DisposedQueueRefusesNewItems()
+        {
+            LiveQueue<int> queue = new LiveQueue<int>();
+            queue.Dispose();
+            Assert.Throws<ObjectDisposedException>(() => queue.Enqueue(1));
         }
 
         [Fact]

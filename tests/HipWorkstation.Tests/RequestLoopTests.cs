@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -153,6 +154,45 @@ namespace HipWorkstation.Tests
                 Assert.Empty(Directory.GetFiles(Path.Combine(driver.Folder, "requests")));
                 Assert.Equal(0, RuleCount("CreateProcess"));
                 Assert.True(driver.Allows("<Operation>Unknown</Operation><RequestId>1</RequestId>"));
+            }
+        }
+
+        [Serializable]
+        class DeserialisationMarker
+        {
+            public static bool Made;
+
+            [OnDeserialized]
+            void Deserialised(StreamingContext context)
+            {
+                Made = true;
+            }
+        }
+
+        [Fact]
+        public void PromptAndSettingsAreReadOnlyFromTheProductsOwnTypes()
+        {
+            DeserialisationMarker.Made = false;
+            byte[] other = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(new DeserialisationMarker());
+            byte[] response = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(new DotNetUsermodeResponse());
+            Assert.False(new DesktopInteractiveObject().PromptUser(other, ref response, string.Empty));
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, other);
+            Assert.Null(SerialisationUtil.DeserialiseFromFileUsingBinaryFormatter<WorkstationFrontendSettings>(file));
+            File.Delete(file);
+            Assert.False(DeserialisationMarker.Made);
+        }
+
+        [Fact]
+        public void AlertShowsAProgramPathWithBracesAsItIs()
+        {
+            string subject = "/tmp/{hip}/ls";
+            MinoNix.Hip.Workstation.Framework.ExecutionContext context = new TerminateProcessContextFactory().CreateInstance(
+                DriverMessages.TerminateProcess(21).Replace(DriverMessages.Subject, subject));
+            using (RichTextBox alertText = new RichTextBox())
+            {
+                alertText.Rtf = EventEnvelopeFactory.Instance.CreateInstance(context).Description;
+                Assert.Contains(subject, alertText.Text);
             }
         }
 
