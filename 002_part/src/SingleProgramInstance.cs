@@ -129,6 +129,8 @@ public class SingleProgramInstance : IDisposable
     public void Dispose()
     {
         Release();
+        if (m_ProcessSync != null)
+            m_ProcessSync.Close();
         GC.SuppressFinalize(this);
     }
 }

@@ -77,13 +77,12 @@ namespace MinoNix.Diagnostics
                         {
                             // Each call opens its own writer and closes it afterwards, so the file
                             // is only held open while a message is being written.
+                            // The lines go to this logger's listener alone, not through Trace, so
+                            // they reach no other listener and no other Trace output reaches this file.
                             m_MyTextListener.Writer = w;
-                            Trace.Listeners.Add(m_MyTextListener);
 
-                            // Splitting on both '\n' and '\r' turns each CRLF into an empty entry,
-                            // so a two-line message with CRLF gives three lines and the middle one
-                            // is written as a bare " -".
-                            string[] lines = message.Split('\n', '\r');
+                            // A CRLF, LF or CR each ends one line.
+                            string[] lines = message.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
 
                             for(int i = 0; i < lines.Length;i++)
                             {
@@ -98,13 +97,8 @@ namespace MinoNix.Diagnostics
                                     l = string.Format(" -{0}", l);
 
 
-                                Trace.WriteLine(l);
+                                m_MyTextListener.WriteLine(l);
                             }
-
-                            // The listener is registered only while the writer is open, so other
-                            // Trace output never reaches this file; if a write throws, this
-                            // removal is skipped and the listener stays registered.
-                            Trace.Listeners.Remove(m_MyTextListener);
                         }
                         finally
                         {

@@ -28,7 +28,8 @@ namespace MinoNix.Enforce.Desktop.InteractiveService
 			props["name"] = channelName;
 			props["portName"] = channelName;
 			props["secure"] = "false";
-			string				sid = SecurityUtils.GetEveryoneName();
+			// Only the service, which runs as LocalSystem (S-1-5-18), calls the GUI on this channel.
+			string				sid = SecurityUtils.GetName("S-1-5-18");
 			props["authorizedGroup"] = sid;
 
 			m_ServerChannel = new IpcServerChannel(props, (IServerChannelSinkProvider)null);

@@ -152,8 +152,12 @@ namespace MinoNix.Security.Cryptography
                     //Decrypt
                     using (CryptoStream cryptoStream = new CryptoStream(memoryStream, _decryptor, CryptoStreamMode.Read))
                     {
-
-                        decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                        // A read may return fewer bytes than asked for, so reading goes on to the end.
+                        int readByteCount;
+                        while ((readByteCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                        {
+                            decryptedByteCount += readByteCount;
+                        }
                     }
                 }
 
@@ -207,8 +211,12 @@ namespace MinoNix.Security.Cryptography
                     //Decrypt
                     using (CryptoStream cryptoStream = new CryptoStream(memoryStream, _decryptor, CryptoStreamMode.Read))
                     {
-
-                        decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                        // A read may return fewer bytes than asked for, so reading goes on to the end.
+                        int readByteCount;
+                        while ((readByteCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                        {
+                            decryptedByteCount += readByteCount;
+                        }
                         trimedPlainTextBytes = new byte[decryptedByteCount];
 
                         Array.Copy(plainTextBytes, trimedPlainTextBytes, decryptedByteCount);
