@@ -88,6 +88,8 @@ namespace MinoNix.Hip.Workstation.Framework
 			{
 				try
 				{
+					// A listener still running is told to end before its handles close.
+					Stop();
                     foreach (var event_sd in _externalListeners)
                     {
                         NativeMethods.CloseHandle(event_sd.Event);
@@ -247,15 +249,16 @@ namespace MinoNix.Hip.Workstation.Framework
 			{
 				uint result = NativeMethods.WaitForMultipleObjects(
 					(uint)handles.Length, handles, false, uint.MaxValue);
-				if (result == 0)
+				if (result == 0 || result == uint.MaxValue)
 				{
-					return;  // this._hShutdownEvent signalled, exit!
+					return;  // this._hShutdownEvent signalled, or the handles closed (WAIT_FAILED), exit!
 				}
 				if (result== 1)
 				{
-					if (_onConfigChangedEventHandler != null)
+					EventHandler<ConfigChangedEventArgs> handler = _onConfigChangedEventHandler;
+					if (handler != null)
 					{
-						_onConfigChangedEventHandler(this, new ConfigChangedEventArgs());
+						handler(this, new ConfigChangedEventArgs());
 					}
 				}
             } // while

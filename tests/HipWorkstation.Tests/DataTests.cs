@@ -76,8 +76,16 @@ namespace HipWorkstation.Tests
                 ManualResetEvent heard = new ManualResetEvent(false);
                 desktop.OnConfigChangedEventHandler += delegate { heard.Set(); };
                 desktop.Start();
+                // A monitor closed while listening, without Stop, hears nothing more.
+                ConfigChangesMonitor closed = new ConfigChangesMonitor(ConfigModifiers.Editor);
+                ManualResetEvent heardClosed = new ManualResetEvent(false);
+                closed.OnConfigChangedEventHandler += delegate { heardClosed.Set(); };
+                closed.Start();
+                Thread.Sleep(200);
+                closed.Close();
                 service.Update();
                 Assert.True(heard.WaitOne(5000));
+                Assert.False(heardClosed.WaitOne(500));
                 desktop.Stop();
             }
         }
