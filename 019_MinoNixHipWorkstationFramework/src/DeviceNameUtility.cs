@@ -51,7 +51,7 @@ namespace MinoNix.Hip.Workstation.Framework
             string[] sArr = null;
 
             // The loop repeats only after an insufficient-buffer error, and any other failure
-            // throws through ThrowExceptionForHR.
+            // throws a Win32Exception.
             while (returnLength == 0)
             {
                 // Allocate buffer space to pointer
@@ -61,7 +61,7 @@ namespace MinoNix.Hip.Workstation.Framework
                     try
                     {
                         // Fetch dos name
-                        returnLength = QueryDosDevice(drive, ptrAllocatedMemory, bufferSize);
+                        returnLength = QueryDosDevice(drive, ptrAllocatedMemory, bufferSize / sizeof(Char));
                         if (returnLength > 0)
                         {
                             // The buffer holds a null-separated list of targets, and only the
@@ -79,7 +79,7 @@ namespace MinoNix.Hip.Workstation.Framework
                                 bufferSize = bufferSize * 1024;
                             else
                                 // Some unknown error has occurred.
-                                Marshal.ThrowExceptionForHR(GetLastError());
+                                throw new System.ComponentModel.Win32Exception(GetLastError());
                         }
                     }
                     finally
@@ -147,8 +147,10 @@ namespace MinoNix.Hip.Workstation.Framework
 
             lock (_myLock)
             {
-                // The first matching prefix in dictionary enumeration order wins. An empty string
-                // is returned when nothing matches.
+                // The first device name that the path starts with, followed by a separator or
+                // nothing, wins in dictionary enumeration order ("\Device\HarddiskVolume1" is no
+                // prefix of "\Device\HarddiskVolume10\x"). An empty string is returned when
+                // nothing matches.
                 foreach (var dosDeviceName in _deviceNameToDrive)
                 {
                     //
@@ -159,7 +161,7 @@ namespace MinoNix.Hip.Workstation.Framework
                     // IndexOf will return a position which greater than zero.
                     // Actually, we only want to know the path is begin the pattern or not.
                     //
-                    if (deviceName.StartsWith(dosDeviceName.Key, StringComparison.InvariantCultureIgnoreCase))
+                    if ((deviceName + "\\").StartsWith(dosDeviceName.Key + "\\", StringComparison.InvariantCultureIgnoreCase))
                     {
                         StringBuilder sb = new StringBuilder();
                         sb.Append(deviceName.Remove(0, dosDeviceName.Key.Length));

@@ -85,6 +85,17 @@ namespace HipWorkstation.Tests
         }
 
         [Fact]
+        public void DevicePathIsNamedByTheDriveOfItsOwnVolume()
+        {
+            string request = DriverMessages.WindowsHook(6).Replace("<PebBasedSuspiciousProcessName>1", "<PebBasedSuspiciousProcessName>0");
+            Assert.Equal(DriverMessages.Host, new WindowsHookContextFactory().CreateInstance(
+                request.Replace("\\??\\C:", "\\Device\\HarddiskVolume1")).DriveBasedHostProcessName);
+            // Volume 10 has no drive letter here; it is not volume 1's drive.
+            Assert.Equal(string.Empty, new WindowsHookContextFactory().CreateInstance(
+                request.Replace("\\??\\C:", "\\Device\\HarddiskVolume10")).DriveBasedHostProcessName);
+        }
+
+        [Fact]
         public void AreaSwitchedOffAllowsWithoutPrompt()
         {
             ClearRules();
