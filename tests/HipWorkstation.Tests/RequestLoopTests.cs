@@ -193,12 +193,18 @@ namespace HipWorkstation.Tests
                 LaunchedProcessRuleEntry rule = Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true));
                 Assert.Equal(Md5ManagedHelper.EncodeFileContent(copy), rule.SubjectProcessItem.HashOfProcessFileContent);
 
-                // With a rule for the program, only a changed content saves it again.
+                // With a rule for the program, only a changed content saves it again, with the new
+                // answer in force on a rule the user had switched off and set to block.
+                rule.RuleActive = false;
+                rule.RuleAllowed = false;
+                Facade.Instance.SubmitRules(new List<LaunchedProcessRuleEntry> { rule }, false);
+                Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true);
                 File.AppendAllText(copy, "x");
                 Assert.True(Intercept("CreateProcess", "/usr/bin/bash", copy));
                 Assert.True(WaitForLog(2)[1].SaveRule);
                 rule = Assert.Single(Facade.Instance.GetRules<LaunchedProcessRuleEntry>(true));
                 Assert.Equal(Md5ManagedHelper.EncodeFileContent(copy), rule.SubjectProcessItem.HashOfProcessFileContent);
+                Assert.True(rule.RuleActive && rule.RuleAllowed);
             }
             finally
             {

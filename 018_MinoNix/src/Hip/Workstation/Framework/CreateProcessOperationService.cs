@@ -372,6 +372,7 @@ namespace MinoNix.Hip.Workstation.Framework
             }
             else
             {
+                currentRule.RuleActive = true;
                 currentRule.RuleAllowed = response.Allow;
                 currentRule.RuleValidForAllSubjects = response.ApplyToAllForHost;
                 currentRule.SubjectProcessItem = subjectItem;

@@ -286,6 +286,7 @@ namespace MinoNix.Hip.Workstation.Framework
             }
             else
             {
+                ruleForMP.RuleActive = true;
                 ruleForMP.RuleAllowed = response.Allow;
                 ruleForMP.RuleValidForAllSubjects = response.ApplyToAllForHost;
                 ruleForMP.SubjectProcessItem = subjectItem;

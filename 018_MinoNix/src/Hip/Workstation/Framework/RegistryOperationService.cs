@@ -58,6 +58,7 @@ namespace MinoNix.Hip.Workstation.Framework
             }
             else
             {
+                currentRule.RuleActive = true;
                 currentRule.RuleAllowed = response.Allow;
             }
 

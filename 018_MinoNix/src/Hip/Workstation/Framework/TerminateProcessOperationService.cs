@@ -82,6 +82,7 @@ namespace MinoNix.Hip.Workstation.Framework
             }
             else
             {
+                currentRule.RuleActive = true;
                 currentRule.RuleAllowed = response.Allow;
                 currentRule.RuleValidForAllSubjects = response.ApplyToAllForHost;
                 currentRule.SubjectProcessItem = subjectItem;

@@ -144,6 +144,7 @@ namespace MinoNix.Hip.Workstation.Framework
             }
             else
             {
+                currentRule.RuleActive = true;
                 currentRule.RuleAllowed = response.Allow;
             }
 
