@@ -116,6 +116,7 @@ namespace HipWorkstation.Tests
             Assert.Contains(app + "/service.log", scheduled);
             Assert.Contains(app + "/Data/eventlog.bin", scheduled);
             Assert.Contains(app + "/license.bin", scheduled);
+            Assert.Contains(Environment.SystemDirectory + "/LogonMonitor.dll", scheduled);
             Assert.Equal(app, scheduled.Last());
         }
     }

@@ -209,8 +209,8 @@ namespace InstallerHelper
 
             if (action == "uninstall")
             {
-                // The catch-all below swallows any failure here, so uninstall always goes on to
-                // base.Uninstall.
+                // The catch-all below swallows any failure here but the unregistration's critical
+                // error, so uninstall otherwise goes on to base.Uninstall.
                 try
                 {
                     //Delete any app generated logs.
@@ -238,7 +238,7 @@ namespace InstallerHelper
                     ManagedInstallerHelper.MoveFileEx(installPath + "\\Data\\eventlog.bin", null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
 
                     //Mark files to get deleted on reboot in case the user has ability to reboot after uninstall
-                    ManagedInstallerHelper.MoveFileEx("*System*\\LogonMonitor.dll", null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
+                    ManagedInstallerHelper.MoveFileEx(Environment.SystemDirectory + "\\LogonMonitor.dll", null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
                     // Pending reboot operations run in the order they are registered, so files
                     // come first and their folders after, leaving each folder empty when its turn
                     // comes.
@@ -254,6 +254,10 @@ namespace InstallerHelper
                     {
                         ManagedInstallerHelper.MoveFileEx(parent.FullName, null, MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
                     }
+                }
+                catch (InstallException)
+                {
+                    throw;
                 }
                 catch
                 {
