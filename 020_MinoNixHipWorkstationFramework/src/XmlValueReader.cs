@@ -47,13 +47,13 @@ namespace MinoNix.Hip.Workstation.Framework
             else if (typeof(T).Equals(typeof(DateTime)))
             {
                 // Cuts the text to the length of the mask so trailing fractions are dropped. For
-                // example, "2010-01-02 03:04:05.123" becomes "2010-01-02 03:04:05". A null
-                // provider means the current culture is used.
+                // example, "2010-01-02 03:04:05.123" becomes "2010-01-02 03:04:05". The driver's
+                // colons are read whatever the culture's time separator.
                 if (_dateMask.Length < stringValue.Length)
                 {
                     stringValue = stringValue.Substring(0, _dateMask.Length);
                 }
-                object objectAccumulator = DateTime.ParseExact(stringValue, _dateMask, null);
+                object objectAccumulator = DateTime.ParseExact(stringValue, _dateMask, System.Globalization.CultureInfo.InvariantCulture);
                 value = (T)objectAccumulator;
             }
             else if (typeof(T).Equals(typeof(bool)))

@@ -47,9 +47,9 @@ namespace MinoNix.Hip.Workstation.Framework
             m = r.Match(xmlLogonInfo);
             string existString = m.Groups["result"].Value;
 
-            // A null provider means the current culture; the text must be exactly like 2024-01-31
-            // 13:05:00, or ParseExact throws.
-            e.EventDateTime = DateTime.ParseExact(existString, @"yyyy-MM-dd HH:mm:ss", null);
+            // Read with colons whatever the culture's time separator; the text must be exactly
+            // like 2024-01-31 13:05:00, or ParseExact throws.
+            e.EventDateTime = DateTime.ParseExact(existString, @"yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
            
             return e;
         }
