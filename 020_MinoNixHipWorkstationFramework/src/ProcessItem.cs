@@ -68,7 +68,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(_formattedProcessName);
         }
 
         public string DriveBasedProcessName
