@@ -41,6 +41,9 @@ namespace MinoNix.Hip.Workstation.Framework
 				str.Position = 0;
 				_imageInBytes = new byte[str.Length];
 				str.Read(_imageInBytes, 0, (Int32)str.Length);
+				str.Dispose();
+				bitmap.Dispose();
+				icon.Dispose();
 			}
 		}
 

@@ -116,14 +116,17 @@ namespace MinoNix.Hip.Workstation.Framework
             // Specify what is done when a file is changed, created, or deleted.
             Type typeFound = null;
             bool found = false;
-            foreach (Type type in _monitoredTypes.Keys)
+            lock (_sync)
             {
-                string fileName = FileNameRuleEntry.GetFileName(type);
-                if (e.FullPath == fileName)
+                foreach (Type type in _monitoredTypes.Keys)
                 {
-                    found = true;
-                    typeFound = type;
-                    break;
+                    string fileName = FileNameRuleEntry.GetFileName(type);
+                    if (e.FullPath == fileName)
+                    {
+                        found = true;
+                        typeFound = type;
+                        break;
+                    }
                 }
             }
 
@@ -148,14 +151,17 @@ namespace MinoNix.Hip.Workstation.Framework
             // Specify what is done when a file is renamed.
             Type typeFound = null;
             bool found = false;
-            foreach (Type type in _monitoredTypes.Keys)
+            lock (_sync)
             {
-                string fileName = FileNameRuleEntry.GetFileName(type);
-                if (e.OldFullPath == fileName)
+                foreach (Type type in _monitoredTypes.Keys)
                 {
-                    found = true;
-                    typeFound = type;
-                    break;
+                    string fileName = FileNameRuleEntry.GetFileName(type);
+                    if (e.OldFullPath == fileName)
+                    {
+                        found = true;
+                        typeFound = type;
+                        break;
+                    }
                 }
             }
 

@@ -46,7 +46,11 @@ namespace MinoNix.Hip.Workstation.Framework
                     }
                     catch
                     {
-                    }						                   
+                    }
+                    finally
+                    {
+                        p.Dispose();
+                    }
                 }
             }
             catch
