@@ -34,10 +34,22 @@ namespace MinoNix.Hip.Workstation.GUI
       }
     }
 
+    //Note: A configuration the service did not give is neither edited nor applied.
+    public override bool HasApply
+    {
+      get
+      {
+        return (this.panel1.Enabled);
+      }
+    }
+
     public override void ApplyChanges()
     {
-      GuiToObject();
-      UpdateRuntimeConfiguration();
+      if (HasApply)
+      {
+        GuiToObject();
+        UpdateRuntimeConfiguration();
+      }
     }
 
     public override void BeforeDisplaying()
@@ -51,10 +63,12 @@ namespace MinoNix.Hip.Workstation.GUI
       try
       {
         _service.GetRuntimeConfiguration(out _configuration);
+        this.panel1.Enabled = true;
       }
       catch (Exception)
       {
         _configuration = new DesktopRuntimeConfiguration();
+        this.panel1.Enabled = false;
       }
     }
 

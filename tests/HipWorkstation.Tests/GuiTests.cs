@@ -395,6 +395,38 @@ namespace HipWorkstation.Tests
         }
 
         [Fact]
+        public void ConfigurationTheServiceDidNotGiveIsNotApplied()
+        {
+            DesktopRuntimeConfiguration config = new DesktopRuntimeConfiguration();
+            config.SecurityMode = DesktopConsts.AntiHookSecurityModes.HighSecurity;
+            SetServiceConfiguration(config);
+
+            _gui.Run(() =>
+            {
+                FormBaseTabPage page = Open(AvailableBands.Configuration, UniqueFormIds.RuntimeConfiguration);
+                Open(AvailableBands.Configuration, UniqueFormIds.Home);
+
+                // The page's call fails, as it does while the service is not running; the service
+                // is back by the time Apply is clicked.
+                FieldInfo service = typeof(FormBaseTabPage).GetField("_service", BindingFlags.NonPublic | BindingFlags.Instance);
+                service.SetValue(page, null);
+                try
+                {
+                    Open(AvailableBands.Configuration, UniqueFormIds.RuntimeConfiguration);
+                }
+                finally
+                {
+                    service.SetValue(page, _gui.Client);
+                }
+                Find<Button>(_gui.Main, "btnApply").PerformClick();
+                Assert.Equal(DesktopConsts.AntiHookSecurityModes.HighSecurity, ServiceConfiguration().SecurityMode);
+                Assert.False(Find<CheckBox>(page, "chbLaunchingApps").Enabled);
+
+                Open(AvailableBands.Configuration, UniqueFormIds.Home);
+            });
+        }
+
+        [Fact]
         public void ConfigurationIsLockedAndUnlockedWithAPassword()
         {
             SetServiceConfiguration(new DesktopRuntimeConfiguration());
