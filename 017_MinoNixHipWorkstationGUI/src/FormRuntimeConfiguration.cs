@@ -80,7 +80,7 @@ namespace MinoNix.Hip.Workstation.GUI
       }
       catch (Exception)
       {
-        _configuration = new DesktopRuntimeConfiguration();
+        LoadRuntimeConfiguration();
         MessageBox.Show(this, "Cannot modify the configuration.",
           Globals.ProductInformation.FrontendTitle, MessageBoxButtons.OK, MessageBoxIcon.Error); 
       }
