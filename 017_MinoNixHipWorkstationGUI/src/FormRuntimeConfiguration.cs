@@ -244,21 +244,23 @@ namespace MinoNix.Hip.Workstation.GUI
     private bool ResetPassword(out bool bConfigHasChanged)
     {
       bConfigHasChanged = false;
-      FormSetPassword frm = new FormSetPassword(string.Format("{0} - Reset Password",
+      using (FormSetPassword frm = new FormSetPassword(string.Format("{0} - Reset Password",
         Globals.ProductInformation.FrontendTitle), 
-        "Reset the password", true, true, false);
-      if (frm.ShowDialog(this) == DialogResult.OK)
+        "Reset the password", true, true, false))
       {
-        _configuration.LockingPassword = frm.LockingPassword;
-        bConfigHasChanged = true;
-        return (true);
+        if (frm.ShowDialog(this) == DialogResult.OK)
+        {
+          _configuration.LockingPassword = frm.LockingPassword;
+          bConfigHasChanged = true;
+          return (true);
+        }
       }
       return (false);
     }
 
     private void btnLockUnlock_Click(object sender, EventArgs e)
     {
-      FormSetPassword frm;
+      FormSetPassword frm = null;
       bool bConfigHasChanged = false;
 
       if (_configuration.Locked == false)
@@ -336,6 +338,11 @@ namespace MinoNix.Hip.Workstation.GUI
             }
           }
         }
+      }
+
+      if (frm != null)
+      {
+        frm.Dispose();
       }
 
       if (bConfigHasChanged)
