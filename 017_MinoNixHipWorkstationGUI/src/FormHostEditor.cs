@@ -53,63 +53,71 @@ namespace MinoNix.Hip.Workstation.GUI
             // The watcher is paused so the page's own SubmitRules write does not trigger a reload
             // while the dialog or the submit is running. It is resumed at the end.
             _fileSystemWatcher.EnableRaisingEvents = false;
-
-            UpdateDataSourceFromGui();
-
-            // A null entry asks for an editor for a new rule.
-            EntryEditor entryEditor = _context.CreateInstanceOfEntryEditor(null);
-            FormSingleRuleEditor frmRuleEditor = new FormSingleRuleEditor(entryEditor);
-            if (DialogResult.OK == frmRuleEditor.ShowDialog(this))
+            try
             {
-                bool hasChanged;
-                _context.UpdateRuleInCache(entryEditor.RuleEntry, out hasChanged);
+                UpdateDataSourceFromGui();
 
-                // With an empty list the new rule is not appended; the binding source is rebuilt
-                // from the context instead.
-                if (_bindingSource.List.Count > 0)
+                // A null entry asks for an editor for a new rule.
+                EntryEditor entryEditor = _context.CreateInstanceOfEntryEditor(null);
+                FormSingleRuleEditor frmRuleEditor = new FormSingleRuleEditor(entryEditor);
+                if (DialogResult.OK == frmRuleEditor.ShowDialog(this))
                 {
-                    _bindingSource.List.Add(entryEditor.RuleEntry);
-                }
-                else
-                {
-                    _bindingSource = _context.GetBindingSource(false);
-                    dataGridViewRules.DataSource = _bindingSource;
-                }
+                    bool hasChanged;
+                    _context.UpdateRuleInCache(entryEditor.RuleEntry, out hasChanged);
 
-                _context.SubmitRules(_bindingSource.List, false);
+                    // With an empty list the new rule is not appended; the binding source is rebuilt
+                    // from the context instead.
+                    if (_bindingSource.List.Count > 0)
+                    {
+                        _bindingSource.List.Add(entryEditor.RuleEntry);
+                    }
+                    else
+                    {
+                        _bindingSource = _context.GetBindingSource(false);
+                        dataGridViewRules.DataSource = _bindingSource;
+                    }
+
+                    _context.SubmitRules(_bindingSource.List, false);
+                }
             }
-
-            _fileSystemWatcher.EnableRaisingEvents = true;
+            finally
+            {
+                _fileSystemWatcher.EnableRaisingEvents = true;
+            }
         }
 
         public override void ModifyExisting()
         {
             if (dataGridViewRules.CurrentCell == null) return;
             _fileSystemWatcher.EnableRaisingEvents = false;
-
-            UpdateDataSourceFromGui();
-            RuleEntry ruleEntryDs = GetSelectedRuleEntry();
-            if (ruleEntryDs != null)
+            try
             {
-                // The dialog edits a copy, so Cancel leaves the bound entry untouched. On OK,
-                // CopyFrom writes into the same object the list holds.
-                RuleEntry ruleEntry = ruleEntryDs.Clone();
-                EntryEditor entryEditor = _context.CreateInstanceOfEntryEditor(ruleEntry);
-                FormSingleRuleEditor frmRuleEditor = new FormSingleRuleEditor(entryEditor);
-                if (DialogResult.OK == frmRuleEditor.ShowDialog(this))
+                UpdateDataSourceFromGui();
+                RuleEntry ruleEntryDs = GetSelectedRuleEntry();
+                if (ruleEntryDs != null)
                 {
-                    ruleEntry.ModifiedOn = DateTime.Now;
-                    ruleEntryDs.CopyFrom(ruleEntry);
+                    // The dialog edits a copy, so Cancel leaves the bound entry untouched. On OK,
+                    // CopyFrom writes into the same object the list holds.
+                    RuleEntry ruleEntry = ruleEntryDs.Clone();
+                    EntryEditor entryEditor = _context.CreateInstanceOfEntryEditor(ruleEntry);
+                    FormSingleRuleEditor frmRuleEditor = new FormSingleRuleEditor(entryEditor);
+                    if (DialogResult.OK == frmRuleEditor.ShowDialog(this))
+                    {
+                        ruleEntry.ModifiedOn = DateTime.Now;
+                        ruleEntryDs.CopyFrom(ruleEntry);
 
-                    _context.SubmitRules(_bindingSource.List, false);
+                        _context.SubmitRules(_bindingSource.List, false);
+                    }
+                }
+                else
+                {
+                    throw new InvalidOperationException("RuleEntry is null");
                 }
             }
-            else
+            finally
             {
-                throw new InvalidOperationException("RuleEntry is null");
+                _fileSystemWatcher.EnableRaisingEvents = true;
             }
-
-            _fileSystemWatcher.EnableRaisingEvents = true;
 
         }
 
@@ -241,10 +249,10 @@ namespace MinoNix.Hip.Workstation.GUI
 
         private void OnRenamed(object source, RenamedEventArgs e)
         {
-            string fileName = FileNameRuleEntry.GetFileName(_context.GetUnderlyingRuleEntryType());
-            // An exact, case-sensitive string comparison. The grid reloads only when the rules
-            // file itself is renamed away.
-            if (e.OldFullPath == fileName)
+            string fileName = Path.GetFullPath(FileNameRuleEntry.GetFileName(_context.GetUnderlyingRuleEntryType()));
+            // An exact, case-sensitive string comparison. The grid reloads when the rules file
+            // itself is renamed away or another file is renamed onto it.
+            if (e.OldFullPath == fileName || e.FullPath == fileName)
             {
                 dataGridViewRules.Invoke(new MethodInvoker(RefreshGui));
             }

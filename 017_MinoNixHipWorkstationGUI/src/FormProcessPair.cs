@@ -76,67 +76,77 @@ namespace MinoNix.Hip.Workstation.GUI
             // The watcher is paused so that the tab's own save does not raise a change event and
             // reload the list while it is being edited.
             _fileSystemWatcher.EnableRaisingEvents = false;
-            UpdateDataSourceFromGui();
-
-            EntryEditor editor = _context.CreateInstanceOfEntryEditor(null);
-
-            FormSingleRuleEditor dlg = new FormSingleRuleEditor(editor);
-
-            if (DialogResult.OK == dlg.ShowDialog(this))
+            try
             {
-                _context.UpdateRuleInCache(editor.RuleEntry, out status);
+                UpdateDataSourceFromGui();
 
-                //Cause BindingList is disconnected we need to handle it Add ourselves or obtain new copy from the cache
-                if (_bindingSource.List.Count > 0)
-                {
-                    // Simply add new rule
-                    _bindingSource.List.Add(editor.RuleEntry);
-                }
-                else
-                {
-                    // We don't want to cause one more re-enumeration - UpdateRule already enumerated new bindingSource
-                    _bindingSource = _context.GetBindingSource(false);
-                    dataGridViewRules.DataSource = _bindingSource;
-                }
-
-                _context.SubmitRules(_bindingSource.List, false);
-            }
-            // The watcher is turned back on only on this path, so an exception from the dialog or
-            // the save leaves file events off.
-            _fileSystemWatcher.EnableRaisingEvents = true;
-        }
-        public override void ModifyExisting()
-        {
-            if (dataGridViewRules.CurrentCell == null) return;
-            _fileSystemWatcher.EnableRaisingEvents = false;
-            UpdateDataSourceFromGui();
-
-            RuleEntry current = GetSelectedRuleEntry();
-
-            if (current != null)
-            {
-                // The dialog edits a clone, so cancelling leaves the bound rule as it was; only on
-                // OK are the edits copied back into it.
-                RuleEntry clone = current.Clone();
-                
-                EntryEditor editor = _context.CreateInstanceOfEntryEditor(clone);
+                EntryEditor editor = _context.CreateInstanceOfEntryEditor(null);
 
                 FormSingleRuleEditor dlg = new FormSingleRuleEditor(editor);
 
                 if (DialogResult.OK == dlg.ShowDialog(this))
                 {
-                    clone.ModifiedOn = DateTime.Now;
-                    current.CopyFrom(clone);
+                    _context.UpdateRuleInCache(editor.RuleEntry, out status);
+
+                    //Cause BindingList is disconnected we need to handle it Add ourselves or obtain new copy from the cache
+                    if (_bindingSource.List.Count > 0)
+                    {
+                        // Simply add new rule
+                        _bindingSource.List.Add(editor.RuleEntry);
+                    }
+                    else
+                    {
+                        // We don't want to cause one more re-enumeration - UpdateRule already enumerated new bindingSource
+                        _bindingSource = _context.GetBindingSource(false);
+                        dataGridViewRules.DataSource = _bindingSource;
+                    }
+
                     _context.SubmitRules(_bindingSource.List, false);
                 }
             }
-            else
+            finally
             {
-                // The watcher was paused above and this throw skips the line that turns it back
-                // on, so reloading from disk stays off after it.
-                throw new InvalidOperationException("RuleEntry is null");
+                // The watcher is turned back on even when the dialog or the save throws.
+                _fileSystemWatcher.EnableRaisingEvents = true;
             }
-            _fileSystemWatcher.EnableRaisingEvents = true;
+        }
+        public override void ModifyExisting()
+        {
+            if (dataGridViewRules.CurrentCell == null) return;
+            _fileSystemWatcher.EnableRaisingEvents = false;
+            try
+            {
+                UpdateDataSourceFromGui();
+
+                RuleEntry current = GetSelectedRuleEntry();
+
+                if (current != null)
+                {
+                    // The dialog edits a clone, so cancelling leaves the bound rule as it was; only on
+                    // OK are the edits copied back into it.
+                    RuleEntry clone = current.Clone();
+                
+                    EntryEditor editor = _context.CreateInstanceOfEntryEditor(clone);
+
+                    FormSingleRuleEditor dlg = new FormSingleRuleEditor(editor);
+
+                    if (DialogResult.OK == dlg.ShowDialog(this))
+                    {
+                        clone.ModifiedOn = DateTime.Now;
+                        current.CopyFrom(clone);
+                        _context.SubmitRules(_bindingSource.List, false);
+                    }
+                }
+                else
+                {
+                    // The watcher paused above is turned back on below, after this throw as well.
+                    throw new InvalidOperationException("RuleEntry is null");
+                }
+            }
+            finally
+            {
+                _fileSystemWatcher.EnableRaisingEvents = true;
+            }
         }
         public override void DeleteExisting()
         {
@@ -272,10 +282,10 @@ namespace MinoNix.Hip.Workstation.GUI
         private void OnRenamed(object source, RenamedEventArgs e)
         {
             // Specify what is done when a file is renamed.
-            string fileName = FileNameRuleEntry.GetFileName(_context.GetUnderlyingRuleEntryType());
-            // A rename is handled only when the rule file itself is renamed away; a rename of
-            // another file to that name is ignored here.
-            if (e.OldFullPath == fileName)
+            string fileName = Path.GetFullPath(FileNameRuleEntry.GetFileName(_context.GetUnderlyingRuleEntryType()));
+            // A rename is handled when the rule file itself is renamed away or another file is
+            // renamed onto it.
+            if (e.OldFullPath == fileName || e.FullPath == fileName)
             {
                 dataGridViewRules.Invoke(new MethodInvoker(RefreshGui));
             }
