@@ -135,7 +135,10 @@ namespace MinoNix.Hip.Workstation.GUI
                 FileVersionRetriever subject = new FileVersionRetriever(subjectPath);
                 tbSubjectDetails.Text = string.Format("Version: {0}\r\nCompany: {1}\r\nDescription: {2}",
                     subject.Version, subject.Company, subject.Description);
-                imgSubjectIcon.Image = IconReader.GetFileIcon(subjectPath, IconReader.EnumIconSize.Small, false).ToBitmap();
+                using (System.Drawing.Icon icon = IconReader.GetFileIcon(subjectPath, IconReader.EnumIconSize.Small, false))
+                {
+                    imgSubjectIcon.Image = icon.ToBitmap();
+                }
             }
             else
             {

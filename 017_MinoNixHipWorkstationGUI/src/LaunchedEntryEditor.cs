@@ -89,6 +89,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
                             // Set the icon
                             form.imgSubjectIcon.Image = result.ToBitmap();
+                            result.Dispose();
                         }
                     }
                     else
@@ -125,7 +126,7 @@ namespace MinoNix.Hip.Workstation.GUI
         {
             // Check the ok button
             form.btnOK.Enabled = ValidateForm(form);
-            form.btnChangeSubject.Enabled = form.tbHost.Text.Trim() != string.Empty;
+            form.btnChangeSubject.Enabled = form.tbHost.Text.Trim() != string.Empty && ! form.chkAllowHostForAllSubjects.Checked;
 
             MinoNix.Tools.FileVersionRetriever hostProcess =
                 new MinoNix.Tools.FileVersionRetriever(form.tbHost.Text.Trim());

@@ -58,6 +58,7 @@ namespace MinoNix.Hip.Workstation.GUI
                         {
                             System.Drawing.Icon fileIcon = IconReader.GetFileIcon(fileInfo.FullName, IconReader.EnumIconSize.Small, false);
                             form.imgSubjectIcon.Image = fileIcon.ToBitmap();
+                            fileIcon.Dispose();
                         }
                     }
                     else
@@ -89,7 +90,7 @@ namespace MinoNix.Hip.Workstation.GUI
         {
             form.btnOK.Enabled = ValidateForm(form);
 
-            form.btnChangeSubject.Enabled = (form.tbHost.Text.Trim() != string.Empty);
+            form.btnChangeSubject.Enabled = (form.tbHost.Text.Trim() != string.Empty) && (form.chkAllowHostForAllSubjects.Checked == false);
 
             // Host and subject are read from the text boxes as paths, trimmed, and turned into
             // process items with version data and a content hash.
