@@ -17,6 +17,11 @@ namespace MinoNix.Hip.Workstation.GUI
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _boldFont.Dispose();
+                _regularFont.Dispose();
+            }
             base.Dispose(disposing);
         }
 

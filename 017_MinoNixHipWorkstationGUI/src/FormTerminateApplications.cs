@@ -21,6 +21,8 @@ namespace MinoNix.Hip.Workstation.GUI
         public FormTerminateApplications()
         {
             InitializeComponent();
+            _boldFont = new Font(this.Font, FontStyle.Bold);
+            _regularFont = new Font(this.Font, FontStyle.Regular);
         }
 
         public override void Initialise(Control parent, Form host, ContextHelper context, EventHandler<GuiNeedsToUpdateEditorButtonsEventArgs> guiNeedsToUpdateEditorButtons, MinoNix.Enforce.Desktop.RegistrationClient.DesktopDataClient service)
@@ -187,7 +189,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 {
                     //highlight
                     dgvProcesses.Rows[rowIdx].DefaultCellStyle.BackColor = Color.Red;
-                    dgvProcesses.Rows[rowIdx].DefaultCellStyle.Font = new Font(this.Font, FontStyle.Bold);
+                    dgvProcesses.Rows[rowIdx].DefaultCellStyle.Font = _boldFont;
                 }
             }
             else
@@ -203,7 +205,7 @@ namespace MinoNix.Hip.Workstation.GUI
                 {
                     dgvProcesses.Rows[rowIdx].DefaultCellStyle.BackColor = Color.FromArgb(255, 255, 192);
                 }
-                dgvProcesses.Rows[rowIdx].DefaultCellStyle.Font = new Font(this.Font, FontStyle.Regular);
+                dgvProcesses.Rows[rowIdx].DefaultCellStyle.Font = _regularFont;
             }
 
             dgvProcesses.CellFormatting += dgvProcesses_CellFormatting;
@@ -284,6 +286,10 @@ namespace MinoNix.Hip.Workstation.GUI
         private SortableBindingList<AnalysedProcessItem> _unrecognisedItems;
         private bool _bAllItems;
         private static readonly Image _blankIcon = new Bitmap(16, 16);
+        // Made once for the highlighted and plain rows, since cell formatting runs for every cell
+        // on every repaint.
+        private readonly Font _boldFont;
+        private readonly Font _regularFont;
         #endregion //fields
 
     }
