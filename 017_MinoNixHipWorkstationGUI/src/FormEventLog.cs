@@ -261,8 +261,8 @@ namespace MinoNix.Hip.Workstation.GUI
         }
 
         /// <summary>
-        /// If the service call throws, a default configuration stands in, so _configuration is
-        /// never null when the menu opens.
+        /// If the service call throws, a default configuration taken as locked stands in, so
+        /// _configuration is never null when the menu opens and deleting the log is not offered.
         /// </summary>
         private void LoadRuntimeConfiguration()
         {
@@ -273,6 +273,7 @@ namespace MinoNix.Hip.Workstation.GUI
             catch (Exception)
             {
                 _configuration = new DesktopRuntimeConfiguration();
+                _configuration.Locked = true;
             }
         }
 
