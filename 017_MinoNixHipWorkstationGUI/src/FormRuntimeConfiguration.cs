@@ -34,10 +34,22 @@ namespace MinoNix.Hip.Workstation.GUI
       }
     }
 
+    //Note: A configuration the service did not give is neither edited nor applied.
+    public override bool HasApply
+    {
+      get
+      {
+        return (this.panel1.Enabled);
+      }
+    }
+
     public override void ApplyChanges()
     {
-      GuiToObject();
-      UpdateRuntimeConfiguration();
+      if (HasApply)
+      {
+        GuiToObject();
+        UpdateRuntimeConfiguration();
+      }
     }
 
     public override void BeforeDisplaying()
@@ -51,10 +63,12 @@ namespace MinoNix.Hip.Workstation.GUI
       try
       {
         _service.GetRuntimeConfiguration(out _configuration);
+        this.panel1.Enabled = true;
       }
       catch (Exception)
       {
         _configuration = new DesktopRuntimeConfiguration();
+        this.panel1.Enabled = false;
       }
     }
 
@@ -66,7 +80,7 @@ namespace MinoNix.Hip.Workstation.GUI
       }
       catch (Exception)
       {
-        _configuration = new DesktopRuntimeConfiguration();
+        LoadRuntimeConfiguration();
         MessageBox.Show(this, "Cannot modify the configuration.",
           Globals.ProductInformation.FrontendTitle, MessageBoxButtons.OK, MessageBoxIcon.Error); 
       }
@@ -230,21 +244,23 @@ namespace MinoNix.Hip.Workstation.GUI
     private bool ResetPassword(out bool bConfigHasChanged)
     {
       bConfigHasChanged = false;
-      FormSetPassword frm = new FormSetPassword(string.Format("{0} - Reset Password",
+      using (FormSetPassword frm = new FormSetPassword(string.Format("{0} - Reset Password",
         Globals.ProductInformation.FrontendTitle), 
-        "Reset the password", true, true, false);
-      if (frm.ShowDialog(this) == DialogResult.OK)
+        "Reset the password", true, true, false))
       {
-        _configuration.LockingPassword = frm.LockingPassword;
-        bConfigHasChanged = true;
-        return (true);
+        if (frm.ShowDialog(this) == DialogResult.OK)
+        {
+          _configuration.LockingPassword = frm.LockingPassword;
+          bConfigHasChanged = true;
+          return (true);
+        }
       }
       return (false);
     }
 
     private void btnLockUnlock_Click(object sender, EventArgs e)
     {
-      FormSetPassword frm;
+      FormSetPassword frm = null;
       bool bConfigHasChanged = false;
 
       if (_configuration.Locked == false)
@@ -322,6 +338,11 @@ namespace MinoNix.Hip.Workstation.GUI
             }
           }
         }
+      }
+
+      if (frm != null)
+      {
+        frm.Dispose();
       }
 
       if (bConfigHasChanged)
