@@ -108,7 +108,9 @@ namespace HipWorkstation.Tests
                 ManualResetEvent heardClosed = new ManualResetEvent(false);
                 closed.OnConfigChangedEventHandler += delegate { heardClosed.Set(); };
                 closed.Start();
+                // A change signalled before this test is heard while it sleeps and forgotten.
                 Thread.Sleep(200);
+                heardClosed.Reset();
                 closed.Close();
                 service.Update();
                 Assert.True(heard.WaitOne(5000));
