@@ -152,12 +152,7 @@ namespace MinoNix.Security.Cryptography
                     //Decrypt
                     using (CryptoStream cryptoStream = new CryptoStream(memoryStream, _decryptor, CryptoStreamMode.Read))
                     {
-                        // A read may return fewer bytes than asked for, so reading goes on to the end.
-                        int readByteCount;
-                        while ((readByteCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
-                        {
-                            decryptedByteCount += readByteCount;
-                        }
+                        decryptedByteCount = ReadToEnd(cryptoStream, plainTextBytes);
                     }
                 }
 
@@ -170,6 +165,21 @@ namespace MinoNix.Security.Cryptography
             }
 
             return plainText;
+        }
+
+        /// <summary>
+        /// Reads the stream to its end into buffer, since one read may return fewer bytes than
+        /// asked for; returns the number of bytes read.
+        /// </summary>
+        private static int ReadToEnd(CryptoStream cryptoStream, byte[] buffer)
+        {
+            int count = 0;
+            int readByteCount;
+            while ((readByteCount = cryptoStream.Read(buffer, count, buffer.Length - count)) > 0)
+            {
+                count += readByteCount;
+            }
+            return count;
         }
 
         public string EncryptByteArrayToBase64String(byte[] arrayOfBytes)
@@ -211,12 +221,7 @@ namespace MinoNix.Security.Cryptography
                     //Decrypt
                     using (CryptoStream cryptoStream = new CryptoStream(memoryStream, _decryptor, CryptoStreamMode.Read))
                     {
-                        // A read may return fewer bytes than asked for, so reading goes on to the end.
-                        int readByteCount;
-                        while ((readByteCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
-                        {
-                            decryptedByteCount += readByteCount;
-                        }
+                        decryptedByteCount = ReadToEnd(cryptoStream, plainTextBytes);
                         trimedPlainTextBytes = new byte[decryptedByteCount];
 
                         Array.Copy(plainTextBytes, trimedPlainTextBytes, decryptedByteCount);
