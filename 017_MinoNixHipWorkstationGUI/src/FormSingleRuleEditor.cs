@@ -123,12 +123,6 @@ namespace MinoNix.Hip.Workstation.GUI
             tbHostCompany.Text = _editor.HostCompany;
             tbHostDescription.Text = _editor.HostDescription;
 
-            // As when the form opened, a subject is chosen only for a rule limited to one program.
-            if (chkAllowHostForAllSubjects.Checked)
-            {
-                btnChangeSubject.Enabled = false;
-            }
-
             string subjectPath = tbSubject.Text.Trim();
             if (File.Exists(subjectPath))
             {
