@@ -65,9 +65,7 @@ namespace MinoNix.Hip.Workstation.GUI
             }
             // Copying into a typed list lets the facade's generic SubmitRules infer the launched
             // rule type from an untyped IList.
-            bool result = Framework.Facade.Instance.SubmitRules(
-                (System.Collections.Generic.IList<Framework.LaunchedProcessRuleEntry>)launchedProcessRules, rehashAllRules);
-            return result;
+            return Framework.Facade.Instance.SubmitRules(launchedProcessRules, rehashAllRules);
         }
 
         public override string HeaderTextForSubjectProcess
@@ -142,9 +140,7 @@ namespace MinoNix.Hip.Workstation.GUI
             {
                 terminatedProcessRules.Add(rule);
             }
-            bool result = Framework.Facade.Instance.SubmitRules(
-                (System.Collections.Generic.IList<Framework.TerminatedProcessRuleEntry>)terminatedProcessRules, rehashAllRules);
-            return result;
+            return Framework.Facade.Instance.SubmitRules(terminatedProcessRules, rehashAllRules);
         }
 
         public override string HeaderTextForSubjectProcess
@@ -176,9 +172,9 @@ namespace MinoNix.Hip.Workstation.GUI
         /// </summary>
         public override System.Collections.Generic.IList<Framework.RuleEntry> GetRulesFor(object[] args)
         {
-            Framework.ProcessItem launchingProcessItem = args[0] as Framework.ProcessItem;
-            Framework.ProcessItem launchedProcessItem = args[1] as Framework.ProcessItem;
-            return Framework.Facade.Instance.GetRulesForProcessPair<Framework.TerminatedProcessRuleEntry>(launchingProcessItem, launchedProcessItem);
+            Framework.ProcessItem terminatingProcessItem = args[0] as Framework.ProcessItem;
+            Framework.ProcessItem terminatedProcessItem = args[1] as Framework.ProcessItem;
+            return Framework.Facade.Instance.GetRulesForProcessPair<Framework.TerminatedProcessRuleEntry>(terminatingProcessItem, terminatedProcessItem);
         }
 
         /// <summary>

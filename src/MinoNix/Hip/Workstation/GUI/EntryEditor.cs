@@ -72,7 +72,6 @@ namespace MinoNix.Hip.Workstation.GUI
 
 		protected virtual bool ValidateForm(FormSingleRuleEditor form)
 		{
-			bool isValid = false;
 			// Surrounding spaces are trimmed; an empty or blank path fails without touching the
 			// file system.
 			string hostPath = form.tbHost.Text.Trim();
@@ -82,8 +81,7 @@ namespace MinoNix.Hip.Workstation.GUI
 			}
 			FileInfo hostFile = new FileInfo(hostPath);
 			// Valid only when the path names an existing file; a folder path gives false.
-			isValid = hostFile.Exists;
-			return isValid;
+			return hostFile.Exists;
 		}
 
 		protected internal RuleEntry RuleEntry
@@ -263,8 +261,7 @@ namespace MinoNix.Hip.Workstation.GUI
 				return false;
 			}
 			FileInfo subjectFile = new FileInfo(subjectPath);
-			isValid = subjectFile.Exists;
-			return isValid;
+			return subjectFile.Exists;
 		}
 	}
 }

@@ -62,8 +62,8 @@ namespace MinoNix.Hip.Workstation.GUI
                 FormSingleRuleEditor frmRuleEditor = new FormSingleRuleEditor(entryEditor);
                 if (DialogResult.OK == frmRuleEditor.ShowDialog(this))
                 {
-                    bool hasChanged;
-                    _context.UpdateRuleInCache(entryEditor.RuleEntry, out hasChanged);
+                    bool added;
+                    _context.UpdateRuleInCache(entryEditor.RuleEntry, out added);
 
                     // With an empty list the new rule is not appended; the binding source is rebuilt
                     // from the context instead.

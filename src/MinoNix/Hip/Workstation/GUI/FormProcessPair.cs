@@ -72,7 +72,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         public override void AddNew()
         {
-            bool status;
+            bool added;
             // The watcher is paused so that the tab's own save does not raise a change event and
             // reload the list while it is being edited.
             _fileSystemWatcher.EnableRaisingEvents = false;
@@ -86,7 +86,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
                 if (DialogResult.OK == dlg.ShowDialog(this))
                 {
-                    _context.UpdateRuleInCache(editor.RuleEntry, out status);
+                    _context.UpdateRuleInCache(editor.RuleEntry, out added);
 
                     //Cause BindingList is disconnected we need to handle it Add ourselves or obtain new copy from the cache
                     if (_bindingSource.List.Count > 0)

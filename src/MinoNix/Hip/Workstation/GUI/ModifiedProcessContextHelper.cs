@@ -23,10 +23,10 @@ namespace MinoNix.Hip.Workstation.GUI
 
         public override BindingSource GetBindingSource(bool bForced)
         {
-            BindingSource bindingSoruce = new BindingSource();
-            bindingSoruce.DataSource = Facade.Instance.GetRules<ModifiedProcessRuleEntry>(bForced);
+            BindingSource bindingSource = new BindingSource();
+            bindingSource.DataSource = Facade.Instance.GetRules<ModifiedProcessRuleEntry>(bForced);
     
-            return bindingSoruce;
+            return bindingSource;
         }
 
         /// <summary>

@@ -108,9 +108,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         public override string GetTextForAllowAll(bool bAllow)
         {
-            string sCheckBoxText = string.Empty;
-
-            return sCheckBoxText;
+            return string.Empty;
         }
 
         public override string GetSubjectGroupText()

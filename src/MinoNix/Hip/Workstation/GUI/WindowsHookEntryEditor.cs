@@ -52,10 +52,10 @@ namespace MinoNix.Hip.Workstation.GUI
             form.btnOK.Enabled = ValidateForm(form);
             form.btnChangeSubject.Enabled = false;
 
-            FileVersionRetriever visitor = new FileVersionRetriever(form.tbHost.Text.Trim());
+            FileVersionRetriever hostProcess = new FileVersionRetriever(form.tbHost.Text.Trim());
             // The host is identified by path, version, company, description and an MD5 of the file
             // content, so a changed binary gives a different host.
-            MinoNix.Hip.Workstation.Framework.ProcessItem procHost = new ProcessItem(visitor.FileName, visitor.Version, visitor.Company, visitor.Description, Md5ManagedHelper.EncodeFileContent(visitor.FileName));
+            MinoNix.Hip.Workstation.Framework.ProcessItem procHost = new ProcessItem(hostProcess.FileName, hostProcess.Version, hostProcess.Company, hostProcess.Description, Md5ManagedHelper.EncodeFileContent(hostProcess.FileName));
             // A new rule gets both timestamps from the same moment. An existing rule keeps its
             // creation time and only ModifiedOn moves forward.
             if (RuleEntry == null)
@@ -101,8 +101,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         public override string GetTextForAllowAll(bool bAllow)
         {
-            string toReturn = string.Empty;
-            return toReturn;
+            return string.Empty;
         }
 
         public override string GetSubjectGroupText()
@@ -112,8 +111,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         public override string GetSubjectLabelText(bool bAllowForHost, bool bAllowForAllSubjects)
         {
-            string toReturn = string.Empty;
-            return toReturn;
+            return string.Empty;
         }
 
         public override bool CheckForDuplicates(bool bAllowForAllSubjects)
@@ -135,7 +133,7 @@ namespace MinoNix.Hip.Workstation.GUI
             while (i < rules.Count)
             {
                 RuleEntry rule = rules[i++];
-                if (rule.Id == (_currentRuleEntry as WindowsHookRuleEntry).Id)
+                if (rule.Id == _currentRuleEntry.Id)
                 {
                     // This removes the rule from the list returned by GetRulesFor itself, so
                     // whatever else holds that list sees the removal too.
