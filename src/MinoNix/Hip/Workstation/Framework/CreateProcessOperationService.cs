@@ -36,47 +36,37 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             // Either test is enough: the short system name, or the formatted host path with the
             // "*System*" prefix. Case is ignored.
-            bool result = currentContext.HostSystemProcessName.Equals("Winlogon", StringComparison.InvariantCultureIgnoreCase) ||
+            return currentContext.HostSystemProcessName.Equals("Winlogon", StringComparison.InvariantCultureIgnoreCase) ||
                 currentContext.FormattedHostProcessName.Equals(string.Format("{0}\\winlogon.exe",
                         "*System*"), StringComparison.InvariantCultureIgnoreCase);
-
-            return result;
         }
 
         private bool IsHostSvcHost(CreateProcessContext currentContext)
         {
-            bool result = currentContext.HostSystemProcessName.Equals("SvcHost", StringComparison.InvariantCultureIgnoreCase);
-            return result;
+            return currentContext.HostSystemProcessName.Equals("SvcHost", StringComparison.InvariantCultureIgnoreCase);
         }
 
         private bool IsHostExplorer(CreateProcessContext currentContext)
         {
-            bool result = currentContext.HostSystemProcessName.Equals("Explorer", StringComparison.InvariantCultureIgnoreCase);
-            return result;
+            return currentContext.HostSystemProcessName.Equals("Explorer", StringComparison.InvariantCultureIgnoreCase);
         }
 
         private bool IsLaunchedAppMicrosoftAutomaticUpdates(CreateProcessContext currentContext)
         {
-            bool result = currentContext.FormattedSubjectProcessName.Equals(string.Format("{0}\\wuauclt.exe", 
+            return currentContext.FormattedSubjectProcessName.Equals(string.Format("{0}\\wuauclt.exe", 
                 "*System*"), StringComparison.InvariantCultureIgnoreCase);
-
-            return result;
         }
 
         private bool IsLaunchingAppMicrosoftAutomaticUpdates(CreateProcessContext currentContext)
         {
-            bool result = currentContext.FormattedHostProcessName.Equals(string.Format("{0}\\wuauclt.exe",
+            return currentContext.FormattedHostProcessName.Equals(string.Format("{0}\\wuauclt.exe",
                 "*System*"), StringComparison.InvariantCultureIgnoreCase);
-
-            return result;
         }
 
         private bool IsLaunchedAppMicrosoftWmi(CreateProcessContext currentContext)
         {
-            bool result = currentContext.ShortSubjectProcessName.Equals("wmiprvse.exe", StringComparison.InvariantCultureIgnoreCase) ||
+            return currentContext.ShortSubjectProcessName.Equals("wmiprvse.exe", StringComparison.InvariantCultureIgnoreCase) ||
                 currentContext.ShortSubjectProcessName.Equals("wmiadap.exe", StringComparison.InvariantCultureIgnoreCase);
-
-            return result;
         }
 
         private bool IsLaunchedMinoNixApp(CreateProcessContext currentContext)
@@ -105,8 +95,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
         private bool IsLaunchedIceSword(CreateProcessContext currentContext)
         {
-            bool result = currentContext.ShortSubjectProcessName.Equals("IceSword.exe", StringComparison.InvariantCultureIgnoreCase);
-            return result;
+            return currentContext.ShortSubjectProcessName.Equals("IceSword.exe", StringComparison.InvariantCultureIgnoreCase);
         }
 
         private bool IsLaunchedPG(CreateProcessContext currentContext)
@@ -114,18 +103,15 @@ namespace MinoNix.Hip.Workstation.Framework
             FileVersionRetriever versionInfo = new FileVersionRetriever(currentContext.DriveBasedSubjectProcessName);
             // The company test is a case-sensitive substring search. The name test alone is not
             // enough.
-            bool result = currentContext.ShortSubjectProcessName.Equals("pgsetup.exe", StringComparison.InvariantCultureIgnoreCase) && 
+            return currentContext.ShortSubjectProcessName.Equals("pgsetup.exe", StringComparison.InvariantCultureIgnoreCase) && 
                 (versionInfo.Company.IndexOf("DiamondCS") != -1);
-
-            return result;
         }
 
         private bool IsServicesLaunchingMsiExec(CreateProcessContext currentContext)
         {
-            bool result = currentContext.HostSystemProcessName.Equals("Services", StringComparison.InvariantCultureIgnoreCase) && 
+            return currentContext.HostSystemProcessName.Equals("Services", StringComparison.InvariantCultureIgnoreCase) && 
                 currentContext.FormattedSubjectProcessName.Equals(string.Format("{0}\\msiexec.exe", 
                 "*System*"), StringComparison.InvariantCultureIgnoreCase);
-            return result;
         }
 
         #endregion // Built in rules
@@ -378,7 +364,7 @@ namespace MinoNix.Hip.Workstation.Framework
                 currentRule.SubjectProcessItem = subjectItem;
             }
 
-            LaunchedProcessRuleEntry rule1;
+            LaunchedProcessRuleEntry cachedRule;
             bool isAttached;
 
             if (response.ApplyToAllForHost)
@@ -387,10 +373,10 @@ namespace MinoNix.Hip.Workstation.Framework
                 // chosen rule goes back in with the update.
                 for (int currentIndex = 0; currentIndex < rules.Count; ++currentIndex)
                 {
-                    rule1 = rules[currentIndex];
+                    cachedRule = rules[currentIndex];
 
-                    if (currentContext.DriveBasedHostProcessName.Equals(rule1.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
-                        Facade.Instance.RemoveRulesFromCache<LaunchedProcessRuleEntry>(new object[] { rule1.Id });
+                    if (currentContext.DriveBasedHostProcessName.Equals(cachedRule.HostDriveProcessName, StringComparison.InvariantCultureIgnoreCase))
+                        Facade.Instance.RemoveRulesFromCache<LaunchedProcessRuleEntry>(new object[] { cachedRule.Id });
                 }
             }            
 

@@ -31,7 +31,6 @@ namespace MinoNix.Hip.Workstation.Framework
             if (companyAssembly.FullName != string.Format("MinoNix.Hip.Workstation.DesktopRegistrationService, Version={0}, Culture=neutral, PublicKeyToken=7431b8026b3e2206", ProductInformation.FullVersion))
                 throw new System.Security.SecurityException(string.Format("Invalid assembly {0}", companyDllPath));            
 
-            Type realType = null;  
             string fullname = string.Empty;
             
             Type[] types = companyAssembly.GetTypes();
@@ -43,13 +42,11 @@ namespace MinoNix.Hip.Workstation.Framework
 
                 if (fullname == "MinoNix.Enforce.Desktop.RegistrationService.DesktopRegistrationService")
                 {
-                    realType = type;
-                    _desktopRegistrationService= Activator.CreateInstance(realType);
+                    _desktopRegistrationService= Activator.CreateInstance(type);
                 }
                 else if (fullname == "MinoNix.Enforce.Desktop.RegistrationService.DesktopDataService")
                 {
-                    realType = type;
-                    _desktopDataService = Activator.CreateInstance(realType);
+                    _desktopDataService = Activator.CreateInstance(type);
                 }
             }
         }

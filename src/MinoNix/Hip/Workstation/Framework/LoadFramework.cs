@@ -271,17 +271,17 @@ namespace MinoNix.Hip.Workstation.Framework
                 }
             }
 
-            FileVersionRetriever retriever = new FileVersionRetriever(context.DriveBasedHostProcessName);
-            FileVersionRetriever retriever2 = new FileVersionRetriever(ppc.DriveBasedSubjectProcessName);
+            FileVersionRetriever hostVersionInfo = new FileVersionRetriever(context.DriveBasedHostProcessName);
+            FileVersionRetriever subjectVersionInfo = new FileVersionRetriever(ppc.DriveBasedSubjectProcessName);
 
             // A host-wide answer stores an empty subject, so the rule covers every subject of the
             // host.
             ProcessItem subjectItem = response.ApplyToAllForHost ? new ProcessItem(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty) :
-                                            new ProcessItem(ppc.DriveBasedSubjectProcessName, retriever2.Version, retriever2.Company, retriever2.Description, ppc.HashOfSubjectProcessFileContent);
+                                            new ProcessItem(ppc.DriveBasedSubjectProcessName, subjectVersionInfo.Version, subjectVersionInfo.Company, subjectVersionInfo.Description, ppc.HashOfSubjectProcessFileContent);
 
             if (ruleForMP == null)
             {
-                ruleForMP = new ModifiedProcessRuleEntry(true, response.Allow, response.ApplyToAllForHost, new ProcessItem(context.DriveBasedHostProcessName, retriever.Version, retriever.Company, retriever.Description, context.HashOfHostProcessFileContent),
+                ruleForMP = new ModifiedProcessRuleEntry(true, response.Allow, response.ApplyToAllForHost, new ProcessItem(context.DriveBasedHostProcessName, hostVersionInfo.Version, hostVersionInfo.Company, hostVersionInfo.Description, context.HashOfHostProcessFileContent),
                  string.Empty, DateTime.Now, DateTime.Now, subjectItem);
             }
             else
@@ -307,9 +307,9 @@ namespace MinoNix.Hip.Workstation.Framework
                 }
             }
 
-            bool booTmp;
+            bool isAttached;
             // This runs after the removal loop, so the chosen rule goes back into the cache.
-            Facade.Instance.UpdateRuleInCache<ModifiedProcessRuleEntry>(ruleForMP, out booTmp);
+            Facade.Instance.UpdateRuleInCache<ModifiedProcessRuleEntry>(ruleForMP, out isAttached);
 
             // The list is fetched again so that what is submitted reflects the cache update.
             rulesForMP = Facade.Instance.GetRules<ModifiedProcessRuleEntry>(false);

@@ -38,16 +38,16 @@ namespace MinoNix.Hip.Workstation.Framework
                 return null;
             }
 
-            Type conteTxtType;
+            Type contextType;
             OperationService operService;
 
             lock (_sync)
             {
-                conteTxtType = context.GetType();
+                contextType = context.GetType();
 
-                if (_cache.ContainsKey(conteTxtType))
+                if (_cache.ContainsKey(contextType))
                 {
-                    operService = _cache[conteTxtType];
+                    operService = _cache[contextType];
                 }
                 else
                 {

@@ -70,8 +70,7 @@ namespace MinoNix.Hip.Workstation.Framework
             {
                 FileVersionRetriever versionRetriever = new FileVersionRetriever(fileName);
                 string checkSum = MinoNix.Tools.Md5ManagedHelper.EncodeFileContent(fileName);                
-                AnalysedProcessItem item = new AnalysedProcessItem(fileName, versionRetriever.Version, versionRetriever.Company, versionRetriever.Description, checkSum, false);                
-                return item;
+                return new AnalysedProcessItem(fileName, versionRetriever.Version, versionRetriever.Company, versionRetriever.Description, checkSum, false);
             }
             catch
             {

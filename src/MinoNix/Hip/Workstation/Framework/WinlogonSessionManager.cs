@@ -45,11 +45,11 @@ namespace MinoNix.Hip.Workstation.Framework
 
             r = new Regex(String.Format(pattern, "DateTime"));
             m = r.Match(xmlLogonInfo);
-            string existString = m.Groups["result"].Value;
+            string dateTimeText = m.Groups["result"].Value;
 
             // Read with colons whatever the culture's time separator; the text must be exactly
             // like 2024-01-31 13:05:00, or ParseExact throws.
-            e.EventDateTime = DateTime.ParseExact(existString, @"yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+            e.EventDateTime = DateTime.ParseExact(dateTimeText, @"yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
            
             return e;
         }
