@@ -23,8 +23,7 @@ public class DesktopInteractiveObject : MarshalByRefObject,DesktopInteractiveInt
 	}
 
 	public string WhoAmI() {
-		string strUser = WindowsIdentity.GetCurrent().Name.ToString();
-		return strUser;
+		return WindowsIdentity.GetCurrent().Name.ToString();
 	}
 
 	public void SendMessageToGui(byte[] message) 

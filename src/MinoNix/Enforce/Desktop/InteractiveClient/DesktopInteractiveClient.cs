@@ -114,12 +114,10 @@ namespace MinoNix.Enforce.Desktop.InteractiveClient
         {
             get
             {
-                string key;
-                key = string.Format(
+                return string.Format(
                     "sessionid_{0}_pid_{1}",
                     m_GuiSessionId,
                     m_GuiProcessId);
-                return key;
             }
         }
 
@@ -191,11 +189,9 @@ namespace MinoNix.Enforce.Desktop.InteractiveClient
             string urlForGlobalObject;
             urlForGlobalObject = string.Format(m_urlPattern, m_GuiProcessId);
 
-            DesktopInteractiveObject rdi;
-            rdi = (DesktopInteractiveObject)Activator.GetObject(
+            return (DesktopInteractiveObject)Activator.GetObject(
                     typeof(DesktopInteractiveObject),
                     urlForGlobalObject);
-            return rdi;
         }
 
         public string WhoAmI()
@@ -295,15 +291,15 @@ namespace MinoNix.Enforce.Desktop.InteractiveClient
         public bool PromptUser(ExecutionContext context, ref DotNetUsermodeResponse response, string reason)
         {
             bool promptedOk = false;
-            byte[] b1 = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter<ExecutionContext>(context);
-            byte[] b2 = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter<DotNetUsermodeResponse>(response);
+            byte[] contextBytes = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter<ExecutionContext>(context);
+            byte[] responseBytes = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter<DotNetUsermodeResponse>(response);
             //
             // Note the result is being passed in as an [in] param on purpose. there exists
             // quite a lot of cases where we want the result to back the way we initialised it.
             //
-            promptedOk = PromptUser(b1, ref b2, reason);
+            promptedOk = PromptUser(contextBytes, ref responseBytes, reason);
 
-            response = SerialisationUtil.DeserialiseFromByteArrayUsingBinaryFormatter<DotNetUsermodeResponse>(b2);    
+            response = SerialisationUtil.DeserialiseFromByteArrayUsingBinaryFormatter<DotNetUsermodeResponse>(responseBytes);    
 
             return promptedOk;
         }

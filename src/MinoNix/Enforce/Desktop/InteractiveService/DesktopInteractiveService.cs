@@ -32,7 +32,7 @@ namespace MinoNix.Enforce.Desktop.InteractiveService
 			string				sid = SecurityUtils.GetName("S-1-5-18");
 			props["authorizedGroup"] = sid;
 
-			m_ServerChannel = new IpcServerChannel(props, (IServerChannelSinkProvider)null);
+			m_ServerChannel = new IpcServerChannel(props, null);
 			// Mono names every IPC server channel "unix", so only the first one of a process can be
 			// registered; this one listens all the same.
 			if (ChannelServices.GetChannel(m_ServerChannel.ChannelName) == null)

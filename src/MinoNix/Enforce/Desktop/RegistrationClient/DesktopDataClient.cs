@@ -45,8 +45,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             objConfig = new DesktopRuntimeConfiguration();
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -66,8 +65,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -87,8 +85,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -108,8 +105,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -125,13 +121,12 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             byte[] listOfRulesInBytes = null;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
                 // invoke our remote method and get the results...
-                bool result = desktopDataObj.GetListOfRulesFor<T>(out listOfRulesInBytes);
+                desktopDataObj.GetListOfRulesFor<T>(out listOfRulesInBytes);
             }
 
             return listOfRulesInBytes;
@@ -142,8 +137,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -160,8 +154,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -181,8 +174,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -201,8 +193,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -218,8 +209,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -236,8 +226,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -257,8 +246,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -274,8 +262,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -292,8 +279,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             desc = "Cannot invoke the service.";
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -310,8 +296,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             objLicensingInfo = new LicensingInfo();
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -331,8 +316,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             bool result = false;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {
@@ -353,8 +337,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
             daysLeft = -1;
 
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), serverChannelUrl);
+            DesktopDataObject desktopDataObj = (DesktopDataObject)Activator.GetObject(typeof(DesktopDataObject), _serverChannelUrl);
 
             if (desktopDataObj.Equals(null) == false)
             {

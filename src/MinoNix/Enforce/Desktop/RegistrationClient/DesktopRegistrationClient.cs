@@ -46,8 +46,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
         public void RegisterGUI(IntPtr hMainClientWindow)
         {
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopRegistrationObject desktopRegObj = (DesktopRegistrationObject)Activator.GetObject(typeof(DesktopRegistrationObject), serverChannelUrl);
+            DesktopRegistrationObject desktopRegObj = (DesktopRegistrationObject)Activator.GetObject(typeof(DesktopRegistrationObject), _serverChannelUrl);
 
             if (desktopRegObj.Equals(null) == false)
             {
@@ -64,8 +63,7 @@ namespace MinoNix.Enforce.Desktop.RegistrationClient
         public void UnregisterGUI()
         {
             // get a reference to our remote object
-            string serverChannelUrl = _serverChannelUrl;
-            DesktopRegistrationObject desktopRegObj = (DesktopRegistrationObject)Activator.GetObject(typeof(DesktopRegistrationObject), serverChannelUrl);
+            DesktopRegistrationObject desktopRegObj = (DesktopRegistrationObject)Activator.GetObject(typeof(DesktopRegistrationObject), _serverChannelUrl);
 
             if (desktopRegObj.Equals(null) == false)
             {
