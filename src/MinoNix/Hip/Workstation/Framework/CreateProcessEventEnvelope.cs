@@ -91,8 +91,7 @@ namespace MinoNix.Hip.Workstation.Framework
 			{
 				// This rule covers every program the host starts. Its wording must match what the
 				// alert window offers as a host-wide rule.
-				string description = string.Format("Allow/Block {0} to launch ANY program", Context.ShortDescOfHostProcess);
-				return description;
+				return string.Format("Allow/Block {0} to launch ANY program", Context.ShortDescOfHostProcess);
 			}
 		}
 

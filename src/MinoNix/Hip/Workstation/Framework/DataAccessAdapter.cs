@@ -61,8 +61,7 @@ namespace MinoNix.Hip.Workstation.Framework
       if (rehashAllRules && rules != null)
         foreach (T data in rules)
         {
-          RuleEntry item = data;
-          item.Rehash();
+          data.Rehash();
         }
       
       byte[] bytesUnencrypted = SerialisationUtil.SerialiseToByteArrayUsingBinaryFormatter(rules);
@@ -97,9 +96,7 @@ namespace MinoNix.Hip.Workstation.Framework
         }
         catch (System.Exception) { }
 
-        string filename = string.Format("{0}eventlog.bin", path);
-
-        return filename;
+        return string.Format("{0}eventlog.bin", path);
     }
     private string GetProcessSnapshotFileName()
     {
@@ -112,9 +109,7 @@ namespace MinoNix.Hip.Workstation.Framework
         }
         catch (System.Exception) { }
 
-        string filename = string.Format("{0}snapshot.bin", path);
-
-        return filename;
+        return string.Format("{0}snapshot.bin", path);
     }
     public List<EventEntry> GetEventLogForMachine(string computerName)
     {
@@ -123,9 +118,9 @@ namespace MinoNix.Hip.Workstation.Framework
       {
         string fileName = this.GetEventLogFileName();
         if (string.IsNullOrEmpty(fileName)) return returnList; 
-        FileInfo info1 = new FileInfo(fileName);
+        FileInfo fileInfo = new FileInfo(fileName);
 
-        if (!info1.Exists) return returnList;
+        if (!fileInfo.Exists) return returnList;
         byte[] bytes = null;
 
         using (FileStream reader = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.Read | FileShare.Write | FileShare.Delete))
@@ -154,10 +149,10 @@ namespace MinoNix.Hip.Workstation.Framework
     public bool DeleteLog()
     {
       bool result = false;
-      FileInfo info1 = new FileInfo(this.GetEventLogFileName());
+      FileInfo fileInfo = new FileInfo(this.GetEventLogFileName());
       try
       {
-        info1.Delete();
+        fileInfo.Delete();
         result = true;
       }
       catch

@@ -276,17 +276,13 @@ namespace MinoNix.Hip.Workstation.Framework
         /// </summary>
         public bool Equals(EventEntry other)
         {
-            bool result = false;
-
-            result =    _runningMode == other._runningMode          && 
+            return      _runningMode == other._runningMode          && 
                         _securityMode == other._securityMode        &&
                         _response.Allow == other._response.Allow    &&
                         _promptUser == other.PromptUser             &&
                         _saveRule == other.SaveRule                 &&
                         _userName == other.UserName                 &&
                         _computerName == other.ComputerName;
-            
-            return result;
         }
         #endregion
     }
@@ -341,7 +337,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
             List<byte[]> arrays = new List<byte[]> ();
             
-            int arrayCount = 0;
+            int entriesLength = 0;
 
             foreach (EventEntry entry in eventEntriesHolder.Entries)
             {
@@ -351,7 +347,7 @@ namespace MinoNix.Hip.Workstation.Framework
                 // the copy, so the buffer length always equals the sum of the copied arrays.
                 if (array != null)
                 {
-                    arrayCount += array.Length;
+                    entriesLength += array.Length;
 
                     arrays.Add (array);
                 }
@@ -361,7 +357,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
             // The extra 4 * 4 bytes hold Major, Minor, Build and Revision, laid out as in
             // GetVersionBytes.
-            bytes = new byte[arrayCount + (4 * 4)];
+            bytes = new byte[entriesLength + (4 * 4)];
 
             byte[] versionByte = BitConverter.GetBytes(ProductInformation.Version.Major);
             versionByte.CopyTo(bytes, offset);
@@ -729,71 +725,71 @@ namespace MinoNix.Hip.Workstation.Framework
 
             // Each string is UTF-16 (UnicodeEncoding) with no byte order mark, preceded by its
             // byte count as a 4-byte Int32. For example, host "a.exe" takes 4 + 10 = 14 bytes.
-            byte[] stringByteArray = encoding.GetBytes (eventEntry.RunningMode.ToString());
-            arrayLength += stringByteArray.Length;
+            byte[] runningModeBytes = encoding.GetBytes (eventEntry.RunningMode);
+            arrayLength += runningModeBytes.Length;
             
-            byte[] headerByteArray = BitConverter.GetBytes (stringByteArray.Length);
-            arrayLength += headerByteArray.Length;
+            byte[] runningModeLengthBytes = BitConverter.GetBytes (runningModeBytes.Length);
+            arrayLength += runningModeLengthBytes.Length;
 
             //
             // Security mode
             //
 
-            byte[] stringByteArrayB = encoding.GetBytes(eventEntry.SecurityMode.ToString());
-            arrayLength += stringByteArrayB.Length;
+            byte[] securityModeBytes = encoding.GetBytes(eventEntry.SecurityMode);
+            arrayLength += securityModeBytes.Length;
 
-            byte[] headerByteArrayB = BitConverter.GetBytes(stringByteArrayB.Length);
-            arrayLength += headerByteArrayB.Length;
+            byte[] securityModeLengthBytes = BitConverter.GetBytes(securityModeBytes.Length);
+            arrayLength += securityModeLengthBytes.Length;
 
             //
             // Host
             //
 
-            byte [] stringByteArray2 = encoding.GetBytes (eventEntry.Host);
-            arrayLength += stringByteArray2.Length;
+            byte [] hostBytes = encoding.GetBytes (eventEntry.Host);
+            arrayLength += hostBytes.Length;
             
-            byte [] headerByteArray2 = BitConverter.GetBytes (stringByteArray2.Length);
-            arrayLength += headerByteArray2.Length;
+            byte [] hostLengthBytes = BitConverter.GetBytes (hostBytes.Length);
+            arrayLength += hostLengthBytes.Length;
 
             //
             // Target
             //
 
-            byte [] stringByteArray3 = encoding.GetBytes (eventEntry.Target);
-            arrayLength += stringByteArray3.Length;
+            byte [] targetBytes = encoding.GetBytes (eventEntry.Target);
+            arrayLength += targetBytes.Length;
             
-            byte [] headerByteArray3 = BitConverter.GetBytes (stringByteArray3.Length);
-            arrayLength += headerByteArray3.Length;
+            byte [] targetLengthBytes = BitConverter.GetBytes (targetBytes.Length);
+            arrayLength += targetLengthBytes.Length;
 
             //
             // Allow (bool)
             //
 
-            byte[] boolByteArray = BitConverter.GetBytes(eventEntry.Response.Allow);
-            arrayLength += boolByteArray.Length;
+            byte[] allowBytes = BitConverter.GetBytes(eventEntry.Response.Allow);
+            arrayLength += allowBytes.Length;
 
-            byte[] boolByteArray2 = BitConverter.GetBytes(eventEntry.Response.RememberAnswer);
-            arrayLength += boolByteArray2.Length;
+            byte[] rememberAnswerBytes = BitConverter.GetBytes(eventEntry.Response.RememberAnswer);
+            arrayLength += rememberAnswerBytes.Length;
 
-            byte[] boolByteArray3 = BitConverter.GetBytes(eventEntry.Response.ApplyToAllForHost);
-            arrayLength += boolByteArray3.Length;
+            byte[] applyToAllForHostBytes = BitConverter.GetBytes(eventEntry.Response.ApplyToAllForHost);
+            arrayLength += applyToAllForHostBytes.Length;
 
-            byte[] boolByteArray4 = BitConverter.GetBytes(eventEntry.Response.ApplyToAllForSubject);
-            arrayLength += boolByteArray4.Length;
+            byte[] applyToAllForSubjectBytes = BitConverter.GetBytes(eventEntry.Response.ApplyToAllForSubject);
+            arrayLength += applyToAllForSubjectBytes.Length;
             
             //
             // Prompt user (bool)
             //
 
-            byte [] boolByteArrayB = BitConverter.GetBytes (eventEntry.PromptUser);
-            arrayLength += boolByteArrayB.Length;
+            byte [] promptUserBytes = BitConverter.GetBytes (eventEntry.PromptUser);
+            arrayLength += promptUserBytes.Length;
 
             //
             // Save rule (bool)
             //
 
-            byte [] boolByteArrayC = BitConverter.GetBytes (eventEntry.SaveRule);
-            arrayLength += boolByteArrayC.Length;
+            byte [] saveRuleBytes = BitConverter.GetBytes (eventEntry.SaveRule);
+            arrayLength += saveRuleBytes.Length;
 
             //
             // When (date time)
@@ -806,98 +802,98 @@ namespace MinoNix.Hip.Workstation.Framework
             // userName (string)
             //
 
-            byte[] stringByteArray4 = encoding.GetBytes(eventEntry.UserName);
-            arrayLength += stringByteArray4.Length;
+            byte[] userNameBytes = encoding.GetBytes(eventEntry.UserName);
+            arrayLength += userNameBytes.Length;
 
-            byte[] headerByteArray4 = BitConverter.GetBytes(stringByteArray4.Length);
-            arrayLength += headerByteArray4.Length;
+            byte[] userNameLengthBytes = BitConverter.GetBytes(userNameBytes.Length);
+            arrayLength += userNameLengthBytes.Length;
 
             //
             // computerName (string)
             //
 
-            byte[] stringByteArray5 = encoding.GetBytes(eventEntry.ComputerName);
-            arrayLength += stringByteArray5.Length;
+            byte[] computerNameBytes = encoding.GetBytes(eventEntry.ComputerName);
+            arrayLength += computerNameBytes.Length;
 
-            byte[] headerByteArray5 = BitConverter.GetBytes(stringByteArray5.Length);
-            arrayLength += headerByteArray5.Length;
+            byte[] computerNameLengthBytes = BitConverter.GetBytes(computerNameBytes.Length);
+            arrayLength += computerNameLengthBytes.Length;
 
             //
             // eventDescription (string)
             //
 
-            byte[] stringByteArray6 = encoding.GetBytes(eventEntry.EventDescription);
-            arrayLength += stringByteArray6.Length;
+            byte[] eventDescriptionBytes = encoding.GetBytes(eventEntry.EventDescription);
+            arrayLength += eventDescriptionBytes.Length;
 
-            byte[] headerByteArray6 = BitConverter.GetBytes(stringByteArray6.Length);
-            arrayLength += headerByteArray6.Length;
+            byte[] eventDescriptionLengthBytes = BitConverter.GetBytes(eventDescriptionBytes.Length);
+            arrayLength += eventDescriptionLengthBytes.Length;
 
             int offset = 0;
 
             bytes = new byte [arrayLength];
 
-            Array.Copy (headerByteArray, 0, bytes, offset, headerByteArray.Length);
-            offset += headerByteArray.Length;
+            Array.Copy (runningModeLengthBytes, 0, bytes, offset, runningModeLengthBytes.Length);
+            offset += runningModeLengthBytes.Length;
 
-            Array.Copy (stringByteArray, 0, bytes, offset, stringByteArray.Length);
-            offset += stringByteArray.Length;
+            Array.Copy (runningModeBytes, 0, bytes, offset, runningModeBytes.Length);
+            offset += runningModeBytes.Length;
 
             //
             // Security mode
             //
 
-            Array.Copy (headerByteArrayB, 0, bytes, offset, headerByteArrayB.Length);
-            offset += headerByteArrayB.Length;
+            Array.Copy (securityModeLengthBytes, 0, bytes, offset, securityModeLengthBytes.Length);
+            offset += securityModeLengthBytes.Length;
 
-            Array.Copy (stringByteArrayB, 0, bytes, offset, stringByteArrayB.Length);
-            offset += stringByteArrayB.Length;
+            Array.Copy (securityModeBytes, 0, bytes, offset, securityModeBytes.Length);
+            offset += securityModeBytes.Length;
 
             //
             // Host
             //
 
-            Array.Copy (headerByteArray2, 0, bytes, offset, headerByteArray2.Length);
-            offset += headerByteArray2.Length;
+            Array.Copy (hostLengthBytes, 0, bytes, offset, hostLengthBytes.Length);
+            offset += hostLengthBytes.Length;
 
-            Array.Copy (stringByteArray2, 0, bytes, offset, stringByteArray2.Length);
-            offset += stringByteArray2.Length;
+            Array.Copy (hostBytes, 0, bytes, offset, hostBytes.Length);
+            offset += hostBytes.Length;
 
             //
             // Target
             //
 
-            Array.Copy (headerByteArray3, 0, bytes, offset, headerByteArray3.Length);
-            offset += headerByteArray3.Length;
+            Array.Copy (targetLengthBytes, 0, bytes, offset, targetLengthBytes.Length);
+            offset += targetLengthBytes.Length;
 
-            Array.Copy (stringByteArray3, 0, bytes, offset, stringByteArray3.Length);
-            offset += stringByteArray3.Length;
+            Array.Copy (targetBytes, 0, bytes, offset, targetBytes.Length);
+            offset += targetBytes.Length;
 
             //
             // Allow (bool)
             //
 
-            Array.Copy (boolByteArray, 0, bytes, offset, boolByteArray.Length);
-            offset += boolByteArray.Length;
-            Array.Copy(boolByteArray2, 0, bytes, offset, boolByteArray2.Length);
-            offset += boolByteArray2.Length;
-            Array.Copy(boolByteArray3, 0, bytes, offset, boolByteArray3.Length);
-            offset += boolByteArray3.Length;
-            Array.Copy(boolByteArray4, 0, bytes, offset, boolByteArray4.Length);
-            offset += boolByteArray4.Length;
+            Array.Copy (allowBytes, 0, bytes, offset, allowBytes.Length);
+            offset += allowBytes.Length;
+            Array.Copy(rememberAnswerBytes, 0, bytes, offset, rememberAnswerBytes.Length);
+            offset += rememberAnswerBytes.Length;
+            Array.Copy(applyToAllForHostBytes, 0, bytes, offset, applyToAllForHostBytes.Length);
+            offset += applyToAllForHostBytes.Length;
+            Array.Copy(applyToAllForSubjectBytes, 0, bytes, offset, applyToAllForSubjectBytes.Length);
+            offset += applyToAllForSubjectBytes.Length;
             
             //
             // Prompt user (bool)
             //
 
-            Array.Copy (boolByteArrayB, 0, bytes, offset, boolByteArrayB.Length);
-            offset += boolByteArrayB.Length;
+            Array.Copy (promptUserBytes, 0, bytes, offset, promptUserBytes.Length);
+            offset += promptUserBytes.Length;
 
             //
             // Save rule (bool)
             //
 
-            Array.Copy (boolByteArrayC, 0, bytes, offset, boolByteArrayC.Length);
-            offset += boolByteArrayC.Length;
+            Array.Copy (saveRuleBytes, 0, bytes, offset, saveRuleBytes.Length);
+            offset += saveRuleBytes.Length;
 
             //
             // When (date time)
@@ -910,31 +906,31 @@ namespace MinoNix.Hip.Workstation.Framework
             // userName
             //
 
-            Array.Copy(headerByteArray4, 0, bytes, offset, headerByteArray4.Length);
-            offset += headerByteArray4.Length;
+            Array.Copy(userNameLengthBytes, 0, bytes, offset, userNameLengthBytes.Length);
+            offset += userNameLengthBytes.Length;
 
-            Array.Copy(stringByteArray4, 0, bytes, offset, stringByteArray4.Length);
-            offset += stringByteArray4.Length;
+            Array.Copy(userNameBytes, 0, bytes, offset, userNameBytes.Length);
+            offset += userNameBytes.Length;
 
             //
             // computerName
             //
 
-            Array.Copy(headerByteArray5, 0, bytes, offset, headerByteArray5.Length);
-            offset += headerByteArray5.Length;
+            Array.Copy(computerNameLengthBytes, 0, bytes, offset, computerNameLengthBytes.Length);
+            offset += computerNameLengthBytes.Length;
 
-            Array.Copy(stringByteArray5, 0, bytes, offset, stringByteArray5.Length);
-            offset += stringByteArray5.Length;
+            Array.Copy(computerNameBytes, 0, bytes, offset, computerNameBytes.Length);
+            offset += computerNameBytes.Length;
 
             //
             // eventDescription
             //
 
-            Array.Copy(headerByteArray6, 0, bytes, offset, headerByteArray6.Length);
-            offset += headerByteArray6.Length;
+            Array.Copy(eventDescriptionLengthBytes, 0, bytes, offset, eventDescriptionLengthBytes.Length);
+            offset += eventDescriptionLengthBytes.Length;
 
-            Array.Copy(stringByteArray6, 0, bytes, offset, stringByteArray6.Length);
-            offset += stringByteArray6.Length;
+            Array.Copy(eventDescriptionBytes, 0, bytes, offset, eventDescriptionBytes.Length);
+            offset += eventDescriptionBytes.Length;
 
             return bytes;
         }

@@ -58,8 +58,7 @@ namespace MinoNix.Hip.Workstation.Framework
 				{
 					// The envelope class needs a public constructor taking one ExecutionContext
 					// argument, or Activator throws.
-					EventEnvelope instance = Activator.CreateInstance(classType, new System.Object[] {context}) as EventEnvelope;
-					return instance;
+					return Activator.CreateInstance(classType, new System.Object[] {context}) as EventEnvelope;
 				}
 
 				// Null means no envelope class matches this context type; callers must handle it.

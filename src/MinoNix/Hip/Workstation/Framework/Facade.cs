@@ -373,8 +373,7 @@ namespace MinoNix.Hip.Workstation.Framework
 		public List<EventEntry> GetEventLog()
 		{
 			// Only entries for this machine's name are requested.
-			List<EventEntry> result = this._dataAccessAdapter.GetEventLogForMachine(Environment.MachineName);
-			return result;
+			return this._dataAccessAdapter.GetEventLogForMachine(Environment.MachineName);
 		}
 
 		/// <summary>
@@ -383,8 +382,7 @@ namespace MinoNix.Hip.Workstation.Framework
 		/// <returns>true if successful</returns>
 		public bool DeleteLog()
 		{
-			bool result = this._dataAccessAdapter.DeleteLog();
-			return result;
+			return this._dataAccessAdapter.DeleteLog();
 		}
 
 
@@ -393,8 +391,7 @@ namespace MinoNix.Hip.Workstation.Framework
 		/// </summary>
 		public SortableBindingList<AnalysedProcessItem> GetProcessSnapshot()
 		{
-			SortableBindingList<AnalysedProcessItem> result = this._dataAccessAdapter.GetProcessSnapshot();
-			return result;
+			return this._dataAccessAdapter.GetProcessSnapshot();
 		}
 
 		/// <summary>

@@ -90,8 +90,7 @@ namespace MinoNix.Hip.Workstation.Framework
          {
            // Button or option caption for the host-wide rule, for example "Allow/Block foo.exe to
            // modify ANY program".
-           string s = string.Format("Allow/Block {0} to modify ANY program", Context.ShortDescOfHostProcess);
-           return s;
+           return string.Format("Allow/Block {0} to modify ANY program", Context.ShortDescOfHostProcess);
          }
       }
 

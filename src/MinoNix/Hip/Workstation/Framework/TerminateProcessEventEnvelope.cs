@@ -70,8 +70,7 @@ namespace MinoNix.Hip.Workstation.Framework
 			get
 			{
 				// This covers every target process of the host, not just the one in this event.
-				string description = string.Format("Allow/Block {0} to terminate ANY application", Context.ShortDescOfHostProcess);
-				return description;
+				return string.Format("Allow/Block {0} to terminate ANY application", Context.ShortDescOfHostProcess);
 			}
 		}
 
