@@ -36,10 +36,10 @@ public class SingleProgramInstance : IDisposable
 
         // The access rule grants full control to the everyone account, so processes running as
         // other users can still open the mutex.
-        string AuthenticatedUserName = SecurityUtils.GetEveryoneName();
+        string everyoneName = SecurityUtils.GetEveryoneName();
 
         MutexSecurity sec = new MutexSecurity();
-        MutexAccessRule rule = new MutexAccessRule(AuthenticatedUserName,
+        MutexAccessRule rule = new MutexAccessRule(everyoneName,
                                                    MutexRights.FullControl,
                                                    System.Security.AccessControl.AccessControlType.Allow);
         sec.AddAccessRule(rule);

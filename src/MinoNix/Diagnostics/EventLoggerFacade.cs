@@ -49,8 +49,7 @@ namespace MinoNix.Diagnostics
             {
                 // ignore
             }
-            string path = string.Format("{0}eventlog.bin", base_dir);
-            return path;
+            return string.Format("{0}eventlog.bin", base_dir);
         }
 
         private bool LoadFromFile(out byte[] buffer)

@@ -118,8 +118,7 @@ namespace MinoNix.Diagnostics
 		
 		public void Log(string fmt, params object[] values)
 		{
-			string t = string.Format(fmt, values);
-			InternalLog(t);
+			InternalLog(string.Format(fmt, values));
 		}
 
         /// <summary>

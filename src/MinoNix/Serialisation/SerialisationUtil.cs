@@ -99,8 +99,7 @@ namespace MinoNix.Serialisation
             XmlSerializer serializer = GetXmlSerialiser<T>();
             using (StringReader sr = new StringReader(xml))
             {
-                T instance = (T)serializer.Deserialize(sr);
-                return instance;
+                return (T)serializer.Deserialize(sr);
             }
         }
 

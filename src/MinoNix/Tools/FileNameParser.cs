@@ -22,11 +22,8 @@ namespace MinoNix.Tools
                 return fullFileName;
             }
 
-            string returnValue = string.Empty;
-
             // Note: we need +1 here so as to not include the backslash or slash
-            returnValue = fullFileName.Substring(lastBackSlashPos + 1);
-            return returnValue;
+            return fullFileName.Substring(lastBackSlashPos + 1);
         }
     
     }

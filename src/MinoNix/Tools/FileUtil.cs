@@ -22,10 +22,10 @@ namespace MinoNix.Tools
                 return null;
             }
 
-            FileInfo logFile = new FileInfo(fileName);
+            FileInfo fileInfo = new FileInfo(fileName);
             
             // If the file not exist, just return the empty bytes[]
-            if (!logFile.Exists)
+            if (!fileInfo.Exists)
             {
                 return null;
             }

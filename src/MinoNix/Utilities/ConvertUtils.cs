@@ -12,8 +12,7 @@ namespace MinoNix.Utilities
         public static string BytesToString(byte[] bytes)
         {
             UnicodeEncoding encoding = new UnicodeEncoding();
-            string strBytes = encoding.GetString(bytes);
-            return strBytes;
+            return encoding.GetString(bytes);
         }
 
         public static byte[] StringToBytes(string str)

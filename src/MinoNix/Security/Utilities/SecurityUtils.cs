@@ -94,8 +94,7 @@ namespace MinoNix.Security.Utilities
         {
             // WorldSid is a “Well-Known SID” (always the same) - The “Everyone” SID doesn’t change
             const string WorldSid = "S-1-1-0";
-            string Everyone = GetName(WorldSid);
-            return Everyone;
+            return GetName(WorldSid);
         }
 
     }

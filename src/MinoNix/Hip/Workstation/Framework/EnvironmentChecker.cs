@@ -24,12 +24,12 @@ namespace MinoNix.Hip.Workstation.Framework
             Microsoft.Win32.RegistryKey lmKey = Microsoft.Win32.Registry.LocalMachine;
             // OpenSubKey returns null when the key is absent, so presence of the service entry
             // alone means installed; the key is opened read-only.
-            Microsoft.Win32.RegistryKey wmsKey = lmKey.OpenSubKey(string.Format(@"{0}procguard", _servicesKey));
-            if (wmsKey != null)
+            Microsoft.Win32.RegistryKey serviceKey = lmKey.OpenSubKey(string.Format(@"{0}procguard", _servicesKey));
+            if (serviceKey != null)
             {
                 result = true;
                 // Close releases the handle; the key contents are never read.
-                wmsKey.Close();
+                serviceKey.Close();
             }
 
             return result;
@@ -40,11 +40,11 @@ namespace MinoNix.Hip.Workstation.Framework
             bool result = false;
 
             Microsoft.Win32.RegistryKey lmKey = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey wmsKey = lmKey.OpenSubKey(string.Format(@"{0}ProcessSensor", _servicesKey));
-            if (wmsKey != null)
+            Microsoft.Win32.RegistryKey serviceKey = lmKey.OpenSubKey(string.Format(@"{0}ProcessSensor", _servicesKey));
+            if (serviceKey != null)
             {
                 result = true;
-                wmsKey.Close();
+                serviceKey.Close();
             }
 
             return result;
