@@ -17,7 +17,7 @@ namespace MinoNix.Hip.Workstation.GUI
         #region Fields
 
         /// <summary>
-        /// The keys below must match the lowercased "name.ext" form that GetEmbbededImages builds
+        /// The keys below must match the lowercased "name.ext" form that GetEmbeddedImages builds
         /// from the resource names.
         /// </summary>
         private const string _normalModeKey = "antihook.png";
@@ -25,8 +25,8 @@ namespace MinoNix.Hip.Workstation.GUI
         private const string _allowAllModeKey = "antihooktick.png";
         private const string _onIcon = "allow.ico";
         private const string _offIcon = "block.ico";
-        private const string _onPropety = "On";
-        private const string _offPropety = "Off";
+        private const string _onProperty = "On";
+        private const string _offProperty = "Off";
 
         /// <summary>
         /// Filled once in Initialise; every image lookup in this form depends on it.
@@ -44,7 +44,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
 
         /// <summary>
-        /// The service must be set by the base call before GetEmbbededImages runs and before any
+        /// The service must be set by the base call before GetEmbeddedImages runs and before any
         /// later refresh.
         /// </summary>
         public override void Initialise(Control parent, Form host, ContextHelper context, EventHandler<GuiNeedsToUpdateEditorButtonsEventArgs> guiNeedsToUpdateEditorButtons,
@@ -53,7 +53,7 @@ namespace MinoNix.Hip.Workstation.GUI
             base.Initialise(parent, host, context, guiNeedsToUpdateEditorButtons, service);
             toolStripLabelTitle.Text = "Home";
 
-            GetEmbbededImages();
+            GetEmbeddedImages();
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace MinoNix.Hip.Workstation.GUI
         /// directly and a missing key throws KeyNotFoundException. The extension test is
         /// case-sensitive, so a resource ending in ".PNG" is skipped.
         /// </summary>
-        private Dictionary<string, Image> GetEmbbededImages()
+        private Dictionary<string, Image> GetEmbeddedImages()
         {
             _embbededImages = new Dictionary<string, Image>();
 
@@ -125,19 +125,19 @@ namespace MinoNix.Hip.Workstation.GUI
             Assembly assembly = Assembly.GetExecutingAssembly();
 
             string[] manifestResources = assembly.GetManifestResourceNames();
-            string[] manifestResourcesArray;
+            string[] nameParts;
             string key;
 
             foreach (string r in manifestResources)
             {
                 if (r.EndsWith(".png") || r.EndsWith(".ico"))
                 {
-                    manifestResourcesArray = r.Split('.');
+                    nameParts = r.Split('.');
                     // Keys are the last two dot-separated parts of the resource name, lowercased,
                     // so "X.Y.Resources.Block.ICO" becomes "block.ico". The lookups by _onIcon,
                     // _offIcon and the mode keys depend on this; two resources sharing a file name
                     // in different folders give the same key and Add throws on the second.
-                    key = manifestResourcesArray[manifestResourcesArray.Length - 2].ToLower() + "." + manifestResourcesArray[manifestResourcesArray.Length - 1].ToLower();
+                    key = nameParts[nameParts.Length - 2].ToLower() + "." + nameParts[nameParts.Length - 1].ToLower();
                     stream = assembly.GetManifestResourceStream(r);
 
                     if (stream != null)
@@ -184,31 +184,31 @@ namespace MinoNix.Hip.Workstation.GUI
             lblSecurityMode.ForeColor = CorporateColors.TextError;
 
             pbLaunchedApps.Image = _embbededImages[_offIcon];
-            lblLaunchedAppsOnOff.Text = _offPropety;
+            lblLaunchedAppsOnOff.Text = _offProperty;
             lblLaunchedAppsOnOff.ForeColor = CorporateColors.TextError;
 
             pbTerminatedApps.Image = _embbededImages[_offIcon];
-            lblTerminatedAppsOnOff.Text = _offPropety;
+            lblTerminatedAppsOnOff.Text = _offProperty;
             lblTerminatedAppsOnOff.ForeColor = CorporateColors.TextError;
 
             pbModifiedApps.Image = _embbededImages[_offIcon];
-            lblModifiedAppsOnOff.Text = _offPropety;
+            lblModifiedAppsOnOff.Text = _offProperty;
             lblModifiedAppsOnOff.ForeColor = CorporateColors.TextError;
 
             pbRegistry.Image = _embbededImages[_offIcon];
-            lblRegistryOnOff.Text = _offPropety;
+            lblRegistryOnOff.Text = _offProperty;
             lblRegistryOnOff.ForeColor = CorporateColors.TextError;
 
             pbRootkits.Image = _embbededImages[_offIcon];
-            lblRootkitsOnOff.Text = _offPropety;
+            lblRootkitsOnOff.Text = _offProperty;
             lblRootkitsOnOff.ForeColor = CorporateColors.TextError;
 
             pbDisableNtServices.Image = _embbededImages[_offIcon];
-            lblDisableNtServicesOnOff.Text = _offPropety;
+            lblDisableNtServicesOnOff.Text = _offProperty;
             lblDisableNtServicesOnOff.ForeColor = CorporateColors.TextError;
 
             pbWindowsHooks.Image = _embbededImages[_offIcon];
-            lblWindowsHooksOnOff.Text = _offPropety;
+            lblWindowsHooksOnOff.Text = _offProperty;
             lblWindowsHooksOnOff.ForeColor = CorporateColors.TextError;
         }
 
@@ -232,31 +232,31 @@ namespace MinoNix.Hip.Workstation.GUI
             lblSecurityMode.ForeColor = CorporateColors.TextError;
 
             pbLaunchedApps.Image = _embbededImages[_offIcon];
-            lblLaunchedAppsOnOff.Text = _offPropety;
+            lblLaunchedAppsOnOff.Text = _offProperty;
             lblLaunchedAppsOnOff.ForeColor = CorporateColors.TextError;
 
             pbTerminatedApps.Image = _embbededImages[_offIcon];
-            lblTerminatedAppsOnOff.Text = _offPropety;
+            lblTerminatedAppsOnOff.Text = _offProperty;
             lblTerminatedAppsOnOff.ForeColor = CorporateColors.TextError;
 
             pbModifiedApps.Image = _embbededImages[_offIcon];
-            lblModifiedAppsOnOff.Text = _offPropety;
+            lblModifiedAppsOnOff.Text = _offProperty;
             lblModifiedAppsOnOff.ForeColor = CorporateColors.TextError;
 
             pbRegistry.Image = _embbededImages[_offIcon];
-            lblRegistryOnOff.Text = _offPropety;
+            lblRegistryOnOff.Text = _offProperty;
             lblRegistryOnOff.ForeColor = CorporateColors.TextError;
 
             pbRootkits.Image = _embbededImages[_offIcon];
-            lblRootkitsOnOff.Text = _offPropety;
+            lblRootkitsOnOff.Text = _offProperty;
             lblRootkitsOnOff.ForeColor = CorporateColors.TextError;
 
             pbDisableNtServices.Image = _embbededImages[_offIcon];
-            lblDisableNtServicesOnOff.Text = _offPropety;
+            lblDisableNtServicesOnOff.Text = _offProperty;
             lblDisableNtServicesOnOff.ForeColor = CorporateColors.TextError;
 
             pbWindowsHooks.Image = _embbededImages[_offIcon];
-            lblWindowsHooksOnOff.Text = _offPropety;
+            lblWindowsHooksOnOff.Text = _offProperty;
             lblWindowsHooksOnOff.ForeColor = CorporateColors.TextError;
         }
 
@@ -352,13 +352,13 @@ namespace MinoNix.Hip.Workstation.GUI
                runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbLaunchedApps.Image = _embbededImages[_onIcon];
-                lblLaunchedAppsOnOff.Text = _onPropety;
+                lblLaunchedAppsOnOff.Text = _onProperty;
                 lblLaunchedAppsOnOff.ForeColor = CorporateColors.TextInformation;
             }
             else
             {
                 pbLaunchedApps.Image = _embbededImages[_offIcon];
-                lblLaunchedAppsOnOff.Text = _offPropety;
+                lblLaunchedAppsOnOff.Text = _offProperty;
                 lblLaunchedAppsOnOff.ForeColor = CorporateColors.TextError;
             }
 
@@ -366,13 +366,13 @@ namespace MinoNix.Hip.Workstation.GUI
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbTerminatedApps.Image = _embbededImages[_onIcon];
-                lblTerminatedAppsOnOff.Text = _onPropety;
+                lblTerminatedAppsOnOff.Text = _onProperty;
                 lblTerminatedAppsOnOff.ForeColor = CorporateColors.TextInformation;
             }
             else
             {
                 pbTerminatedApps.Image = _embbededImages[_offIcon];
-                lblTerminatedAppsOnOff.Text = _offPropety;
+                lblTerminatedAppsOnOff.Text = _offProperty;
                 lblTerminatedAppsOnOff.ForeColor = CorporateColors.TextError;
             }
 
@@ -380,13 +380,13 @@ namespace MinoNix.Hip.Workstation.GUI
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbModifiedApps.Image = _embbededImages[_onIcon];
-                lblModifiedAppsOnOff.Text = _onPropety;
+                lblModifiedAppsOnOff.Text = _onProperty;
                 lblModifiedAppsOnOff.ForeColor = CorporateColors.TextInformation;
             }
             else
             {
                 pbModifiedApps.Image = _embbededImages[_offIcon];
-                lblModifiedAppsOnOff.Text = _offPropety;
+                lblModifiedAppsOnOff.Text = _offProperty;
                 lblModifiedAppsOnOff.ForeColor = CorporateColors.TextError;
             }
 
@@ -394,13 +394,13 @@ namespace MinoNix.Hip.Workstation.GUI
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbRegistry.Image = _embbededImages[_onIcon];
-                lblRegistryOnOff.Text = _onPropety;
+                lblRegistryOnOff.Text = _onProperty;
                 lblRegistryOnOff.ForeColor = CorporateColors.TextInformation;
             }
             else
             {
                 pbRegistry.Image = _embbededImages[_offIcon];
-                lblRegistryOnOff.Text = _offPropety;
+                lblRegistryOnOff.Text = _offProperty;
                 lblRegistryOnOff.ForeColor = CorporateColors.TextError;
             }
 
@@ -408,13 +408,13 @@ namespace MinoNix.Hip.Workstation.GUI
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbRootkits.Image = _embbededImages[_onIcon];
-                lblRootkitsOnOff.Text = _onPropety;
+                lblRootkitsOnOff.Text = _onProperty;
                 lblRootkitsOnOff.ForeColor = CorporateColors.TextInformation;
             }
             else
             {
                 pbRootkits.Image = _embbededImages[_offIcon];
-                lblRootkitsOnOff.Text = _offPropety;
+                lblRootkitsOnOff.Text = _offProperty;
                 lblRootkitsOnOff.ForeColor = CorporateColors.TextError;
             }
 
@@ -422,13 +422,13 @@ namespace MinoNix.Hip.Workstation.GUI
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbDisableNtServices.Image = _embbededImages[_onIcon];
-                lblDisableNtServicesOnOff.Text = _onPropety;
+                lblDisableNtServicesOnOff.Text = _onProperty;
                 lblDisableNtServicesOnOff.ForeColor = CorporateColors.TextInformation;
             }
             else
             {
                 pbDisableNtServices.Image = _embbededImages[_offIcon];
-                lblDisableNtServicesOnOff.Text = _offPropety;
+                lblDisableNtServicesOnOff.Text = _offProperty;
                 lblDisableNtServicesOnOff.ForeColor = CorporateColors.TextError;
             }
 
@@ -436,13 +436,13 @@ namespace MinoNix.Hip.Workstation.GUI
                 runtimeConfiguration.RunningMode != DesktopConsts.AntiHookRunningModes.AllowAll)
             {
                 pbWindowsHooks.Image = _embbededImages[_onIcon];
-                lblWindowsHooksOnOff.Text = _onPropety;
+                lblWindowsHooksOnOff.Text = _onProperty;
                 lblWindowsHooksOnOff.ForeColor = CorporateColors.TextInformation;
             }
             else
             {
                 pbWindowsHooks.Image = _embbededImages[_offIcon];
-                lblWindowsHooksOnOff.Text = _offPropety;
+                lblWindowsHooksOnOff.Text = _offProperty;
                 lblWindowsHooksOnOff.ForeColor = CorporateColors.TextError;
             }
             #endregion

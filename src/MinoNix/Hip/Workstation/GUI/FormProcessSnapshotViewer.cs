@@ -40,7 +40,7 @@ namespace MinoNix.Hip.Workstation.GUI
 		private DataGridViewTextBoxColumn Company;
 		private OpenFileDialog openFileDialog;
 		private BindingSource _bindingSource;
-		private SortableBindingList<AnalysedProcessItem> _objItems;
+		private SortableBindingList<AnalysedProcessItem> _snapshotItems;
 		private static readonly Image _blankIcon = new Bitmap(16, 16);
 		#endregion
 
@@ -320,8 +320,8 @@ namespace MinoNix.Hip.Workstation.GUI
 		{
 			// Replaces the list with a fresh copy from the service, discarding any unsubmitted
 			// local changes.
-			_service.GetProcessSnapshot(out _objItems);
-			_bindingSource = new BindingSource { DataSource = _objItems };
+			_service.GetProcessSnapshot(out _snapshotItems);
+			_bindingSource = new BindingSource { DataSource = _snapshotItems };
 			dgvProcessSnapshot.DataSource = _bindingSource;
 		}
 		#endregion
@@ -387,8 +387,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
 		private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
 		{
-			DataGridView dgvSnapshot = this.dgvProcessSnapshot;
-			DataGridViewSelectedRowCollection selectedRows = dgvSnapshot.SelectedRows;
+			DataGridViewSelectedRowCollection selectedRows = dgvProcessSnapshot.SelectedRows;
 			// Delete needs at least one selected row; opening a folder needs exactly one, because
 			// only one folder is opened.
 			deleteSelectedProcessFromTheSnapshotToolStripMenuItem.Enabled = selectedRows != null && selectedRows.Count > 0;
@@ -397,8 +396,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
 		private void deleteSelectedProcessFromTheSnapshotToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DataGridView dgvSnapshot = this.dgvProcessSnapshot;
-			DataGridViewSelectedRowCollection selectedRows = dgvSnapshot.SelectedRows;
+			DataGridViewSelectedRowCollection selectedRows = dgvProcessSnapshot.SelectedRows;
 			// The confirmation defaults to No, so pressing Enter does not delete.
 			if (selectedRows != null &&
                 selectedRows.Count > 0 && 
@@ -412,7 +410,7 @@ namespace MinoNix.Hip.Workstation.GUI
 						// reordering columns in the designer would make this read a different
 						// field.
 						string driveBasedProcessName = selectedRow.Cells[1].Value as string;
-						foreach (AnalysedProcessItem processItem in _objItems)
+						foreach (AnalysedProcessItem processItem in _snapshotItems)
 						{
 							// Paths are matched ignoring case, and only the first matching item is
 							// removed for each selected row.
@@ -421,25 +419,24 @@ namespace MinoNix.Hip.Workstation.GUI
 								// Removing inside the foreach is allowed only because the loop
 								// breaks at once; without the break the enumerator would throw on
 								// its next step.
-								this._objItems.Remove(processItem);
+								this._snapshotItems.Remove(processItem);
 								break;
 							}
 						}
 					}
 					// The grid's DataSource is not reassigned here, so the grid keeps the binding
 					// source set by RefreshGui, which wraps this same list.
-					_bindingSource = new BindingSource { DataSource = _objItems };
+					_bindingSource = new BindingSource { DataSource = _snapshotItems };
 					// The whole remaining list is sent back to the service, not only the deleted
 					// entries.
-					_service.SubmitProcessSnapshot(_objItems);
+					_service.SubmitProcessSnapshot(_snapshotItems);
 				}
 			}
 		}
 
 		private void openFolderToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DataGridView dgvSnapshot = this.dgvProcessSnapshot;
-			DataGridViewSelectedRowCollection selectedRows = dgvSnapshot.SelectedRows;
+			DataGridViewSelectedRowCollection selectedRows = dgvProcessSnapshot.SelectedRows;
 			if (selectedRows != null && selectedRows.Count == 1)
 			{
 				try
@@ -474,7 +471,7 @@ namespace MinoNix.Hip.Workstation.GUI
 				bool alreadyExists = false;
 				// Items are enumerated as ImagedProcessItem although the list holds
 				// AnalysedProcessItem; only DriveBasedProcessName is read.
-				foreach (ImagedProcessItem processItem in _objItems)
+				foreach (ImagedProcessItem processItem in _snapshotItems)
 				{
 					// FullName normalises the chosen path so the duplicate check compares absolute
 					// paths regardless of case.
@@ -494,22 +491,21 @@ namespace MinoNix.Hip.Workstation.GUI
 
 				if (this._service.SubmitApplication(fileName))
 				{
-					// Reloading from the service replaces _objItems and the binding source, so the
+					// Reloading from the service replaces _snapshotItems and the binding source, so the
 					// new program appears only if the service stored it.
 					RefreshGui();
 
-					DataGridView dgvSnapshot = this.dgvProcessSnapshot;
-					foreach (DataGridViewRow row in dgvSnapshot.Rows)
+					foreach (DataGridViewRow row in dgvProcessSnapshot.Rows)
 					{
 						string driveBasedProcessName = row.Cells[1].Value as string;
 						// The row lookup compares against the dialog's FileName rather than
 						// FullName; rows whose cell is not a string are skipped.
 						if (driveBasedProcessName != null && driveBasedProcessName.Equals(fileName, StringComparison.InvariantCultureIgnoreCase))
 						{
-							dgvSnapshot.Rows[row.Index].Selected = true;
+							dgvProcessSnapshot.Rows[row.Index].Selected = true;
 							// Setting CurrentCell moves the grid's focus to the added row as well
 							// as selecting it.
-							dgvSnapshot.CurrentCell = dgvSnapshot.Rows[row.Index].Cells[0];
+							dgvProcessSnapshot.CurrentCell = dgvProcessSnapshot.Rows[row.Index].Cells[0];
 							break;
 						}
 					}

@@ -216,11 +216,11 @@ namespace MinoNix.Hip.Workstation.GUI
         {
           if (control is RadioButton)
           {
-            (control as RadioButton).Enabled = (_configuration.Locked == false);
+            control.Enabled = (_configuration.Locked == false);
           }
           else if (control is CheckBox)
           {
-            (control as CheckBox).Enabled = (_configuration.Locked == false);
+            control.Enabled = (_configuration.Locked == false);
           }
 
           EnableDisableControls(control);

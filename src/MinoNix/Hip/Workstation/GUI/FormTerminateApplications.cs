@@ -115,8 +115,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         private void contextMenuStrip_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            var dgv = dgvProcesses;
-            var rows = dgv.SelectedRows;
+            var rows = dgvProcesses.SelectedRows;
             // Opening a folder needs exactly one selected row. The other items stay enabled
             // whatever is selected.
             openFolderToolStripMenuItem.Enabled = ((rows != null) && (rows.Count == 1));
@@ -135,8 +134,7 @@ namespace MinoNix.Hip.Workstation.GUI
 
         private void openFolderToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            var dgv = dgvProcesses;
-            var rows = dgv.SelectedRows;
+            var rows = dgvProcesses.SelectedRows;
             if ((rows != null) && (rows.Count == 1))
             {
                 try
@@ -144,8 +142,7 @@ namespace MinoNix.Hip.Workstation.GUI
                     // Column 1 is bound to DriveBasedProcessName and is used as the file's full
                     // path. A missing or unusable path, or a failed shell start, is ignored
                     // without any message.
-                    var dataGridViewRow = rows[0];
-                    string fullPath =  dataGridViewRow.Cells[1].Value as string;
+                    string fullPath =  rows[0].Cells[1].Value as string;
                     var fi = new FileInfo(fullPath);
                     if(fi.Exists)
                     {
@@ -184,8 +181,8 @@ namespace MinoNix.Hip.Workstation.GUI
             int rowIdx = e.RowIndex;
             if (chbHighlightUnrecognised.Checked)
             {
-                bool bRowContainsUnrecognisedAlias = (bool) dgvProcesses.Rows[rowIdx].Cells[@"InSnapshotList"].Value;
-                if (bRowContainsUnrecognisedAlias == false)
+                bool bRowIsInSnapshotList = (bool) dgvProcesses.Rows[rowIdx].Cells[@"InSnapshotList"].Value;
+                if (bRowIsInSnapshotList == false)
                 {
                     //highlight
                     dgvProcesses.Rows[rowIdx].DefaultCellStyle.BackColor = Color.Red;

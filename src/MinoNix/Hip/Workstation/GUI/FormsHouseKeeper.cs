@@ -171,12 +171,8 @@ namespace MinoNix.Hip.Workstation.GUI
         /// </summary>
         private FormBaseTabPage GetFormByBand(AvailableBands band)
         {
-            FormBaseTabPage result = null;
-
             UniqueFormIds formId = GetLastVisitedForBand(band);
-            result = GetFormByFormId(formId);
-
-            return result;
+            return GetFormByFormId(formId);
         }
 
         private FormBaseTabPage GetFormByFormId(UniqueFormIds formId)
