@@ -316,8 +316,7 @@ namespace MinoNix.Hip.Workstation.Framework
         /// </summary>
         public override String GetTarget(bool allowed)
         {
-            String target = "All GUI applications";
-            return target;
+            return "All GUI applications";
         }
 
 
@@ -360,8 +359,7 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             // The tag names use "Suspicious..." for the host fields. A missing numeric or date tag
             // throws a parse exception, and a missing bool tag reads as true.
-            WindowsHookContext context_wh
-                = new WindowsHookContext(
+            return new WindowsHookContext(
                                     XmlValueReader<ulong>.GetXmlValue( context, "SuspiciousProcessId" ),
                                     XmlValueReader<String>.GetXmlValue( context, "SuspiciousProcessName" ),
                                     XmlValueReader<bool>.GetXmlValue( context, "PebBasedSuspiciousProcessName" ),
@@ -376,7 +374,6 @@ namespace MinoNix.Hip.Workstation.Framework
                                     XmlValueReader<String>.GetXmlValue( context, "ModuleName" ),
                                     XmlValueReader<Int32>.GetXmlValue( context, "AssociatedThreadId" )
                                     );
-            return context_wh;
         }
     }
 	#endregion
@@ -561,8 +558,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
         public override String GetTarget(bool allowed)
         {
-            String target = "All programs and the entire OS";
-            return target;
+            return "All programs and the entire OS";
         }
         
 
@@ -688,8 +684,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
         public override String GetTarget(bool allowed)
         {
-            String target = "All applications and services";
-            return target;
+            return "All applications and services";
         }
 
         
@@ -818,8 +813,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
         public override String GetTarget(bool allowed)
         {
-            String target = "All applications and services";
-            return target;
+            return "All applications and services";
         }
         
 

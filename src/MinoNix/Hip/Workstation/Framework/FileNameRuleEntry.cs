@@ -9,9 +9,7 @@ namespace MinoNix.Hip.Workstation.Framework
     {
         public static string GetFileName<T>()
         {
-            Type t = typeof(T);
-            string result = GetFileName(t);
-            return result;
+            return GetFileName(typeof(T));
         }
 
         /// <summary>
@@ -35,10 +33,9 @@ namespace MinoNix.Hip.Workstation.Framework
             {
             }
             
-            string result = string.Format("{0}{1}.ah3",
+            return string.Format("{0}{1}.ah3",
                 root,
                 Md5ManagedHelper.EncodeString(type.ToString(), false));
-            return result;
         }
     }
 }

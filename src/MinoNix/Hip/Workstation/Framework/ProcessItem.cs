@@ -162,8 +162,7 @@ namespace MinoNix.Hip.Workstation.Framework
             }
             // True only for services.exe in the folder the formatter maps to "*System*". The
             // comparison ignores case.
-            bool result = _formattedProcessName.Equals(@"*System*\services.exe", StringComparison.InvariantCultureIgnoreCase);
-            return result;
+            return _formattedProcessName.Equals(@"*System*\services.exe", StringComparison.InvariantCultureIgnoreCase);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace MinoNix.Hip.Workstation.Framework
 		{
 			// Argument order must match the ProcessPairContext constructor; swapping two values of
 			// the same type, such as the ulong ids, would compile but mix up the fields.
-			ProcessPairContext xContext = new ProcessPairContext(
+			return new ProcessPairContext(
 				XmlValueReader<ulong>.GetXmlValue(context, "SuspiciousProcessId"),
 				XmlValueReader<String>.GetXmlValue(context, "SuspiciousProcessName"),
 				XmlValueReader<bool>.GetXmlValue(context, "PebBasedSuspiciousProcessName"),
@@ -24,7 +24,6 @@ namespace MinoNix.Hip.Workstation.Framework
 				XmlValueReader<ulong>.GetXmlValue(context, "VictimProcessId"),
 				XmlValueReader<DateTime>.GetXmlValue(context, "GMTSystemTime"),
 				XmlValueReader<DateTime>.GetXmlValue(context, "PresentLocalTime"));
-			return xContext;
 		}
 	}
 }

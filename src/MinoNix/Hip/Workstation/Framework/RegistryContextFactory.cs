@@ -23,7 +23,7 @@ namespace MinoNix.Hip.Workstation.Framework
                 string valueNameTxt = XmlValueReader<string>.GetXmlValue(context, "ValueName");
                 // True only when ValueName is exactly "Type" (ordinal, case-sensitive). The driver
                 // context receives this flag instead of the value name itself.
-                bool equalValueName = valueNameTxt.Equals("Type");
+                bool valueNameIsType = valueNameTxt.Equals("Type");
 
                 // Arguments are positional and must follow the constructor's parameter order.
                 // Swapping two string elements such as KeyPath and DriverImageName would still
@@ -37,7 +37,7 @@ namespace MinoNix.Hip.Workstation.Framework
                 XmlValueReader<string>.GetXmlValue(context, "ApiBeingCalled"),
                 XmlValueReader<DateTime>.GetXmlValue(context, "GMTSystemTime"),
                 XmlValueReader<DateTime>.GetXmlValue(context, "PresentLocalTime"),
-                equalValueName,
+                valueNameIsType,
                 XmlValueReader<string>.GetXmlValue(context, "KeyPath"),
                 XmlValueReader<string>.GetXmlValue(context, "DriverImageName"));
             }

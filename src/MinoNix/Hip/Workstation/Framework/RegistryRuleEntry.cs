@@ -27,10 +27,9 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             get
             {
-                string result = string.Format("{0} {1} to modify registry and install drivers",
+                return string.Format("{0} {1} to modify registry and install drivers",
                     this.VerbAllow,
                     this.HostShortFileDescription);
-                return result;
             }
         }
 
@@ -44,7 +43,7 @@ namespace MinoNix.Hip.Workstation.Framework
         public override RuleEntry Clone()
         {
             // The copy carries the same Id, so it does not consume a new number.
-            RegistryRuleEntry result = new RegistryRuleEntry(this.Id,
+            return new RegistryRuleEntry(this.Id,
                this.RuleActive,
                this.RuleAllowed,
                this.RuleValidForAllSubjects,
@@ -52,7 +51,6 @@ namespace MinoNix.Hip.Workstation.Framework
                this.RuleNotes,
                this.CreatedOn,
                this.ModifiedOn);
-            return result;
         }
     }
 }

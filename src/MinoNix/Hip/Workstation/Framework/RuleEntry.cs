@@ -441,13 +441,12 @@ namespace MinoNix.Hip.Workstation.Framework
                 {
                     reportedSubject = "any program";
                 }
-                String ruleDescription = String.Format(
+                return String.Format(
                                                         "{0} {1} to modify {2}", 
                                                         this.VerbAllow,
                                                         HostShortFileDescription, 
                                                         reportedSubject 
                                                         );
-                return ruleDescription;
             }
         }
 
@@ -458,8 +457,7 @@ namespace MinoNix.Hip.Workstation.Framework
         /// </summary>
         public override RuleEntry Clone()
         {
-            ModifiedProcessRuleEntry newEntry =
-                new ModifiedProcessRuleEntry(
+            return new ModifiedProcessRuleEntry(
                                              this.Id,
                                              this.RuleActive,
                                              this.RuleAllowed,
@@ -470,8 +468,6 @@ namespace MinoNix.Hip.Workstation.Framework
                                              this.ModifiedOn,
                                              this.SubjectProcessItem
                                              );
-
-            return newEntry;
         }
         #endregion
     }    // class ModifiedProcessRuleEntry
@@ -555,13 +551,12 @@ namespace MinoNix.Hip.Workstation.Framework
                 {
                     reportedSubject = "any program";
                 }
-                String ruleDescription = String.Format(
+                return String.Format(
                                                         "{0} {1} to launch {2}", 
                                                         this.VerbAllow,
                                                         HostShortFileDescription, 
                                                         reportedSubject 
                                                         );
-                return ruleDescription;
             }
         }
 
@@ -571,8 +566,7 @@ namespace MinoNix.Hip.Workstation.Framework
         /// </summary>
         public override RuleEntry Clone()
         {
-            LaunchedProcessRuleEntry newEntry =
-                new LaunchedProcessRuleEntry(
+            return new LaunchedProcessRuleEntry(
                                              this.Id,
                                              this.RuleActive,
                                              this.RuleAllowed,
@@ -583,8 +577,6 @@ namespace MinoNix.Hip.Workstation.Framework
                                              this.ModifiedOn,
                                              this.SubjectProcessItem
                                              );
-
-            return newEntry;
         }
         #endregion
     }    // class LaunchedProcessRuleEntry
@@ -667,13 +659,12 @@ namespace MinoNix.Hip.Workstation.Framework
                 {
                     reportedSubject = "any program";
                 }
-                String ruleDescription = String.Format(
+                return String.Format(
                                                         "{0} {1} to terminate {2}", 
                                                         this.VerbAllow,
                                                         HostShortFileDescription, 
                                                         reportedSubject 
                                                         );
-                return ruleDescription;
             }
         }
 
@@ -683,8 +674,7 @@ namespace MinoNix.Hip.Workstation.Framework
         /// </summary>
         public override RuleEntry Clone()
         {
-            TerminatedProcessRuleEntry newEntry =
-                new TerminatedProcessRuleEntry(
+            return new TerminatedProcessRuleEntry(
                                                this.Id,
                                                this.RuleActive,
                                                this.RuleAllowed,
@@ -695,8 +685,6 @@ namespace MinoNix.Hip.Workstation.Framework
                                                this.ModifiedOn,
                                                this.SubjectProcessItem
                                                );
-
-            return newEntry;
         }
         #endregion
     }    // class TerminatedProcessRuleEntry

@@ -13,7 +13,7 @@ namespace MinoNix.Hip.Workstation.Framework
         /// </summary>
         public override ExecutionContext CreateInstance(string context)
         {
-            TerminateProcessContext resultContext = new TerminateProcessContext(
+            return new TerminateProcessContext(
                 XmlValueReader<ulong>.GetXmlValue(context, "SuspiciousProcessId"),
                 XmlValueReader<string>.GetXmlValue(context, "SuspiciousProcessName"),
                 XmlValueReader<bool>.GetXmlValue(context, "PebBasedSuspiciousProcessName"),
@@ -25,8 +25,6 @@ namespace MinoNix.Hip.Workstation.Framework
                 XmlValueReader<ulong>.GetXmlValue(context, "ProcessBeingTerminatedId"),
                 XmlValueReader<DateTime>.GetXmlValue(context, "GMTSystemTime"),
                 XmlValueReader<DateTime>.GetXmlValue(context, "PresentLocalTime"));
-                
-            return resultContext;
         }
 
         #endregion

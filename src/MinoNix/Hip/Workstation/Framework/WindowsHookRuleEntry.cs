@@ -28,10 +28,9 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             get
             {
-                string result = string.Format("{0} {1} to install a system wide Windows Hook",
+                return string.Format("{0} {1} to install a system wide Windows Hook",
                     this.VerbAllow,
                     this.HostShortFileDescription);
-                return result;
             }
         }
 
@@ -46,7 +45,7 @@ namespace MinoNix.Hip.Workstation.Framework
         {
             // Passes the existing Id and the same HostProcessItem reference rather than building
             // new ones.
-            WindowsHookRuleEntry result = new WindowsHookRuleEntry(this.Id,
+            return new WindowsHookRuleEntry(this.Id,
                 this.RuleActive,
                 this.RuleAllowed,
                 this.RuleValidForAllSubjects,
@@ -54,7 +53,6 @@ namespace MinoNix.Hip.Workstation.Framework
                 this.RuleNotes,
                 this.CreatedOn,
                 this.ModifiedOn);
-            return result;
         }
     }
 }

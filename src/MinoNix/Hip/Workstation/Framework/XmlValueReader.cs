@@ -15,7 +15,7 @@ namespace MinoNix.Hip.Workstation.Framework
         /// field name is inserted without escaping, so it must not contain regex metacharacters.
         /// </summary>
         private const String _regexPattern  = @"(?i)<{0}>(?<result>.*?)</{0}>";
-        private const String _resultPropety = "result";
+        private const String _resultGroupName = "result";
         private const String _dateMask      = "yyyy-MM-dd HH:mm:ss";
 
 
@@ -28,7 +28,7 @@ namespace MinoNix.Hip.Workstation.Framework
 
             // A missing tag gives an empty string. That makes the numeric and date parses throw, a
             // bool come back true, and a String come back empty.
-            String stringValue = match.Groups[_resultPropety].Value;
+            String stringValue = match.Groups[_resultGroupName].Value;
             if (typeof(T).Equals(typeof(ulong)))
             {
                 object objectAccumulator = ulong.Parse(stringValue);
