@@ -214,11 +214,7 @@ namespace MinoNix.Hip.Workstation.GUI
       {
         foreach (Control control in ctrl.Controls)
         {
-          if (control is RadioButton)
-          {
-            control.Enabled = (_configuration.Locked == false);
-          }
-          else if (control is CheckBox)
+          if (control is RadioButton || control is CheckBox)
           {
             control.Enabled = (_configuration.Locked == false);
           }
